@@ -1,0 +1,22 @@
+// Issue "Start": the first launch, a second launch, the intro, the quit dialog.
+using UnityEngine;
+using Xunit;
+
+public class StartTests
+{
+    [Fact]
+    public void FirstLaunchSetsStatesAndContinueShowsTheIntro()
+    {
+        Runner r = Game.Start();
+        r.Wait(0.5f);
+        Assert.True(r.Shows("download additional game assets"));
+        Assert.Equal(resourceState.RES_STATE_INTEGRAL, ResourceManager.resourceItems[AssetLoading.GetAssetIdxForName("Colt1911")]);
+        Assert.Equal(resourceState.RES_STATE_INTEGRAL, ResourceManager.resourceItems[AssetLoading.GetAssetIdxForName("Desert95")]);
+        Assert.Equal(resourceState.RES_STATE_MISSING_BOUGHT, ResourceManager.resourceItems[AssetLoading.GetAssetIdxForName("AKM")]);
+        r.Tap("CONTINUE");
+        r.Wait(1f);
+        Assert.Equal(menuStates.GAME_INTRO, Menu.menuState);
+        Assert.NotNull(r.Find("introBcg"));
+        Assert.NotNull(r.Find("{myButtonWeaponsStyle}"));
+    }
+}
