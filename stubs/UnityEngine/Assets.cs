@@ -114,6 +114,22 @@ namespace UnityEngine
         public WrapMode wrapMode;
         /// <summary>The message sent to the object when the clip reaches its end (an animation event).</summary>
         public string endEvent;
+        /// <summary>Local positions and Euler angles the clip moves its object through, evenly spaced
+        /// over its length (null: the clip moves nothing).</summary>
+        public Vector3[] positionKeys, eulerKeys;
+
+        internal void Sample(Transform t, float time)
+        {
+            float f = length > 0f ? Mathf.Clamp01(time / length) : 1f;
+            if (positionKeys != null && positionKeys.Length > 0) t.localPosition = Key(positionKeys, f);
+            if (eulerKeys != null && eulerKeys.Length > 0) t.localEulerAngles = Key(eulerKeys, f);
+        }
+        static Vector3 Key(Vector3[] keys, float f)
+        {
+            float k = f * (keys.Length - 1);
+            int i = Math.Min((int)k, keys.Length - 1);
+            return i + 1 < keys.Length ? Vector3.Lerp(keys[i], keys[i + 1], k - i) : keys[i];
+        }
     }
 
     public class AnimationState
@@ -167,8 +183,9 @@ namespace UnityEngine
             foreach (AnimationState s in states.Where(x => x.enabled).ToList())
             {
                 s.time += dt * s.speed;
-                if (s.time < s.clip.length) continue;
-                if (s.wrapMode == WrapMode.Loop) { s.time -= s.clip.length; continue; }
+                if (s.time < s.clip.length) { s.clip.Sample(transform, s.time); continue; }
+                if (s.wrapMode == WrapMode.Loop) { s.time -= s.clip.length; s.clip.Sample(transform, s.time); continue; }
+                s.clip.Sample(transform, s.clip.length);
                 s.enabled = false;
                 if (!string.IsNullOrEmpty(s.clip.endEvent)) gameObject.SendMessage(s.clip.endEvent, null, SendMessageOptions.DontRequireReceiver);
             }

@@ -538,6 +538,13 @@ namespace UnityEngine
                     Type ft = f.FieldType;
                     if (f.GetValue(c) is string[] strings)
                         for (int i = 0; i < strings.Length; i++) strings[i] = strings[i] ?? "";
+                    // a saved array of serializable plain classes comes back with an instance in each slot
+                    if (f.GetValue(c) is Array slots && !(slots is string[]) && ft.GetElementType() is Type et && et.IsClass
+                        && !typeof(Object).IsAssignableFrom(et) && et.GetCustomAttribute<SerializableAttribute>() != null)
+                        for (int i = 0; i < slots.Length; i++)
+                            if (slots.GetValue(i) == null)
+                                slots.SetValue(et.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(et)
+                                    : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(et), i);
                     if (f.GetValue(c) != null) continue;
                     if (ft == typeof(string)) f.SetValue(c, "");
                     else if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
