@@ -538,13 +538,20 @@ namespace UnityEngine
                     Type ft = f.FieldType;
                     if (f.GetValue(c) is string[] strings)
                         for (int i = 0; i < strings.Length; i++) strings[i] = strings[i] ?? "";
+                    else if (f.GetValue(c) is Array items && Serialized(ft.GetElementType()))
+                        for (int i = 0; i < items.Length; i++)
+                            if (items.GetValue(i) == null) items.SetValue(Activator.CreateInstance(ft.GetElementType()), i);
                     if (f.GetValue(c) != null) continue;
                     if (ft == typeof(string)) f.SetValue(c, "");
                     else if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
-                    else if (!typeof(Object).IsAssignableFrom(ft) && ft.IsClass && ft.GetCustomAttribute<SerializableAttribute>() != null
-                             && ft.GetConstructor(Type.EmptyTypes) != null)
-                        f.SetValue(c, Activator.CreateInstance(ft));
+                    else if (Serialized(ft)) f.SetValue(c, Activator.CreateInstance(ft));
                 }
+        }
+        // a plain [Serializable] class the serializer makes an instance of
+        static bool Serialized(Type t)
+        {
+            return !typeof(Object).IsAssignableFrom(t) && t.IsClass && t.GetCustomAttribute<SerializableAttribute>() != null
+                && t.GetConstructor(Type.EmptyTypes) != null;
         }
 
         static readonly Dictionary<(Type, string), MethodInfo> methodCache = new Dictionary<(Type, string), MethodInfo>();
