@@ -228,6 +228,16 @@ namespace UnityEngine
         public bool useGravity = true, isKinematic;
         public void AddForce(Vector3 force) { velocity += force / mass * Time.deltaTime; }
         public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
+        // the engine's physics step, as far as the stand-in goes: each body moves by its velocity
+        // (no gravity, drag or contacts)
+        internal static void Simulate(float dt)
+        {
+            foreach (GameObject g in Engine.objects.Where(o => o.activeInHierarchy).ToList())
+            {
+                Rigidbody b = g.rigidbody;
+                if (b && !b.isKinematic) g.transform.position += b.velocity * dt;
+            }
+        }
     }
 
     public class GUIElement : Behaviour

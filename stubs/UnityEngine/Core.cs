@@ -609,6 +609,7 @@ namespace UnityEngine
             Input.BeginFrame();
             foreach (MonoBehaviour mb in Live())
                 if (!mb.started) { mb.started = true; Call(mb, "Start"); }
+            Rigidbody.Simulate(Time.deltaTime);
             foreach (MonoBehaviour mb in Live()) if (mb.started) Call(mb, "Update");
             foreach (Animation a in animations.ToList())
             {

@@ -151,7 +151,7 @@ namespace UnityEngine
 
     public static class iPhoneUtils
     {
-        public static bool isApplicationGenuineAvailable { get { return false; } }
+        public static bool isApplicationGenuineAvailable { get { return true; } }
         public static bool isApplicationGenuine { get { return false; } }
     }
 }
