@@ -13,7 +13,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
+    public class RequireComponent : Attribute { public readonly Type type; public RequireComponent(Type t) { type = t; } }
     [AttributeUsage(AttributeTargets.Class)]
     public class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } }
 
@@ -256,6 +256,8 @@ namespace UnityEngine
 
         public Component AddComponent(Type t)
         {
+            foreach (RequireComponent req in t.GetCustomAttributes<RequireComponent>(true))
+                if (!GetComponent(req.type)) AddComponent(req.type);
             Component c = (Component)Activator.CreateInstance(t);
             Engine.ApplySerializerDefaults(c);
             AddInternal(c);
