@@ -13,7 +13,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
+    public class RequireComponent : Attribute { public readonly Type type; public RequireComponent(Type t) { type = t; } }
     [AttributeUsage(AttributeTargets.Class)]
     public class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } }
 
@@ -256,6 +256,8 @@ namespace UnityEngine
 
         public Component AddComponent(Type t)
         {
+            foreach (RequireComponent req in t.GetCustomAttributes<RequireComponent>(true))
+                if (!GetComponent(req.type)) AddComponent(req.type);
             Component c = (Component)Activator.CreateInstance(t);
             Engine.ApplySerializerDefaults(c);
             AddInternal(c);
@@ -538,20 +540,23 @@ namespace UnityEngine
                     Type ft = f.FieldType;
                     if (f.GetValue(c) is string[] strings)
                         for (int i = 0; i < strings.Length; i++) strings[i] = strings[i] ?? "";
-                    // a saved array of serializable plain classes comes back with an instance in each slot
-                    if (f.GetValue(c) is Array slots && !(slots is string[]) && ft.GetElementType() is Type et && et.IsClass
-                        && !typeof(Object).IsAssignableFrom(et) && et.GetCustomAttribute<SerializableAttribute>() != null)
-                        for (int i = 0; i < slots.Length; i++)
-                            if (slots.GetValue(i) == null)
-                                slots.SetValue(et.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(et)
-                                    : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(et), i);
+                    // saved entries of a plain class come back made, without a constructor if it has none
+                    else if (f.GetValue(c) is Array items && Serialized(ft.GetElementType(), false))
+                        for (int i = 0; i < items.Length; i++)
+                            if (items.GetValue(i) == null)
+                                items.SetValue(ft.GetElementType().GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(ft.GetElementType())
+                                    : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(ft.GetElementType()), i);
                     if (f.GetValue(c) != null) continue;
                     if (ft == typeof(string)) f.SetValue(c, "");
                     else if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
-                    else if (!typeof(Object).IsAssignableFrom(ft) && ft.IsClass && ft.GetCustomAttribute<SerializableAttribute>() != null
-                             && ft.GetConstructor(Type.EmptyTypes) != null)
-                        f.SetValue(c, Activator.CreateInstance(ft));
+                    else if (Serialized(ft)) f.SetValue(c, Activator.CreateInstance(ft));
                 }
+        }
+        // a plain [Serializable] class the serializer makes an instance of
+        static bool Serialized(Type t, bool needsCtor = true)
+        {
+            return !typeof(Object).IsAssignableFrom(t) && t.IsClass && t.GetCustomAttribute<SerializableAttribute>() != null
+                && (!needsCtor || t.GetConstructor(Type.EmptyTypes) != null);
         }
 
         static readonly Dictionary<(Type, string), MethodInfo> methodCache = new Dictionary<(Type, string), MethodInfo>();
@@ -616,6 +621,7 @@ namespace UnityEngine
             Input.BeginFrame();
             foreach (MonoBehaviour mb in Live())
                 if (!mb.started) { mb.started = true; Call(mb, "Start"); }
+            Rigidbody.Simulate(Time.deltaTime);
             foreach (MonoBehaviour mb in Live()) if (mb.started) Call(mb, "Update");
             foreach (Animation a in animations.ToList())
             {
