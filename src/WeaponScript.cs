@@ -318,9 +318,9 @@ public class WeaponScript: MonoBehaviour {
 	// called each frame, but only when weapon is active
 	public virtual void Update()
 	{
-		// An unselected weapon switches itself off as soon as the controls and a current weapon
-		// exist.
-		if (scriptGameControls != null && !isActive && ControlScript.gCurrWeaponScript != null)
+		// An unselected weapon switches itself off as soon as a current weapon exists (it left
+		// Start early, without the controls).
+		if (!isActive && ControlScript.gCurrWeaponScript != null)
 		{
 			gameObject.active = false  ;
             return;

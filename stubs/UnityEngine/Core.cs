@@ -128,7 +128,11 @@ namespace UnityEngine
             while (stack.Count > 0 && !done)
             {
                 IEnumerator top = stack.Peek();
-                if (!top.MoveNext()) { stack.Pop(); continue; }
+                bool more;
+                // as in the engine, an exception ends the coroutine and is logged
+                try { more = top.MoveNext(); }
+                catch (Exception e) { Debug.LogException(e); done = true; return; }
+                if (!more) { stack.Pop(); continue; }
                 object y = top.Current;
                 if (y is WaitForSeconds w) { waitUntil = Time.time + w.seconds; return; }
                 if (y is IEnumerator nested) { stack.Push(nested); continue; }
