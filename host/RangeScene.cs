@@ -207,6 +207,7 @@ public static partial class Scenes
         RangeWeapon("Glock 17", 17, true, false, false, global::optics.OPTICS_NONE, eKickBacks.HandGun, eMuzzleFlashes.Handguns, "glock_shot", "pistol_reload");
 
         BuildRangeTargets(level, control);
+        BuildRoundParts(level, control);
 
         // the range buttons down the right edge (1024x768 canvas)
         RangeButton("myPauseButton", new Rect(0, 20, 120, 100), "Pause");
@@ -240,5 +241,47 @@ public static partial class Scenes
         myButton b = g.AddComponent<myButton>();
         b.my1024Rect = rect1024;
         b.myPressEventName = pressEvent;
+    }
+}
+
+// The round's parts (issue 9): what the targets' clips do to them, the hit presets the backstop and
+// the ground use.
+public static partial class Scenes
+{
+    static void BuildRoundParts(gameLevels level, ControlScript control)
+    {
+        HitPresetDefs presets = control.GetComponent<HitPresetDefs>();
+        presets.HitDecalsConcrete = new[] { Art.Texture("HitDecalsConcrete0") };
+        presets.HitSoundConcrete = new[] { new AudioClip { name = "HitSoundConcrete0", length = 0.5f } };
+        presets.HitEmitterConcrete = new[] { RoundEmitter("HitEmitterConcrete0") };
+        presets.HitDecalsDirt = new[] { Art.Texture("HitDecalsDirt0") };
+        presets.HitSoundDirt = new[] { new AudioClip { name = "HitSoundDirt0", length = 0.5f } };
+        presets.HitEmitterDirt = new[] { RoundEmitter("HitEmitterDirt0") };
+
+        foreach (TargetScript t in GameObject.Find("Targets").GetComponentsInChildren(typeof(TargetScript)))
+            if (t.changesStateOnHit) DropClipMoves(t);
+        // Tajikistan's target rides 5 m to each side and back; its speed slider sets the clip's speed
+        GameObject mover = GameObject.Find("Targets/Mover");
+        if (mover != null)
+        {
+            Vector3 p = mover.transform.localPosition;
+            mover.animation["move"].clip.positionKeys = new[] { p, p + new Vector3(5, 0, 0), p, p - new Vector3(5, 0, 0), p };
+        }
+    }
+
+    // a pop-up target tips back to lie on the ground, out of the line of fire, and stands up again
+    static void DropClipMoves(TargetScript t)
+    {
+        Vector3 up = t.transform.localPosition, down = new Vector3(up.x, 0.05f, up.z);
+        AnimationClip drop = t.animation[t.animOnStateChange].clip, raise = t.animation[t.animOnStateReturn].clip;
+        drop.positionKeys = new[] { up, down };
+        drop.eulerKeys = new[] { Vector3.zero, new Vector3(88, 0, 0) };
+        raise.positionKeys = new[] { down, up };
+        raise.eulerKeys = new[] { new Vector3(88, 0, 0), Vector3.zero };
+    }
+
+    static ParticleEmitter RoundEmitter(string name)
+    {
+        return Engine.CreatePrefab(name).AddComponent<ParticleEmitter>();
     }
 }
