@@ -33,6 +33,8 @@ public static partial class Scenes
         d.isInPackage = package;
         d.familyName = family;
         d.isFamilyToggler = toggler;
+        d.WeaponName = name;
+        d.WeaponNameBasic = name;
         d.WeaponDesc = desc;
         d.WeaponDetailDesc = desc;
         d.WeaponAttachments[0] = attachment;

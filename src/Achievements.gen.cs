@@ -8,7 +8,7 @@ using UnityEngine;
 /// id, and submits unlocks online.
 /// </summary>
 [Serializable]
-public class Achievements : MonoBehaviour
+public partial class Achievements : MonoBehaviour
 {
 	public int[] FRdone;
 
