@@ -506,7 +506,7 @@ public class CareerScreen : MonoBehaviour
         {
             gameLevelToLoad = (int) gameLevels.Hangar;
             statLvlLoaded = 0;
-            weapName = "MK16 short Holo Lamp";
+            weapName = "MK16 Short Holo Lamp";
         }
         else if (currCareerStep == 2)
         {
@@ -542,7 +542,7 @@ public class CareerScreen : MonoBehaviour
         {
             gameLevelToLoad = (int) gameLevels.Ruins;
             statLvlLoaded = 3;
-            weapName = "MK16 short Holo Lamp";
+            weapName = "MK16 Short Holo Lamp";
             if (!HasUsedWeapon(weapName)) return;
             if (!HasUsedLevel(gameLevelToLoad)) return;
         }
@@ -550,7 +550,7 @@ public class CareerScreen : MonoBehaviour
         {
             gameLevelToLoad = (int) gameLevels.Ruins;
             statLvlLoaded = 3;
-            weapName = "MK16 short Holo Lamp";
+            weapName = "MK16 Short Holo Lamp";
             if (!HasUsedWeapon(weapName)) return;
             if (!HasUsedLevel(gameLevelToLoad)) return;
         }
