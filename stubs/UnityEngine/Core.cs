@@ -128,7 +128,11 @@ namespace UnityEngine
             while (stack.Count > 0 && !done)
             {
                 IEnumerator top = stack.Peek();
-                if (!top.MoveNext()) { stack.Pop(); continue; }
+                bool moved;
+                // as the engine does: an exception ends the coroutine and is logged
+                try { moved = top.MoveNext(); }
+                catch (Exception e) { Debug.LogException(e); done = true; return; }
+                if (!moved) { stack.Pop(); continue; }
                 object y = top.Current;
                 if (y is WaitForSeconds w) { waitUntil = Time.time + w.seconds; return; }
                 if (y is IEnumerator nested) { stack.Push(nested); continue; }
