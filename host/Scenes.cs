@@ -57,7 +57,22 @@ public static partial class Scenes
         splash.guiTexture.pixelInset = new Rect(0, 0, Screen.width, Screen.height);
         GameObject bcgModel = Make("WeaponBcgModel", null, typeof(MeshRenderer));
 
+        // the menu object first: its AssetLoading fills the asset table before the weapons start
         GameObject menu = Make("Menu Controls");
+        GameObject weaponsRoot = Make("Weapons");
+        Transform w = weaponsRoot.transform;
+        Weapon(w, "AK107 PSO", 10, weaponTypes.WEAP_TYPE_ASSAULT_RIFLES, packages.Package1, attachment: "PSO-1", desc: "Assault rifle with a PSO-1 scope.");
+        Weapon(w, "Colt1911", 20, weaponTypes.WEAP_TYPE_HANDGUNS, packages.Package1, desc: "A single-action, semi-automatic pistol.");
+        Weapon(w, "MK16 Short Holo Lamp", 30, weaponTypes.WEAP_TYPE_ASSAULT_RIFLES, packages.Package1, attachment: "Holo", desc: "Short carbine with a holographic sight.");
+        Weapon(w, "G36K", 40, weaponTypes.WEAP_TYPE_ASSAULT_RIFLES, packages.Package1, desc: "Short G36 carbine.");
+        Weapon(w, "AK74 Cobra", 50, weaponTypes.WEAP_TYPE_ASSAULT_RIFLES, packages.Package1, attachment: "Cobra", desc: "AK-74 with a Cobra reflex sight.");
+        Weapon(w, "M4A1 family", 60, weaponTypes.WEAP_TYPE_ASSAULT_RIFLES, packages.Package1, family: "M4A1", toggler: true);
+        Weapon(w, "M4A1", 61, weaponTypes.WEAP_TYPE_ASSAULT_RIFLES, packages.Package1, family: "M4A1", desc: "Carbine.");
+        Weapon(w, "M4A3 CCO", 62, weaponTypes.WEAP_TYPE_ASSAULT_RIFLES, packages.Package1, family: "M4A1", attachment: "CCO", desc: "Carbine with a close combat optic.");
+        Weapon(w, "M249 Iron", 70, weaponTypes.WEAP_TYPE_MACHINEGUNS, packages.Package1, desc: "Light machine gun.");
+        Weapon(w, "SVD PSO", 80, weaponTypes.WEAP_TYPE_SNIPER_RIFLES, packages.Package1, attachment: "PSO-1", desc: "Sniper rifle.");
+        Weapon(w, "Glock 17", 90, weaponTypes.WEAP_TYPE_HANDGUNS, packages.Package2, desc: "Polymer-framed pistol.");
+
         menu.AddComponent<AudioSource>();
         menu.AddComponent<AssetLoading>();
         menu.AddComponent<FontRefs>();
@@ -80,20 +95,6 @@ public static partial class Scenes
         menu.AddComponent<MessageSystem>();
         menu.AddComponent<OnlineCom>();
         menu.AddComponent<PluginMessages>();
-
-        GameObject weaponsRoot = Make("Weapons");
-        Transform w = weaponsRoot.transform;
-        Weapon(w, "AK107 PSO", 10, weaponTypes.WEAP_TYPE_ASSAULT_RIFLES, packages.Package1, attachment: "PSO-1", desc: "Assault rifle with a PSO-1 scope.");
-        Weapon(w, "Colt1911", 20, weaponTypes.WEAP_TYPE_HANDGUNS, packages.Package1, desc: "A single-action, semi-automatic pistol.");
-        Weapon(w, "MK16 Short Holo Lamp", 30, weaponTypes.WEAP_TYPE_ASSAULT_RIFLES, packages.Package1, attachment: "Holo", desc: "Short carbine with a holographic sight.");
-        Weapon(w, "G36K", 40, weaponTypes.WEAP_TYPE_ASSAULT_RIFLES, packages.Package1, desc: "Short G36 carbine.");
-        Weapon(w, "AK74 Cobra", 50, weaponTypes.WEAP_TYPE_ASSAULT_RIFLES, packages.Package1, attachment: "Cobra", desc: "AK-74 with a Cobra reflex sight.");
-        Weapon(w, "M4A1 family", 60, weaponTypes.WEAP_TYPE_ASSAULT_RIFLES, packages.Package1, family: "M4A1", toggler: true);
-        Weapon(w, "M4A1", 61, weaponTypes.WEAP_TYPE_ASSAULT_RIFLES, packages.Package1, family: "M4A1", desc: "Carbine.");
-        Weapon(w, "M4A3 CCO", 62, weaponTypes.WEAP_TYPE_ASSAULT_RIFLES, packages.Package1, family: "M4A1", attachment: "CCO", desc: "Carbine with a close combat optic.");
-        Weapon(w, "M249 Iron", 70, weaponTypes.WEAP_TYPE_MACHINEGUNS, packages.Package1, desc: "Light machine gun.");
-        Weapon(w, "SVD PSO", 80, weaponTypes.WEAP_TYPE_SNIPER_RIFLES, packages.Package1, attachment: "PSO-1", desc: "Sniper rifle.");
-        Weapon(w, "Glock 17", 90, weaponTypes.WEAP_TYPE_HANDGUNS, packages.Package2, desc: "Polymer-framed pistol.");
 
         foreach (string help in new[] { "help_intro", "help_list", "help_info", "help_model", "help_map" })
             Resources.Register("Help Images/" + help, Art.Texture(help));
