@@ -80,7 +80,7 @@ public static partial class Scenes
         res.splashImage = splash;
         menu.AddComponent<IntroMenu>();
         menu.AddComponent<MenuBarGUI>();
-        menu.AddComponent<Menu>();
+        Menu list = menu.AddComponent<Menu>();
         menu.AddComponent<WeaponInfo>();
         menu.AddComponent<WeaponDetail>().weaponBcgModel = bcgModel;
         WeaponMap map = menu.AddComponent<WeaponMap>();
@@ -99,6 +99,13 @@ public static partial class Scenes
         foreach (string help in new[] { "help_intro", "help_list", "help_info", "help_model", "help_map" })
             Resources.Register("Help Images/" + help, Art.Texture(help));
         Art.FillScene();
+        // the list draws its row styles' images while dragging and under an overlay
+        foreach (FieldInfo f in typeof(Menu).GetFields().Where(f => f.FieldType == typeof(GUIStyle)))
+        {
+            GUIStyle style = (GUIStyle)f.GetValue(list);
+            style.normal.background = Art.Texture(style.name + ".normal");
+            style.active.background = Art.Texture(style.name + ".active");
+        }
     }
 
     static void BuildEmpty()
