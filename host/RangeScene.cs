@@ -258,6 +258,11 @@ public static partial class Scenes
         presets.HitSoundDirt = new[] { new AudioClip { name = "HitSoundDirt0", length = 0.5f } };
         presets.HitEmitterDirt = new[] { RoundEmitter("HitEmitterDirt0") };
 
+        // tilting the phone by 0.2 g turns the view about 10 degrees a second
+        ShooterCam cam = Camera.main.GetComponent<ShooterCam>();
+        cam.xIPhoneTiltInputAdjust = 100;
+        cam.yIPhoneTiltInputAdjust = 100;
+
         foreach (TargetScript t in GameObject.Find("Targets").GetComponentsInChildren(typeof(TargetScript)))
             if (t.changesStateOnHit) DropClipMoves(t);
         // Tajikistan's target rides 5 m to each side and back; its speed slider sets the clip's speed

@@ -304,6 +304,7 @@ public class ControlScript : MonoBehaviour {
 		// this frame's touches
 		int n = 0;
 		int firstFinger = -1;
+		bool firstBegan = false;	// a new touch: it neither continues a drag nor the last tap
 		for (int i = 0; i < currTouchesArray.Length; i++)
 			currTouchesArray[i] = Vector2.zero;
 		if (!screenUp && !gameButtonsDisabled && willLoadLevelIdx == -1)
@@ -315,7 +316,10 @@ public class ControlScript : MonoBehaviour {
 					if (touch.phase == TouchPhase.Canceled || n >= currTouchesArray.Length)
 						continue;
 					if (n == 0)
+					{
 						firstFinger = touch.fingerId;
+						firstBegan = touch.phase == TouchPhase.Began;
+					}
 					currTouchesArray[n] = touch.position;
 					n++;
 				}
@@ -331,7 +335,7 @@ public class ControlScript : MonoBehaviour {
 		anyButtonIsPressed = false;
 		lastTouchCount = n;
 
-		HandleShooting(prevFree, prevButton, prevTotal, n, firstFinger);
+		HandleShooting(prevFree, prevButton, prevTotal, n, firstFinger, firstBegan);
 
 		if (noShootCD > 0)
 			noShootCD = Mathf.Max(0, noShootCD - Time.deltaTime);
@@ -393,7 +397,7 @@ public class ControlScript : MonoBehaviour {
 
 	// A touch no button took fires. Tilt: any free touch fires, two fingers at once recalibrate.
 	// Drag: one finger aims, a quick tap or two fingers fire.
-	private void HandleShooting(int prevFree, bool prevButton, int prevTotal, int n, int firstFinger)
+	private void HandleShooting(int prevFree, bool prevButton, int prevTotal, int n, int firstFinger, bool firstBegan)
 	{
 		bool canShoot = readyToShoot && !showLevelSettings && !showOptionsScreen && !showChallengeEndScreen
 			&& noShootCD <= 0 && gCurrWeaponScript != null && !ignoreGestTillRelease;
@@ -411,7 +415,7 @@ public class ControlScript : MonoBehaviour {
 		}
 		else
 		{
-			if (n > 0 && prevTotal == 0)
+			if (n > 0 && (prevTotal == 0 || firstBegan))
 			{
 				tapStartTime = Time.time;
 				tapStartPos = currTouchesArray[0];
@@ -426,7 +430,7 @@ public class ControlScript : MonoBehaviour {
 			// one finger drags the view
 			if (n == 1 && !prevButton)
 			{
-				if (firstFinger == dragFingerId)
+				if (firstFinger == dragFingerId && !firstBegan)
 					lastMouseDelta += currTouchesArray[0] - lastDragPos;
 				dragFingerId = firstFinger;
 				lastDragPos = currTouchesArray[0];

@@ -1,0 +1,185 @@
+// Issue "Shooting, targets, scoring and results": aiming and firing, scoring, the targets, the end
+// of a round and its results, restart and leave, the career and the achievements in the range.
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>What a player does in a round: tap a range button, drag to aim, tap to fire.</summary>
+public static class Shoot
+{
+    /// <summary>Taps the middle of a range button (its place on the right edge).</summary>
+    public static void Button(Runner r, string name)
+    {
+        Rect b = GameObject.Find(name).GetComponent<myButton>().myAdjustedRec;
+        r.Tap(b.center.x, b.center.y);
+        r.Wait(0.1f);
+    }
+
+    /// <summary>Drag control: drags by (dx, dy) GUI pixels a few at a time and holds still before
+    /// letting go, so the drag is not taken for a tap.</summary>
+    public static void Drag(Runner r, float dx, float dy)
+    {
+        int steps = Mathf.Max(1, Mathf.CeilToInt(Mathf.Max(Mathf.Abs(dx), Mathf.Abs(dy)) / 8f));
+        r.Press(400, 400);
+        for (int i = 1; i <= steps; i++) r.Move(400 + dx * i / steps, 400 + dy * i / steps);
+        r.Wait(0.35f);
+        r.Release();
+    }
+
+    /// <summary>Drags until the reticle (the screen middle) is on a point in the range, as a player
+    /// watching the screen does.</summary>
+    public static void AimAt(Runner r, Vector3 point)
+    {
+        for (int i = 0; i < 4; i++)
+        {
+            Transform cam = Camera.main.transform;
+            Vector3 d = cam.InverseTransformDirection(point - cam.position);
+            float yaw = Mathf.Atan2(d.x, d.z) * Mathf.Rad2Deg, pitch = -Mathf.Atan2(d.y, d.z) * Mathf.Rad2Deg;
+            if (Mathf.Abs(yaw) < 0.05f && Mathf.Abs(pitch) < 0.05f) return;
+            // degrees per dragged pixel, as ShooterCam turns the camera
+            float perPixel = 2f / 30f * ControlScript.gShooterCamScript.dragSensitAdj;
+            Drag(r, yaw / perPixel, -pitch / perPixel);
+        }
+    }
+
+    /// <summary>A quick tap away from the buttons, and time for the bullet to land.</summary>
+    public static void Fire(Runner r)
+    {
+        r.Tap(400, 400);
+        r.Wait(0.3f);
+    }
+
+    /// <summary>From tilt to drag control, through the pause menu's controls.</summary>
+    public static void UseDragControl(Runner r)
+    {
+        Button(r, "myPauseButton");
+        r.Tap("CONTROLS");
+        r.Wait(0.1f);
+        r.Tap("CHANGE SCHEME");
+        r.Tap("BACK");
+        r.Wait(0.1f);
+        r.Tap("RETURN TO GAME");
+        r.Wait(1.1f);
+    }
+
+    /// <summary>The middle of a target's face, offset across it (x, y in metres).</summary>
+    public static Vector3 Face(string target, float x = 0, float y = 0)
+    {
+        return GameObject.Find(target).transform.Find("face").position + new Vector3(x, y, 0);
+    }
+}
+
+public class ShootingTests
+{
+    [Fact]
+    public void TiltOrDragAimsATapFiresAndTheButtonsChangeRateZoomAndReload()
+    {
+        Runner r = Range.Open("AK107 PSO", gameLevels.levelHangar);
+        Range.Start(r);
+        WeaponScript w = ControlScript.gCurrWeaponScript;
+        // tilt control: two fingers calibrate, then tilting the phone turns the view
+        r.Execute("tap2 300 400 500 400");
+        r.Execute("tilt 0.2 0.3 -0.93");
+        r.Wait(1f);
+        Vector3 turned = Camera.main.transform.localEulerAngles;
+        Assert.InRange(turned.x, 300, 359);
+        Assert.InRange(turned.y, 2, 60);
+        Assert.Equal(0, Range.Controls.totalBulletsFired);
+
+        // a tap fires one round; in single mode a held finger fires no more
+        r.Execute("tilt 0 0 -1");
+        Shoot.Fire(r);
+        Assert.Equal(1, Range.Controls.totalBulletsFired);
+        Assert.True(r.Shows("AMMO: 29 / 30"));
+        r.Press(400, 400);
+        r.Wait(0.5f);
+        r.Release();
+        Assert.Equal(2, Range.Controls.totalBulletsFired);
+
+        // the rate button: SEMI, FULL, back to SINGLE, its picture following
+        GUITexture rate = GameObject.Find("myChangeRateButton").guiTexture;
+        Shoot.Button(r, "myChangeRateButton");
+        Assert.Equal(eCurrShootMode.SemiMode, w.currShotMode);
+        Assert.Equal("altButtTxtr2", rate.texture.name);
+        Shoot.Button(r, "myChangeRateButton");
+        Assert.Equal(eCurrShootMode.FullMode, w.currShotMode);
+        Assert.Equal("altButtTxtr3", rate.texture.name);
+        // a held finger in full mode keeps firing
+        r.Press(400, 400);
+        r.Wait(0.5f);
+        r.Release();
+        Assert.InRange(Range.Controls.totalBulletsFired, 8, 20);
+        Shoot.Button(r, "myChangeRateButton");
+        Assert.Equal(eCurrShootMode.SingleMode, w.currShotMode);
+
+        // reload (once the weapon has settled) fills the magazine again
+        r.Wait(0.5f);
+        Shoot.Button(r, "myReloadButton");
+        r.Wait(3f);
+        Assert.True(r.Shows("AMMO: 30 / 30"));
+
+        // zoom brings the weapon in and shows the scope
+        Shoot.Button(r, "myZoomButton");
+        r.Wait(0.5f);
+        Assert.True(w.weaponIsNear);
+        Assert.NotNull(r.Find("PSOCross"));
+        Shoot.Button(r, "myZoomButton");
+        r.Wait(0.5f);
+        Assert.False(w.weaponIsNear);
+        Assert.Null(r.Find("PSOCross"));
+
+        // drag control: dragging turns the view
+        Shoot.UseDragControl(r);
+        Assert.Equal(eCurrControlType.JoystickControl, ControlScript.gCurrControlType);
+        float yaw = Camera.main.transform.localEulerAngles.y;
+        Shoot.Drag(r, 150, 0);
+        Assert.InRange(Mathf.DeltaAngle(yaw, Camera.main.transform.localEulerAngles.y), 8, 12);
+    }
+
+    [Fact]
+    public void AHitScoresItsRingShownMultipliedAndTheBackstopCountsAsAMiss()
+    {
+        Runner r = Range.Open("Colt1911");
+        Range.Start(r);
+        Shoot.UseDragControl(r);
+        // the bull's-eye: 10 points, shown times 0.75 (10 m) and rounded
+        Shoot.AimAt(r, Shoot.Face("Target Main", 0, 0.5f - 234f / 512f));
+        Shoot.Fire(r);
+        Assert.Equal(10, ControlScript.curScore);
+        Assert.True(r.Shows("SCORE: 8"));
+        Assert.True(r.Shows("+10"));
+        Assert.NotNull(r.Find("FlyoutNumBcg"));
+        Assert.Single(GUI.lastFrame, d => d.text == "bulletHitGUITexture");
+        AudioSource instructor = GameObject.Find("Soldier").audio;
+        Assert.True(instructor.isPlaying);
+        Assert.StartsWith("clipBullsEye", instructor.clip.name);
+        // 100 px right of it: the fourth ring, 3 points; 13 shows as 10
+        Shoot.AimAt(r, Shoot.Face("Target Main", 100f / 512f, 0.5f - 234f / 512f));
+        Shoot.Fire(r);
+        Assert.Equal(13, ControlScript.curScore);
+        Assert.True(r.Shows("SCORE: 10"));
+        Assert.Equal(2, GUI.lastFrame.Count(d => d.text == "bulletHitGUITexture"));
+        Assert.Equal(2, Range.Controls.consecShotsCount);
+
+        // the backstop: a decal and its sound, no points, the streak gone
+        Shoot.AimAt(r, new Vector3(0, 8, 59.5f));
+        Shoot.Fire(r);
+        Assert.Equal(13, ControlScript.curScore);
+        Assert.Equal(0, Range.Controls.consecShotsCount);
+        Assert.NotNull(GameObject.Find("Backstop/BulletDecal1(Clone)"));
+        Assert.Contains(Engine.Objects, g => g.name == "One shot audio" && g.audio.clip.name == "HitSoundConcrete0");
+    }
+
+    [Fact]
+    public void RingPointsRunFromTenAtTheBullsEyeToNoneOutside225Pixels()
+    {
+        Range.Open("Colt1911");
+        float v = 1 - 234f / 512f;
+        Assert.Equal(10, TargetDefs.GetTargetHitPoints(0.5f, v, scoreTargetTypes.SHORT_RANGE_BASIC));
+        Assert.Equal(5, TargetDefs.GetTargetHitPoints(0.5f + 30f / 512f, v, scoreTargetTypes.SHORT_RANGE_BASIC));
+        Assert.Equal(1, TargetDefs.GetTargetHitPoints(0.5f, v - 224f / 512f, scoreTargetTypes.SHORT_RANGE_BASIC));
+        Assert.Equal(0, TargetDefs.GetTargetHitPoints(0.5f, v - 226f / 512f, scoreTargetTypes.SHORT_RANGE_BASIC));
+        Assert.Equal(0, TargetDefs.GetTargetHitPoints(0.5f, v, scoreTargetTypes.NONE));
+    }
+}
