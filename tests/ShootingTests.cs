@@ -50,6 +50,21 @@ public static class Shoot
         r.Wait(0.3f);
     }
 
+    /// <summary>Waits until a pop-up target comes up and returns it.</summary>
+    public static TargetScript WaitForRaise(Runner r, float seconds = 20)
+    {
+        TargetScript[] all = UnityEngine.Object.FindObjectsOfType(typeof(TargetScript)).Cast<TargetScript>().Where(t => t.changesStateOnHit).ToArray();
+        states[] was = all.Select(t => t.state).ToArray();
+        for (float waited = 0; waited < seconds; waited += 1f / 30)
+        {
+            r.Frames(1);
+            for (int i = 0; i < all.Length; i++)
+                if (all[i].state == states.UP && was[i] != states.UP) return all[i];
+                else was[i] = all[i].state;
+        }
+        throw new TimeoutException("no target came up");
+    }
+
     /// <summary>From tilt to drag control, through the pause menu's controls.</summary>
     public static void UseDragControl(Runner r)
     {
@@ -181,5 +196,96 @@ public class ShootingTests
         Assert.Equal(1, TargetDefs.GetTargetHitPoints(0.5f, v - 224f / 512f, scoreTargetTypes.SHORT_RANGE_BASIC));
         Assert.Equal(0, TargetDefs.GetTargetHitPoints(0.5f, v - 226f / 512f, scoreTargetTypes.SHORT_RANGE_BASIC));
         Assert.Equal(0, TargetDefs.GetTargetHitPoints(0.5f, v, scoreTargetTypes.NONE));
+    }
+
+    [Fact]
+    public void HangarTargetsDropWhenHitComeBackAndTheLastOfTheSetNumberEndsTheRound()
+    {
+        Runner r = Range.Open("MK16 Short Holo Lamp", gameLevels.levelHangar);
+        r.Tap(257, 197);
+        Assert.True(r.Shows("Targets to show: 10"));
+        Range.Start(r);
+        Shoot.UseDragControl(r);
+        TargetScript hit = Shoot.WaitForRaise(r);
+        Shoot.AimAt(r, Shoot.Face(hit.name));
+        Shoot.Fire(r);
+        Assert.True(ControlScript.curScore > 0);
+        r.Wait(0.5f);
+        Assert.Equal(states.DOWN, hit.state);
+        // down below the line of fire until it comes up again
+        Assert.True(hit.transform.Find("face").position.y < 0.2f);
+        while (Shoot.WaitForRaise(r, 40) != hit) { }
+        Assert.Equal(1.5f, hit.transform.Find("face").position.y, 2);
+
+        r.Wait(40f);
+        Assert.Equal(10, Range.Settings.targetsShownCount);
+        Assert.True(Range.Controls.showChallengeEndScreen);
+        Assert.True(r.Shows("Your score: "));
+    }
+
+    [Fact]
+    public void TajikistanTargetMovesAtTheSetSpeedUntilTheTimeRunsOut()
+    {
+        Runner r = Range.Open("MK16 Short Holo Lamp", gameLevels.levelTajikistan);
+        r.Tap(257, 357);
+        Assert.True(r.Shows("Total time: 30 s"));
+        Assert.True(r.Shows("Target speed: 50%"));
+        Range.Start(r);
+        Assert.True(r.Shows("TIME LEFT: 0:29"));
+        // it starts within five seconds; at 50% it covers 2.5 m a second
+        r.Wait(5f);
+        Transform target = GameObject.Find("Target Moving").transform;
+        float fastest = 0;
+        for (int i = 0; i < 30; i++)
+        {
+            float x = target.position.x;
+            r.Frames(1);
+            fastest = Mathf.Max(fastest, Mathf.Abs(target.position.x - x) * 30);
+        }
+        Assert.Equal(2.5f, fastest, 1);
+        r.Wait(25f);
+        Assert.True(r.Shows("Your score: 0"));
+    }
+
+    [Fact]
+    public void RuinsPlanesScoreOneOnTheBodyFiveOnTheHeadMinusTenOnACivilianAndNothingBeside()
+    {
+        UnityEngine.Random.seed = 7;
+        Runner r = Range.Open("MK16 Short Holo Lamp", gameLevels.levelRuins);
+        r.Tap(767, 357);
+        Assert.True(r.Shows("Target raised time: 6.99 s"));
+        Range.Start(r);
+        Shoot.UseDragControl(r);
+        bool head = false, body = false, civilian = false, beside = false;
+        for (int i = 0; i < 30 && !(head && body && civilian && beside); i++)
+        {
+            TargetScript t = Shoot.WaitForRaise(r);
+            bool isCivilian = t.myTerroristPlaneScript.myType == humanTargetTypes.TYPE_CIVILIAN;
+            if (isCivilian && civilian) continue;
+            int before = ControlScript.curScore, points;
+            if (isCivilian) { Shoot.AimAt(r, Shoot.Face(t.name)); points = -10; civilian = true; }
+            else if (!beside) { Shoot.AimAt(r, Shoot.Face(t.name, -0.246f, 0.846f)); points = 0; beside = true; }
+            else if (!head) { Shoot.AimAt(r, Shoot.Face(t.name, 0, 0.612f)); points = 5; head = true; }
+            else { Shoot.AimAt(r, Shoot.Face(t.name)); points = 1; body = true; }
+            Shoot.Fire(r);
+            Assert.Equal(before + points, ControlScript.curScore);
+            Assert.Equal(points == 0 ? states.UP : states.FALLING, t.state);
+        }
+        Assert.True(head && body && civilian && beside);
+    }
+
+    [Fact]
+    public void AfterTwoCiviliansInARowTheNextPlaneIsATerrorist()
+    {
+        Range.Open("MK16 Short Holo Lamp", gameLevels.levelRuins);
+        TerroristPlane plane = (TerroristPlane)UnityEngine.Object.FindObjectOfType(typeof(TerroristPlane));
+        ControlScript.civTargsInRow = 0;
+        while (plane.myType != humanTargetTypes.TYPE_CIVILIAN || ControlScript.civTargsInRow == 0) plane.SetMyType();
+        Assert.Contains(plane.renderer.material.mainTexture, plane.targDefScript.civilianTextures);
+        ControlScript.civTargsInRow = 2;
+        plane.SetMyType();
+        Assert.Equal(humanTargetTypes.TYPE_TERRORIST, plane.myType);
+        Assert.Equal(0, ControlScript.civTargsInRow);
+        Assert.Contains(plane.renderer.material.mainTexture, plane.targDefScript.terroristTextures);
     }
 }
