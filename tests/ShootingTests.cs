@@ -288,4 +288,166 @@ public class ShootingTests
         Assert.Equal(0, ControlScript.civTargsInRow);
         Assert.Contains(plane.renderer.material.mainTexture, plane.targDefScript.terroristTextures);
     }
+
+    [Fact]
+    public void TheDesertsTenthBulletEndsTheRoundWithItsBestScoreStoredPostedAndCounted()
+    {
+        string data = Game.NewData();
+        Game.Start(data);
+        PlayerPrefs.SetInt("OFEnabled", 1);
+        Runner r = Range.Open("Colt1911", data: data);
+        Range.Start(r);
+        Shoot.UseDragControl(r);
+        System.IO.StringWriter log = new System.IO.StringWriter();
+        System.IO.TextWriter err = Console.Error;
+        Console.SetError(log);
+        try
+        {
+            for (int i = 0; i < 9; i++)
+            {
+                Shoot.AimAt(r, Shoot.Face("Target Main", 0, 0.5f - 234f / 512f));
+                Shoot.Fire(r);
+            }
+            Assert.False(Range.Controls.showChallengeEndScreen);
+            Shoot.Fire(r);
+            r.Wait(2f);
+        }
+        finally { Console.SetError(err); }
+        int score = Mathf.RoundToInt(ControlScript.curScore * 0.75f);
+        Assert.True(score > 20);
+        Assert.True(r.Shows("Your score: " + score + "\n New Personal Best Score!"));
+        Assert.Equal(score, PlayerPrefs.GetInt("PersBest_Map0"));
+        Assert.Contains("[Plugin] OF_PostScore_Desert " + score, log.ToString());
+        Assert.Equal(1, PlayerPrefs.GetInt("CloudsScoresUpToDate"));
+        Assert.Equal(10, PlayerPrefs.GetInt("CareerShotsCount"));
+        Assert.InRange(PlayerPrefs.GetInt("CareerHitCount"), 9, 10);
+        Assert.InRange(PlayerPrefs.GetInt("CareerShootTime"), 10, 30);
+    }
+
+    [Fact]
+    public void RestartGoesBackToTheLevelSettingsAndLeaveRangeToTheMap()
+    {
+        Runner r = Range.Open("Colt1911");
+        for (int round = 0; round < 2; round++)
+        {
+            Range.Start(r);
+            for (int i = 0; i < 10; i++) Shoot.Fire(r);
+            r.Wait(2f);
+            Assert.True(r.Shows("Your score: 0"));
+            Assert.False(r.Shows("New Personal Best"));
+            if (round == 0)
+            {
+                r.Tap("RESTART");
+                r.Wait(0.5f);
+                Assert.True(r.Shows("Current distance: 10 m"));
+                Assert.NotNull(r.Find("OK"));
+            }
+        }
+        PlayerPrefs.SetInt("PersBest_Map0", 42);
+        r.Tap("LEAVE RANGE");
+        r.Wait(4f);
+        Assert.Equal("Menu", Application.loadedLevelName);
+        Assert.Equal(menuStates.SR_MAP, Menu.menuState);
+        Assert.True(r.Shows("Personal best: 42"));
+    }
+
+    [Fact]
+    public void MeetingTheOrdersAdvancesTheCareerAndContinueCareerOpensIt()
+    {
+        Runner r = Game.ToIntro();
+        r.Wait(9f);
+        r.Tap("{myButtonAchievStyle}");
+        r.Wait(0.2f);
+        r.Tap("{playButtStyle}");
+        r.Wait(2.5f);
+        Assert.Equal("Colt1911", ControlScript.gCurrWeaponScript.name);
+        Assert.True(r.Shows("YOUR CURRENT ORDERS"));
+        Range.Start(r);
+        Shoot.UseDragControl(r);
+        for (int i = 0; i < 10 && !Range.Controls.showChallengeEndScreen; i++)
+        {
+            Shoot.AimAt(r, Shoot.Face("Target Main", 0, 0.5f - 234f / 512f));
+            Shoot.Fire(r);
+        }
+        // 40 points: the fourth bull's-eye
+        Assert.Equal(40, ControlScript.curScore);
+        Assert.True(r.Shows("Current orders ACCOMPLISHED!"));
+        Assert.Equal(1, PlayerPrefs.GetInt("CareerCurrState"));
+        r.Tap("CONTINUE CAREER");
+        for (int i = 0; i < 300 && Application.loadedLevelName != "Menu"; i++) r.Frames(1);
+        r.Wait(1f);
+        Assert.NotNull(r.Find("CAREER STATS"));
+    }
+
+    [Fact]
+    public void TheCareerAdvancesOnceARoundAndUnlocksTheFactoryThenItsSpecialTargets()
+    {
+        string data = Game.NewData();
+        Game.Start(data);
+        PlayerPrefs.SetInt("CareerCurrState", 4);
+        Runner r = Range.Open("AK74 Cobra", gameLevels.levelHangar, true, data);
+        Range.Start(r);
+        Range.Controls.AdvanceCareer();
+        Range.Controls.AdvanceCareer();
+        Assert.Equal(5, PlayerPrefs.GetInt("CareerCurrState"));
+        Assert.Equal(3, PlayerPrefs.GetInt("Pref_CareerRank"));
+        Assert.Equal(1, PlayerPrefs.GetInt("CareerFactoryUnlocked"));
+        Assert.Equal(0, PlayerPrefs.GetInt("CareerFactorySpecTargsUnlocked"));
+        Assert.True(Range.Controls.AchievementScript.ACH_ENEMY.isDone);
+        r = Range.Open("MK16 Short Holo Lamp", gameLevels.levelRuins, true, data);
+        Assert.Null(GameObject.Find("Targets/Ballistic"));
+        Range.Start(r);
+        Range.Controls.AdvanceCareer();
+        Assert.Equal(6, PlayerPrefs.GetInt("CareerCurrState"));
+        Assert.Equal(1, PlayerPrefs.GetInt("CareerFactorySpecTargsUnlocked"));
+        Range.Open("MK16 Short Holo Lamp", gameLevels.levelRuins, true, data);
+        Assert.NotNull(GameObject.Find("Targets/Ballistic"));
+    }
+
+    [Fact]
+    public void TheBestScoreIsKeptPerRangeAndNotInSandbox()
+    {
+        string data = Game.NewData();
+        Runner r = Range.Open("MK16 Short Holo Lamp", gameLevels.levelRuins, data: data);
+        Range.Start(r);
+        ControlScript.curScore = 7;
+        Range.Controls.scoreMulti = 1.6f;
+        Range.Controls.ShootingDone();
+        Assert.Equal(11, PlayerPrefs.GetInt("PersBest_Map3"));
+        Assert.Equal(0, PlayerPrefs.GetInt("PersBest_Map0") + PlayerPrefs.GetInt("PersBest_Map1") + PlayerPrefs.GetInt("PersBest_Map2"));
+        r = Range.Open("MK16 Short Holo Lamp", gameLevels.levelHangar, data: data);
+        r.Tap("SANDBOX MODE OFF");
+        Assert.True(LevelSettings.isSandbox);
+        Range.Start(r);
+        ControlScript.curScore = 20;
+        Range.Controls.ShootingDone();
+        Assert.False(Range.Controls.madeBestScore);
+        Assert.Equal(0, PlayerPrefs.GetInt("PersBest_Map2"));
+    }
+
+    [Fact]
+    public void ShotsHitsAndRangesCountTowardTheirAchievements()
+    {
+        Runner r = Range.Open("MK16 Short Holo Lamp", gameLevels.levelHangar);
+        Range.Start(r);
+        Achievements a = Range.Controls.AchievementScript;
+        Assert.Equal("001", PlayerPrefs.GetString("Achievement_part_FRdone"));
+        Shoot.UseDragControl(r);
+        TargetScript t = Shoot.WaitForRaise(r);
+        Shoot.AimAt(r, Shoot.Face(t.name, 0, 0.5f - 234f / 512f));
+        Shoot.Fire(r);
+        Assert.Equal(10, ControlScript.curScore);
+        Assert.Equal(1, a.ACH_BULLET_STORM.progress);
+        Assert.Equal(1, PlayerPrefs.GetInt("Achievement_3_pr"));
+        Assert.Equal(1, a.ACH_BULLS_EYE.progress);
+        Assert.Equal(1, a.ACH_BULLS_EYE_MASTERY.progress);
+        Assert.Equal(1, a.ACH_QUICK_REFLEXES.progress);
+        // a miss: the streaks start again, the counts stay
+        Shoot.AimAt(r, new Vector3(0, 8, 59.5f));
+        Shoot.Fire(r);
+        Assert.Equal(2, a.ACH_BULLET_STORM.progress);
+        Assert.Equal(1, a.ACH_BULLS_EYE.progress);
+        Assert.Equal(0, a.ACH_BULLS_EYE_MASTERY.progress);
+        Assert.Equal(0, a.ACH_QUICK_REFLEXES.progress);
+    }
 }
