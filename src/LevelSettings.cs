@@ -771,6 +771,7 @@ public class LevelSettings : MonoBehaviour
 			
 			CtrlScript.PlayClickSound();
 			CtrlScript.showLevelSettings = false;
+			settingsAreLocked = true;
 			// The restart coroutine runs on CtrlScript, so it keeps running even though this
 			// screen stops drawing.
 			CtrlScript.StartCoroutine_Auto(CtrlScript.LevelReStart());		//Reset Level
