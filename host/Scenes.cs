@@ -33,6 +33,8 @@ public static partial class Scenes
         d.isInPackage = package;
         d.familyName = family;
         d.isFamilyToggler = toggler;
+        d.WeaponName = name;
+        d.WeaponNameBasic = name;
         d.WeaponDesc = desc;
         d.WeaponDetailDesc = desc;
         d.WeaponAttachments[0] = attachment;
@@ -55,6 +57,8 @@ public static partial class Scenes
         splash.guiTexture.pixelInset = new Rect(0, 0, Screen.width, Screen.height);
         GameObject bcgModel = Make("WeaponBcgModel", null, typeof(MeshRenderer));
 
+        // the menu object first: its AssetLoading fills the asset table before the weapons start
+        GameObject menu = Make("Menu Controls");
         GameObject weaponsRoot = Make("Weapons");
         Transform w = weaponsRoot.transform;
         Weapon(w, "AK107 PSO", 10, weaponTypes.WEAP_TYPE_ASSAULT_RIFLES, packages.Package1, attachment: "PSO-1", desc: "Assault rifle with a PSO-1 scope.");
@@ -69,7 +73,6 @@ public static partial class Scenes
         Weapon(w, "SVD PSO", 80, weaponTypes.WEAP_TYPE_SNIPER_RIFLES, packages.Package1, attachment: "PSO-1", desc: "Sniper rifle.");
         Weapon(w, "Glock 17", 90, weaponTypes.WEAP_TYPE_HANDGUNS, packages.Package2, desc: "Polymer-framed pistol.");
 
-        GameObject menu = Make("Menu Controls");
         menu.AddComponent<AudioSource>();
         menu.AddComponent<AssetLoading>();
         menu.AddComponent<FontRefs>();
@@ -77,7 +80,7 @@ public static partial class Scenes
         res.splashImage = splash;
         menu.AddComponent<IntroMenu>();
         menu.AddComponent<MenuBarGUI>();
-        menu.AddComponent<Menu>();
+        Menu list = menu.AddComponent<Menu>();
         menu.AddComponent<WeaponInfo>();
         menu.AddComponent<WeaponDetail>().weaponBcgModel = bcgModel;
         WeaponMap map = menu.AddComponent<WeaponMap>();
@@ -96,6 +99,13 @@ public static partial class Scenes
         foreach (string help in new[] { "help_intro", "help_list", "help_info", "help_model", "help_map" })
             Resources.Register("Help Images/" + help, Art.Texture(help));
         Art.FillScene();
+        // the list draws its row styles' images while dragging and under an overlay
+        foreach (FieldInfo f in typeof(Menu).GetFields().Where(f => f.FieldType == typeof(GUIStyle)))
+        {
+            GUIStyle style = (GUIStyle)f.GetValue(list);
+            style.normal.background = Art.Texture(style.name + ".normal");
+            style.active.background = Art.Texture(style.name + ".active");
+        }
     }
 
     static void BuildEmpty()

@@ -13,7 +13,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
+    public class RequireComponent : Attribute { public readonly Type type; public RequireComponent(Type t) { type = t; } }
     [AttributeUsage(AttributeTargets.Class)]
     public class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } }
 
@@ -128,11 +128,11 @@ namespace UnityEngine
             while (stack.Count > 0 && !done)
             {
                 IEnumerator top = stack.Peek();
-                bool more;
-                // as in the engine, an exception ends the coroutine and is logged
-                try { more = top.MoveNext(); }
+                bool moved;
+                // as the engine does: an exception ends the coroutine and is logged
+                try { moved = top.MoveNext(); }
                 catch (Exception e) { Debug.LogException(e); done = true; return; }
-                if (!more) { stack.Pop(); continue; }
+                if (!moved) { stack.Pop(); continue; }
                 object y = top.Current;
                 if (y is WaitForSeconds w) { waitUntil = Time.time + w.seconds; return; }
                 if (y is IEnumerator nested) { stack.Push(nested); continue; }
@@ -260,6 +260,8 @@ namespace UnityEngine
 
         public Component AddComponent(Type t)
         {
+            foreach (RequireComponent req in t.GetCustomAttributes<RequireComponent>(true))
+                if (!GetComponent(req.type)) AddComponent(req.type);
             Component c = (Component)Activator.CreateInstance(t);
             Engine.ApplySerializerDefaults(c);
             AddInternal(c);
@@ -620,6 +622,7 @@ namespace UnityEngine
             Input.BeginFrame();
             foreach (MonoBehaviour mb in Live())
                 if (!mb.started) { mb.started = true; Call(mb, "Start"); }
+            Rigidbody.Simulate(Time.deltaTime);
             foreach (MonoBehaviour mb in Live()) if (mb.started) Call(mb, "Update");
             foreach (Animation a in animations.ToList())
             {
