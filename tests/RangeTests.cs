@@ -4,16 +4,36 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Reaching the range as the map does it (the menu screens are another issue's): the Pers
-/// Data Holder gets the weapon and the range as WeaponMap.LoadSR sets them (or CareerScreen.PressedPlay
-/// for a career task), then "Empty Scene" loads the range additively. A range other than the desert
-/// has its skybox bundle saved in the data folder, as a finished download leaves it.</summary>
+/// <summary>Reaching the range. ThroughMenu goes as a user: the intro's main area, a weapon row's
+/// shoot button, a range on the map. Open takes the map's last step itself, for any weapon and a
+/// career task: the Pers Data Holder gets the weapon and the range as WeaponMap.LoadSR (or
+/// CareerScreen.PressedPlay) sets them, then "Empty Scene" loads the range additively. A range other
+/// than the desert has its skybox bundle saved in the data folder, as a finished download leaves it.</summary>
 public static class Range
 {
-    public static Runner Open(string weapon = "AK107 PSO", gameLevels level = gameLevels.levelDesert, bool career = false, string data = null, float settle = 0f)
+    /// <summary>weaponRow: 0 AK107 PSO, 1 Colt1911, 2 MK16 Short Holo Lamp (the integral ones);
+    /// mapSlot: 0 Desert, 1 Plains, 2 Hangar, 3 Factory.</summary>
+    public static Runner ThroughMenu(int weaponRow, int mapSlot, string data = null)
     {
         Runner r = Game.ToIntro(data);
-        if (settle > 0) r.Wait(settle);
+        if (mapSlot > 0)
+        {
+            gameLevels level = new[] { gameLevels.levelDesert, gameLevels.levelTajikistan, gameLevels.levelHangar, gameLevels.levelRuins }[mapSlot];
+            SaveSkyboxBundle(level);
+            ResourceManager.resourceItems[AssetLoading.GetAssetIdxForName(Scenes.SkyboxRanges[mapSlot])] = resourceState.RES_STATE_PRESENT_BOUGHT;
+        }
+        r.Tap(512, 440);
+        r.Wait(1f);
+        r.Tap(953, 243 + 182 * weaponRow);
+        r.Wait(1.5f);
+        r.Tap(100, 250 + 183 * mapSlot);
+        r.Wait(3f);
+        return r;
+    }
+
+    public static Runner Open(string weapon = "AK107 PSO", gameLevels level = gameLevels.levelDesert, bool career = false, string data = null)
+    {
+        Runner r = Game.ToIntro(data);
         if (level != gameLevels.levelDesert) SaveSkyboxBundle(level);
         PersDataHolder h = GameObject.Find("Pers Data Holder").GetComponent<PersDataHolder>();
         h.selectedWeaponName = weapon;
@@ -23,6 +43,20 @@ public static class Range
         if (career) PlayerPrefs.SetInt("WillOpenCareer", 1);
         Application.LoadLevel("Empty Scene");
         r.Wait(2f);
+        return r;
+    }
+
+    /// <summary>A career task as a user starts it: the career overlay's play button at a saved step.</summary>
+    public static Runner Career(int step)
+    {
+        string data = Game.NewData();
+        Game.Start(data);
+        PlayerPrefs.SetInt("CareerCurrState", step);
+        Runner r = Game.ToIntro(data);
+        r.Tap("{myButtonAchievStyle}");
+        r.Wait(1f);
+        r.Tap("{playButtStyle}");
+        r.Wait(3f);
         return r;
     }
 
@@ -66,7 +100,7 @@ public class RangeTests
     [Fact]
     public void LoadingARangeDrawsTheWeaponPutsTheSkyboxOnAndShowsItsSettings()
     {
-        Runner r = Range.Open("Colt1911");
+        Runner r = Range.ThroughMenu(1, 0);
         Assert.Equal("Firing Range", Application.loadedLevelName);
         Assert.Equal("Desert95/front", RenderSettings.skybox.GetTexture("_FrontTex").name);
         Assert.Equal("Colt1911", ControlScript.gCurrWeaponScript.name);
@@ -79,7 +113,8 @@ public class RangeTests
     [Fact]
     public void AnotherRangeTakesItsSkyboxFromTheSavedBundle()
     {
-        Runner r = Range.Open("G36K", gameLevels.levelHangar);
+        Runner r = Range.ThroughMenu(0, 2);
+        Assert.Equal("AK107 PSO", ControlScript.gCurrWeaponScript.name);
         Assert.Equal("front", RenderSettings.skybox.GetTexture("_FrontTex").name);
         Assert.Same(RenderSettings.skybox.GetTexture("_FrontTex"), Range.Controls.SkyboxPlaneMat.GetTexture("_MainTex"));
         Assert.True(Range.Controls.skyboxesLoaded);
@@ -168,10 +203,8 @@ public class RangeTests
     [Fact]
     public void CareerTaskShowsTheOrdersWithTheStepsValues()
     {
-        string data = Game.NewData();
-        Game.Start(data);
-        PlayerPrefs.SetInt("CareerCurrState", 2);
-        Runner r = Range.Open("MK16 Short Holo Lamp", gameLevels.levelDesert, career: true, data: data);
+        Runner r = Range.Career(2);
+        Assert.Equal("AK107 PSO", ControlScript.gCurrWeaponScript.name);
         Assert.True(r.Shows("YOUR CURRENT ORDERS"));
         Assert.True(r.Shows(CareerTexts.soldierTexts[2]));
         Assert.NotNull(r.Find("Total score multiplier: x 2.50"));
@@ -257,7 +290,8 @@ public class RangeTests
     [Fact]
     public void BackLeavesForTheMapThroughTheEmptyScene()
     {
-        Runner r = Range.Open(settle: 9f);
+        Runner r = Range.ThroughMenu(0, 0);
+        r.Wait(5f);
         r.Tap("BACK");
         r.Wait(0.5f);
         Assert.Equal(1f, ControlScript.levelFadeInAlpha);
@@ -271,10 +305,8 @@ public class RangeTests
     [Fact]
     public void BackFromACareerTaskOpensTheCareer()
     {
-        string data = Game.NewData();
-        Game.Start(data);
-        PlayerPrefs.SetInt("CareerCurrState", 0);
-        Runner r = Range.Open("AK107 PSO", gameLevels.levelDesert, career: true, data: data, settle: 9f);
+        Runner r = Range.Career(0);
+        r.Wait(5f);
         r.Tap("BACK");
         r.Wait(4.5f);
         Assert.Equal("Menu", Application.loadedLevelName);
