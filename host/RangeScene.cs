@@ -7,8 +7,8 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-    // the face images of every range's skybox (Resources "Skyboxes/<range>/<face>", or the saved bundle)
-    public static readonly string[] SkyboxFaces = { "front", "up", "left", "right", "down" };
+    // the face images of a range's skybox, "<range>_<face>" (Resources "Skyboxes/<range>/<image>", or the saved bundle)
+    public static readonly string[] SkyboxFaces = { "front", "top", "left", "right", "bottom" };
     public static readonly string[] SkyboxRanges = { "Desert95", "Tajikistan95", "Hangar95", "Ruins95" };
 
     static string SkyboxName(gameLevels level)
@@ -176,14 +176,15 @@ public static partial class Scenes
         FRLevel fr = Make("Level", null, typeof(FRLevel)).GetComponent<FRLevel>();
         fr.skyboxMaterial = new Material { name = "Skybox" };
         fr.realSkyboxObjectName = SkyboxName(level);
-        fr.skyboxFrontImgName = SkyboxFaces[0];
-        fr.skyboxTopImgName = SkyboxFaces[1];
-        fr.skyboxLeftImgName = SkyboxFaces[2];
-        fr.skyboxRightImgName = SkyboxFaces[3];
-        fr.skyboxBottomImgName = SkyboxFaces[4];
+        string faceOf = fr.realSkyboxObjectName + "_";
+        fr.skyboxFrontImgName = faceOf + SkyboxFaces[0];
+        fr.skyboxTopImgName = faceOf + SkyboxFaces[1];
+        fr.skyboxLeftImgName = faceOf + SkyboxFaces[2];
+        fr.skyboxRightImgName = faceOf + SkyboxFaces[3];
+        fr.skyboxBottomImgName = faceOf + SkyboxFaces[4];
         foreach (string sky in SkyboxRanges)
             foreach (string face in SkyboxFaces)
-                Resources.Register("Skyboxes/" + sky + "/" + face, Art.Texture(sky + "/" + face));
+                Resources.Register("Skyboxes/" + sky + "/" + sky + "_" + face, Art.Texture(sky + "_" + face));
 
         GameObject soldier = At("Soldier", null, new Vector3(-1.5f, 0f, 2f), typeof(Animation), typeof(AudioSource));
         foreach (string clip in new[] { "idleDown", "idleUp", "Yes", "No", "Something" })

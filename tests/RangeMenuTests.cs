@@ -7,7 +7,7 @@ public class RangeMenuTests
 {
     static Runner Paused(string data = null)
     {
-        Runner r = Range.Open(data: data);
+        Runner r = Range.ThroughMenu(0, 0, data);
         Range.Start(r);
         Range.TapButton(r, "myPauseButton");
         return r;

@@ -64,7 +64,7 @@ public static class Range
     {
         string name = level == gameLevels.levelTajikistan ? "Tajikistan95" : level == gameLevels.levelHangar ? "Hangar95" : "Ruins95";
         string manifest = "Material " + name + "\n";
-        foreach (string face in Scenes.SkyboxFaces) manifest += "Texture2D " + face + "\n";
+        foreach (string face in Scenes.SkyboxFaces) manifest += "Texture2D " + name + "_" + face + "\n";
         File.WriteAllText(Path.Combine(Application.persistentDataPath, "A2FR_Resource_" + AssetLoading.GetAssetIdxForName(name) + ".unity3d"), manifest);
     }
 
@@ -102,7 +102,7 @@ public class RangeTests
     {
         Runner r = Range.ThroughMenu(1, 0);
         Assert.Equal("Firing Range", Application.loadedLevelName);
-        Assert.Equal("Desert95/front", RenderSettings.skybox.GetTexture("_FrontTex").name);
+        Assert.Equal("Desert95_front", RenderSettings.skybox.GetTexture("_FrontTex").name);
         Assert.Equal("Colt1911", ControlScript.gCurrWeaponScript.name);
         Assert.NotNull(GameObject.Find("Colt1911"));
         Assert.Null(GameObject.Find("AK107 PSO"));
@@ -115,7 +115,8 @@ public class RangeTests
     {
         Runner r = Range.ThroughMenu(0, 2);
         Assert.Equal("AK107 PSO", ControlScript.gCurrWeaponScript.name);
-        Assert.Equal("front", RenderSettings.skybox.GetTexture("_FrontTex").name);
+        Assert.Equal("Hangar95_front", RenderSettings.skybox.GetTexture("_FrontTex").name);
+        Assert.NotSame(Resources.Load("Skyboxes/Hangar95/Hangar95_front", typeof(Texture2D)), RenderSettings.skybox.GetTexture("_FrontTex"));
         Assert.Same(RenderSettings.skybox.GetTexture("_FrontTex"), Range.Controls.SkyboxPlaneMat.GetTexture("_MainTex"));
         Assert.True(Range.Controls.skyboxesLoaded);
         Assert.NotNull(r.Find("Targets to show: 30"));
