@@ -192,11 +192,7 @@ public class ControlScript : MonoBehaviour {
 			isCareerTask = PersDataHolder.isCareerTask;
 		}
 		if (isCareerTask)
-		{
 			LevelSettings.currCareerStep = PlayerPrefs.GetInt("CareerCurrState", 0);
-			// career orders are fixed, so a sandbox left on from a free round does not carry over
-			LevelSettings.isSandbox = false;
-		}
 		else
 			LevelSettings.currCareerStep = -1;
 	}

@@ -240,6 +240,7 @@ public class RangeTests
         r.Wait(1.2f);
         Assert.True(ControlScript.readyToShoot);
         Assert.False(ControlScript.gameButtonsDisabled);
+        Assert.True(GameObject.Find("myPauseButton").guiTexture.enabled);
         Assert.Equal(0f, Range.Controls.noShootCD);
         Assert.Equal(10, Range.Controls.maxBulletsToUse);
         Assert.Equal(0, ControlScript.curScore);
