@@ -168,7 +168,7 @@ public class RangeTests
     }
 
     [Fact]
-    public void SandboxScoresOnceWithoutLimits()
+    public void SandboxScoresAtOneWithoutLimits()
     {
         Runner r = Range.Open("M4A1", gameLevels.levelTajikistan);
         Range.Slide(r, 1, 45, 30, 120);
@@ -247,6 +247,25 @@ public class RangeTests
         Assert.True(r.Shows("ROUNDS LEFT: 10"));
         Assert.True(r.Shows("Tap anywhere to shoot."));
         Assert.NotNull(r.Find("SCORE: 0"));
+    }
+
+    [Fact]
+    public void ANewRoundResetsScoreBulletsAndHits()
+    {
+        Runner r = Range.Open();
+        Range.Start(r);
+        ControlScript.curScore = 12;
+        ControlScript.targetHitsCount = 3;
+        Range.Controls.totalBulletsFired = 4;
+        Range.Controls.consecGoodShotsCount = 2;
+        Range.TapButton(r, "myPauseButton");
+        r.Tap("RESTART");
+        Range.Start(r);
+        Assert.Equal(0, ControlScript.curScore);
+        Assert.Equal(0, ControlScript.targetHitsCount);
+        Assert.Equal(0, Range.Controls.totalBulletsFired);
+        Assert.Equal(0, Range.Controls.consecGoodShotsCount);
+        Assert.Equal(10, ControlScript.gCurrWeaponScript.ammoRoundsLeft);
     }
 
     [Fact]
