@@ -344,6 +344,8 @@ public class ResourceManager : MonoBehaviour {
 			yield break;
 		}
 		yield return StartCoroutine(ResManagerGetBestStorageIdx());
+		if (bestDataStorageIdx == -1)
+			yield break;
 
 		resDownloadActive = true;
 		

@@ -2,7 +2,8 @@
 // WWW loads file:// paths and http:// URLs. It connects to loopback only: the environment
 // variable WWW_HOSTS maps a URL's host to 127.0.0.1:port ("host=127.0.0.1:port,..."); any other
 // host fails at once with an error, and nothing is sent. A request is finished when it is made, so
-// runs repeat exactly. A stand-in asset bundle is a small text manifest, one asset a line
+// runs repeat exactly; as in the engine, it reports done from the next frame. With the internet
+// not reachable (the host's --offline) http:// fails at once. A stand-in asset bundle is a small text manifest, one asset a line
 // ("Type name"), the first line its main asset; its assets are blank placeholders.
 using System;
 using System.Collections.Generic;
@@ -17,10 +18,11 @@ namespace UnityEngine
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         AssetBundle bundle;
+        readonly int frame = Time.frameCount;
         public string url { get; private set; }
         public string error { get; private set; }
         public byte[] bytes { get; private set; } = new byte[0];
-        public bool isDone { get { return true; } }
+        public bool isDone { get { return Time.frameCount > frame; } }
         public float progress { get { return 1f; } }
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
 
@@ -37,6 +39,7 @@ namespace UnityEngine
                     return;
                 }
                 Uri uri = new Uri(url);
+                if (Application.internetReachability == NetworkReachability.NotReachable) { error = "No Internet connection"; return; }
                 string target = Loopback(uri);
                 if (target == null) { error = "Couldn't resolve host name " + uri.Host + " (only loopback is reachable)"; return; }
                 HttpResponseMessage r = client.GetAsync(uri.Scheme + "://" + target + uri.PathAndQuery).GetAwaiter().GetResult();
