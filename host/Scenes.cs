@@ -47,7 +47,7 @@ public static partial class Scenes
     static void BuildMenu()
     {
         Make("Main Camera", null, typeof(Camera)).tag = "MainCamera";
-        Make("Music Source", null, typeof(AudioSource));
+        Make("Music Source", null, typeof(AudioSource)).audio.loop = true;
         GameObject black = Make("BlackTile", null, typeof(GUITexture));
         black.transform.localScale = Vector3.zero;
         black.guiTexture.pixelInset = new Rect(0, 0, Screen.width, Screen.height);

@@ -856,10 +856,9 @@ public class MenuBarGUI : MonoBehaviour
                             else downloadText = "Assets downloaded: " + ResourceManager.resourcesDownloaded + "/" + ResourceManager.resourceItemsCount;
                         }
                         else downloadText = "Assets downloaded: " + ResourceManager.resourcesDownloaded + "/" + ResourceManager.resourceItemsCount + " (COMPLETE)";
-                        // Colour is reset before the label, so the red applies to nothing drawn
-                        // after this point.
-                        GUI.color = Color.white;
+                        // Colour is reset after the label, so the red applies to the label only.
                         GUI.Label(new Rect(downloadTextPos.x, downloadTextPos.y, 0, 0), downloadText, myDownloadTextStyle);
+                        GUI.color = Color.white;
                     }
                 }
                 else
