@@ -222,6 +222,19 @@ public class OptionsTests
     }
 
     [Fact]
+    public void OnTheDesktopPauseOnlyEndsTheSession()
+    {
+        Runner r = Game.Start(platform: RuntimePlatform.WindowsPlayer);
+        r.Wait(1f);
+        AudioSource music = GameObject.Find("Music Source").audio;
+        using Log log = new Log();
+        r.Execute("pause");
+        Assert.Contains("[Flurry] onEndSession", log.ToString());
+        Assert.True(music.isPlaying);
+        Assert.Equal(1f, Camera.main.rect.width);
+    }
+
+    [Fact]
     public void AResumeAfterMoreThanFiveMinutesReloadsTheMenu()
     {
         Runner r = Game.ToIntro();
