@@ -61,6 +61,7 @@ public class DownloadTests : IDisposable
         using Log log = new Log();
         Runner r = OptionsTests.Options(Game.ToIntro(data));
         Assert.Contains("trying http://downloads.example/A2FR/bundles/ver3/A2FR_DL_test.unity3d", log.ToString());
+        Assert.Contains(".. error:  ", log.ToString());
         Assert.Contains("best storage : 1", log.ToString());
         Assert.True(r.Shows("Downloading assets: ") && r.Shows("/113 (WiFI)"));
         r.Wait(8f);
