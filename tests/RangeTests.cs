@@ -60,12 +60,14 @@ public static class Range
         return r;
     }
 
+    /// <summary>The range's bundle from stubs/storage, saved in the data folder as the download saves it.</summary>
     public static void SaveSkyboxBundle(gameLevels level)
     {
         string name = level == gameLevels.levelTajikistan ? "Tajikistan95" : level == gameLevels.levelHangar ? "Hangar95" : "Ruins95";
-        string manifest = "Material " + name + "\n";
-        foreach (string face in Scenes.SkyboxFaces) manifest += "Texture2D " + name + "_" + face + "\n";
-        File.WriteAllText(Path.Combine(Application.persistentDataPath, "A2FR_Resource_" + AssetLoading.GetAssetIdxForName(name) + ".unity3d"), manifest);
+        string file = "A2FR_Resource_" + AssetLoading.GetAssetIdxForName(name) + ".unity3d";
+        string root = System.AppContext.BaseDirectory;
+        while (!Directory.Exists(Path.Combine(root, "stubs", "storage"))) root = Path.GetDirectoryName(root);
+        File.Copy(Path.Combine(root, "stubs", "storage", "bundles", "ver3", file), Path.Combine(Application.persistentDataPath, file), true);
     }
 
     public static ControlScript Controls { get { return GameObject.Find("Game Controls").GetComponent<ControlScript>(); } }
