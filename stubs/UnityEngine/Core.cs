@@ -128,11 +128,11 @@ namespace UnityEngine
             while (stack.Count > 0 && !done)
             {
                 IEnumerator top = stack.Peek();
-                bool more;
-                // as in the engine, an exception ends the coroutine and is logged
-                try { more = top.MoveNext(); }
+                bool moved;
+                // as the engine does: an exception ends the coroutine and is logged
+                try { moved = top.MoveNext(); }
                 catch (Exception e) { Debug.LogException(e); done = true; return; }
-                if (!more) { stack.Pop(); continue; }
+                if (!moved) { stack.Pop(); continue; }
                 object y = top.Current;
                 if (y is WaitForSeconds w) { waitUntil = Time.time + w.seconds; return; }
                 if (y is IEnumerator nested) { stack.Push(nested); continue; }
