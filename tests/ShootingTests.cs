@@ -90,7 +90,7 @@ public class ShootingTests
     [Fact]
     public void TiltOrDragAimsATapFiresAndTheButtonsChangeRateZoomAndReload()
     {
-        Runner r = Range.Open("AK107 PSO", gameLevels.levelHangar);
+        Runner r = Range.ThroughMenu(0, 2);
         Range.Start(r);
         WeaponScript w = ControlScript.gCurrWeaponScript;
         // tilt control: two fingers calibrate, then tilting the phone turns the view
@@ -155,7 +155,7 @@ public class ShootingTests
     [Fact]
     public void AHitScoresItsRingShownMultipliedAndTheBackstopCountsAsAMiss()
     {
-        Runner r = Range.Open("Colt1911");
+        Runner r = Range.ThroughMenu(1, 0);
         Range.Start(r);
         Shoot.UseDragControl(r);
         // the bull's-eye: 10 points, shown times 0.75 (10 m) and rounded
@@ -201,7 +201,7 @@ public class ShootingTests
     [Fact]
     public void HangarTargetsDropWhenHitComeBackAndTheLastOfTheSetNumberEndsTheRound()
     {
-        Runner r = Range.Open("MK16 Short Holo Lamp", gameLevels.levelHangar);
+        Runner r = Range.ThroughMenu(2, 2);
         r.Tap(257, 197);
         Assert.True(r.Shows("Targets to show: 10"));
         Range.Start(r);
@@ -226,7 +226,7 @@ public class ShootingTests
     [Fact]
     public void TajikistanTargetMovesAtTheSetSpeedUntilTheTimeRunsOut()
     {
-        Runner r = Range.Open("MK16 Short Holo Lamp", gameLevels.levelTajikistan);
+        Runner r = Range.ThroughMenu(2, 1);
         r.Tap(257, 357);
         Assert.True(r.Shows("Total time: 30 s"));
         Assert.True(r.Shows("Target speed: 50%"));
@@ -295,7 +295,7 @@ public class ShootingTests
         string data = Game.NewData();
         Game.Start(data);
         PlayerPrefs.SetInt("OFEnabled", 1);
-        Runner r = Range.Open("Colt1911", data: data);
+        Runner r = Range.ThroughMenu(1, 0, data);
         Range.Start(r);
         Shoot.UseDragControl(r);
         System.IO.StringWriter log = new System.IO.StringWriter();
@@ -327,7 +327,7 @@ public class ShootingTests
     [Fact]
     public void RestartGoesBackToTheLevelSettingsAndLeaveRangeToTheMap()
     {
-        Runner r = Range.Open("Colt1911");
+        Runner r = Range.ThroughMenu(1, 0);
         for (int round = 0; round < 2; round++)
         {
             Range.Start(r);
@@ -428,7 +428,7 @@ public class ShootingTests
     [Fact]
     public void ShotsHitsAndRangesCountTowardTheirAchievements()
     {
-        Runner r = Range.Open("MK16 Short Holo Lamp", gameLevels.levelHangar);
+        Runner r = Range.ThroughMenu(2, 2);
         Range.Start(r);
         Achievements a = Range.Controls.AchievementScript;
         Assert.Equal("001", PlayerPrefs.GetString("Achievement_part_FRdone"));
