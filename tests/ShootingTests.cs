@@ -115,6 +115,7 @@ public class ShootingTests
         // the rate button: SEMI, FULL, back to SINGLE, its picture following
         GUITexture rate = GameObject.Find("myChangeRateButton").guiTexture;
         Shoot.Button(r, "myChangeRateButton");
+        Assert.Equal(2, Range.Controls.totalBulletsFired);
         Assert.Equal(eCurrShootMode.SemiMode, w.currShotMode);
         Assert.Equal("altButtTxtr2", rate.texture.name);
         Shoot.Button(r, "myChangeRateButton");
