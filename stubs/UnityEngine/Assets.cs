@@ -2,7 +2,7 @@
 // (UnityEngine 3.x): textures, materials, shaders, fonts, sound, animation clips, renderers,
 // particle emitters, lens flares, lights, rigidbodies, GUI textures and texts. Nothing is rendered
 // or heard: they keep the state the scripts set and read, and animation clips end on time with
-// their event, which is how the range's targets drop and rise.
+// their event, which is how the range's targets drop and rise (a clip with keys also moves them).
 using System;
 using System.Collections;
 using System.Collections.Generic;
