@@ -168,9 +168,10 @@ public static partial class Scenes
         GameObject cam = At("Main Camera", null, new Vector3(0f, 1.5f, 0f), typeof(Camera));
         cam.tag = "MainCamera";
         cam.AddComponent<ShooterCam>();
-        Make("Reticule", null, typeof(GUITexture)).transform.position = new Vector3(0.5f, 0.5f, 0f);
-        GameObject opticsBcg = Make("OpticsBcg", null, typeof(GUITexture));
-        opticsBcg.guiTexture.pixelInset = new Rect(0, 0, Screen.width, Screen.height);
+        GameObject reticule = Make("Reticule", null, typeof(GUITexture));
+        reticule.transform.position = new Vector3(0.5f, 0.5f, 0f);
+        reticule.transform.localScale = Vector3.zero;   // sized by its pixel inset (ShooterCam)
+        GameObject opticsBcg = FullScreen("OpticsBcg");
         optics.GUIEopticsBcg = opticsBcg.guiTexture;
 
         FRLevel fr = Make("Level", null, typeof(FRLevel)).GetComponent<FRLevel>();

@@ -112,7 +112,8 @@ public class Runner
         foreach (GameObject g in Engine.Objects.Where(g => g.activeInHierarchy))
         {
             GUITexture t = g.guiTexture;
-            if (t && t.enabled) sb.AppendLine("guitexture " + g.name + " \"" + (t.texture ? t.texture.name : "") + "\" " + R(t.GetScreenRect()));
+            Rect sr = t ? t.GetScreenRect() : new Rect();   // screen space is bottom-up; print it as GUI space
+            if (t && t.enabled) sb.AppendLine("guitexture " + g.name + " \"" + (t.texture ? t.texture.name : "") + "\" " + R(new Rect(sr.x, Screen.height - sr.y - sr.height, sr.width, sr.height)));
             GUIText gt = g.guiText;
             if (gt && gt.enabled) sb.AppendLine("guitext " + g.name + " \"" + gt.text + "\"");
         }

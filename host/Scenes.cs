@@ -23,6 +23,14 @@ public static partial class Scenes
         return g;
     }
 
+    // a GUITexture over the whole screen: scale 1 centred in the viewport
+    static GameObject FullScreen(string name)
+    {
+        GameObject g = Make(name, null, typeof(GUITexture));
+        g.transform.position = new Vector3(0.5f, 0.5f, 0f);
+        return g;
+    }
+
     // a menu weapon: "Weapons/<name>" with its WeaponMenuDef
     static WeaponMenuDef Weapon(Transform weapons, string name, int sortIdx, weaponTypes type, packages package,
         string family = "", bool toggler = false, string attachment = "", string desc = "")
@@ -50,11 +58,8 @@ public static partial class Scenes
     {
         Make("Main Camera", null, typeof(Camera)).tag = "MainCamera";
         Make("Music Source", null, typeof(AudioSource)).audio.loop = true;
-        GameObject black = Make("BlackTile", null, typeof(GUITexture));
-        black.transform.localScale = Vector3.zero;
-        black.guiTexture.pixelInset = new Rect(0, 0, Screen.width, Screen.height);
-        GameObject splash = Make("Splash", null, typeof(GUITexture));
-        splash.guiTexture.pixelInset = new Rect(0, 0, Screen.width, Screen.height);
+        FullScreen("BlackTile");
+        GameObject splash = FullScreen("Splash");
         GameObject bcgModel = Make("WeaponBcgModel", null, typeof(MeshRenderer));
 
         // the menu object first: its AssetLoading fills the asset table before the weapons start

@@ -266,11 +266,13 @@ namespace UnityEngine
         public Texture texture;
         public Color color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
         public Rect pixelInset;
-        // the screen rect from the object's viewport position and the pixel inset, as the engine draws it
+        // the screen rect as the engine draws it: the object's scale is a size in viewport units
+        // centred on its viewport position, and the pixel inset is added to that
         public Rect GetScreenRect()
         {
-            Vector3 p = transform.position;
-            return new Rect(p.x * Screen.width + pixelInset.x, p.y * Screen.height + pixelInset.y, pixelInset.width, pixelInset.height);
+            Vector3 p = transform.position, s = transform.localScale;
+            return new Rect((p.x - s.x / 2) * Screen.width + pixelInset.x, (p.y - s.y / 2) * Screen.height + pixelInset.y,
+                s.x * Screen.width + pixelInset.width, s.y * Screen.height + pixelInset.height);
         }
         public bool HitTest(Vector3 screenPos) { return GetScreenRect().Contains(screenPos); }
     }
