@@ -106,6 +106,8 @@ public class Runner
             if (r.alpha <= 0.001f) continue;
             sb.Append(r.kind).Append(' ').Append('"').Append(r.text.Replace("\n", "\\n")).Append("\" ").Append(R(r.rect));
             if (r.alpha < 0.999f) sb.Append(" alpha ").Append(r.alpha.ToString("0.00", CultureInfo.InvariantCulture));
+            if (r.color.r < 0.999f || r.color.g < 0.999f || r.color.b < 0.999f)
+                sb.Append(string.Format(CultureInfo.InvariantCulture, " colour {0:0.00},{1:0.00},{2:0.00}", r.color.r, r.color.g, r.color.b));
             if (!r.enabled) sb.Append(" disabled");
             sb.AppendLine();
         }

@@ -189,6 +189,7 @@ namespace UnityEngine
         public string kind, text;
         public Rect rect;
         public float alpha;
+        public Color color;
         public bool enabled;
         public int depth;
     }
@@ -249,7 +250,7 @@ namespace UnityEngine
         static void Record(string kind, Rect r, string text)
         {
             if (Event.current.type != EventType.Repaint || recording == null) return;
-            recording.Add(new DrawRecord { kind = kind, rect = r, text = text ?? "", alpha = color.a * contentColor.a, enabled = enabled, depth = depth });
+            recording.Add(new DrawRecord { kind = kind, rect = r, text = text ?? "", alpha = color.a * contentColor.a, color = color, enabled = enabled, depth = depth });
         }
         static bool Inside(Rect r, Vector2 p) { return r.Contains(p); }
         static string TextOf(GUIContent c) { return c == null ? "" : c.text; }
