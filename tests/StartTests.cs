@@ -19,4 +19,19 @@ public class StartTests
         Assert.NotNull(r.Find("introBcg"));
         Assert.NotNull(r.Find("{myButtonWeaponsStyle}"));
     }
+
+    [Fact]
+    public void ASecondLaunchGoesStraightToTheIntroWithTheKeptSettings()
+    {
+        string data = Game.NewData();
+        Game.ToIntro(data);
+        PlayerPrefs.SetInt("SFXEnabled", 0);
+        Runner r = Game.Start(data);
+        r.Wait(1f);
+        Assert.Null(r.Find("CONTINUE"));
+        Assert.NotNull(r.Find("introBcg"));
+        Assert.True(ResourceManager.allowDownload);
+        Assert.False(PersDataHolder.SFXEnabled);
+        Assert.True(PersDataHolder.musicEnabled);
+    }
 }
