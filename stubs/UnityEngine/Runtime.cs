@@ -1,6 +1,7 @@
 // Stand-in for the game engine's runtime services (UnityEngine 3.x): game clock, application and
 // platform, persisted preferences, logging, the built game's resources, and the 3.x legacy
-// iPhone classes, which answer as the engine does on Android.
+// iPhone classes, which answer as the engine does on Android; the genuineness check can be asked
+// and never finds the copy genuine (no stand-in passes it).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -140,7 +141,7 @@ namespace UnityEngine
         public static Material skybox;
     }
 
-    // 3.x legacy classes, answering as the engine does on Android.
+    // 3.x legacy classes: reachability as the engine reports it; the genuineness check answers false.
     public static class iPhoneSettings
     {
         public static iPhoneNetworkReachability internetReachability
