@@ -218,6 +218,8 @@ public class MenuTests
         Assert.NotEqual(0f, detail.weaponModel.transform.eulerAngles.y);
         r.Tap(55, 300);  // the field of view slider
         Assert.NotEqual(60f, Camera.main.fieldOfView);
+        r.Tap(100 + 850 / 4f, 725);  // the angle slider, a quarter along: 180 to -180 degrees
+        Assert.True(Quaternion.Angle(Quaternion.Euler(270, 90, 0), detail.weaponModel.transform.rotation) < 1f);
         r.Tap("BASIC SHADING");
         Assert.NotNull(r.Find("ENHANCED"));
         Assert.Equal("Mobile/Bumped Diffuse", detail.weaponModel.renderer.material.shader.name);
@@ -227,6 +229,9 @@ public class MenuTests
         Assert.Equal(60f, Camera.main.fieldOfView);
         Assert.Equal(menuStates.WEAPON_INFO, Menu.menuState);
         Assert.NotNull(r.Find("AK107 PSO"));
+        r.Tap("{myButtonBackStyle}");
+        r.Wait(1f);
+        Assert.Equal(menuStates.WEAPON_LIST, Menu.menuState);
     }
 
     [Fact]
