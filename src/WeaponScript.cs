@@ -1156,7 +1156,7 @@ public class WeaponScript: MonoBehaviour {
                 if (dbgNoGravity)
                     gravityForce = Vector3.zero;
                 else
-                    gravityForce = Vector3.up* cGravity* activeBullets[tmpInt].gravityCoef ;
+                    gravityForce = Vector3.down* cGravity* activeBullets[tmpInt].gravityCoef ;
 				
 
                 // Speed is integrated first and the position then uses the new speed

@@ -200,6 +200,20 @@ public class ShootingTests
     }
 
     [Fact]
+    public void ABulletFallsWithGravityAndSlowsWithAirFriction()
+    {
+        Range.Open("Colt1911");
+        WeaponScript w = ControlScript.gCurrWeaponScript;
+        w.CreateBullet(new Vector3(0, 30, 0), new Vector3(650, 0, 0), 0.05f, -0.0005f, 1f);
+        armaBullet b = w.activeBullets.First(a => a != null && a.updateTimeDelta > 0);
+        w.SimulateBullets(0.05f);
+        w.SimulateBullets(0.05f);
+        // two 0.05 s steps: 9.8066 * 0.05^2 * (1 + 2) below the start
+        Assert.Equal(30 - 0.0735f, b.curPos.y, 3);
+        Assert.InRange(b.curSpeed.x, 600, 645);
+    }
+
+    [Fact]
     public void HangarTargetsDropWhenHitComeBackAndTheLastOfTheSetNumberEndsTheRound()
     {
         Runner r = Range.ThroughMenu(2, 2);
