@@ -24,6 +24,8 @@ public class Runner
     {
         foreach (KeyValuePair<FieldInfo, object> f in launchState) f.Key.SetValue(null, Copy(f.Value));
         Engine.Reset();
+        // the phone held as the game's default tilt calibration expects it (level aim until recalibrated)
+        Input.acceleration = new Vector3(-0.6f, 0f, -0.8f);
         Directory.CreateDirectory(dataFolder);
         Application.persistentDataPath = dataFolder;
         PlayerPrefs.Reload();
