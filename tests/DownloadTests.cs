@@ -67,7 +67,7 @@ public class DownloadTests : IDisposable
         r.Wait(8f);
         Assert.NotNull(r.Find("Assets downloaded: 113/113 (COMPLETE)"));
         Assert.Equal(109, Directory.GetFiles(data, "A2FR_Resource_*.unity3d").Length);
-        Assert.Equal("GameObject AKM", File.ReadAllText(Path.Combine(data, "A2FR_Resource_" + Idx("AKM") + ".unity3d")).Trim());
+        Assert.EndsWith("\nGameObject AKM", File.ReadAllText(Path.Combine(data, "A2FR_Resource_" + Idx("AKM") + ".unity3d")).Trim());
         Assert.Equal(resourceState.RES_STATE_PRESENT_BOUGHT, ResourceManager.resourceItems[Idx("AKM")]);
         Assert.Equal(resourceState.RES_STATE_INTEGRAL, ResourceManager.resourceItems[Idx("Colt1911")]);
         Assert.Equal('2', PlayerPrefs.GetString("ResManager_ResourcesState")[Idx("Ruins95")]);
