@@ -4,8 +4,8 @@
 // host fails at once with an error, and nothing is sent. A request is finished when it is made, so
 // runs repeat exactly; as in the engine, it reports done from the next frame. With the internet
 // not reachable (the host's --offline) http:// fails at once. A stand-in asset bundle is a small
-// text manifest, one asset a line ("Type name"), the first line its main asset; its assets are
-// blank placeholders.
+// text manifest, one asset a line ("Type name"; "#" starts a comment line), the first its main
+// asset; its assets are blank placeholders.
 using System;
 using System.Collections.Generic;
 using System.IO;
