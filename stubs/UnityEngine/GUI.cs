@@ -240,8 +240,6 @@ namespace UnityEngine
                 }
                 current = null;
                 if (repaint) lastFrame = recording;
-                if (e.type == EventType.MouseUp || (e.type == EventType.Used && Input.events.Last() == e && !Input.GetMouseButton(0)))
-                    hotSlider = null;
             }
             if (!Input.GetMouseButton(0)) { pressAt = null; hotSlider = null; }
             Event.current = new Event { type = EventType.Repaint };
@@ -336,7 +334,7 @@ namespace UnityEngine
         static float Slider(Rect r, float value, float start, float end, bool horizontal)
         {
             Event e = Event.current;
-            string id = (current != null ? current.GetInstanceHash() : 0) + ":" + (controlIndex++);
+            string id = System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(current) + ":" + (controlIndex++);
             Record(horizontal ? "hslider" : "vslider", r, value.ToString("0.###", System.Globalization.CultureInfo.InvariantCulture));
             if (!enabled) return value;
             if (e.type == EventType.MouseDown && Inside(r, e.mousePosition)) hotSlider = id;
@@ -352,10 +350,5 @@ namespace UnityEngine
     public static class GUIUtility
     {
         public static int hotControl;
-    }
-
-    internal static class GuiIds
-    {
-        internal static int GetInstanceHash(this Object o) { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(o); }
     }
 }
