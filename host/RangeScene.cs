@@ -168,6 +168,7 @@ public static partial class Scenes
         GameObject cam = At("Main Camera", null, new Vector3(0f, 1.5f, 0f), typeof(Camera));
         cam.tag = "MainCamera";
         cam.AddComponent<ShooterCam>();
+        Make("Music Source", null, typeof(AudioSource)).audio.loop = true;
         GameObject reticule = Make("Reticule", null, typeof(GUITexture));
         reticule.transform.position = new Vector3(0.5f, 0.5f, 0f);
         reticule.transform.localScale = Vector3.zero;   // sized by its pixel inset (ShooterCam)

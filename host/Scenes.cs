@@ -56,11 +56,12 @@ public static partial class Scenes
 
     static void BuildMenu()
     {
-        Make("Main Camera", null, typeof(Camera)).tag = "MainCamera";
+        // the camera looks along +z at the 3D preview (WeaponDetail places it at z -9.85), the background behind it
+        At("Main Camera", null, new Vector3(0f, 0.985f, -10.5f), typeof(Camera)).tag = "MainCamera";
         Make("Music Source", null, typeof(AudioSource)).audio.loop = true;
         FullScreen("BlackTile");
         GameObject splash = FullScreen("Splash");
-        GameObject bcgModel = Make("WeaponBcgModel", null, typeof(MeshRenderer));
+        GameObject bcgModel = At("WeaponBcgModel", null, new Vector3(0f, 0.985f, -9f), typeof(MeshRenderer));
 
         // the menu object first: its AssetLoading fills the asset table before the weapons start
         GameObject menu = Make("Menu Controls");

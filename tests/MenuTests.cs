@@ -211,6 +211,8 @@ public class MenuTests
         WeaponDetail detail = GameObject.Find("Menu Controls").GetComponent<WeaponDetail>();
         Assert.Equal(menuStates.WEAPON_PREVIEW, Menu.menuState);
         Assert.Equal(new Vector3(0, 0.985f, -9.85f), detail.weaponModel.transform.position);
+        Vector3 view = Camera.main.WorldToViewportPoint(detail.weaponModel.transform.position);
+        Assert.True(view.z > 0 && view.x > 0 && view.x < 1 && view.y > 0 && view.y < 1);
         r.Press(600, 300);
         r.Move(700, 300);
         r.Move(800, 300);

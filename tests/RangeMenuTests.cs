@@ -59,9 +59,12 @@ public class RangeMenuTests
     public void SettingsToggleStoreAndApply()
     {
         Runner r = Paused();
+        AudioSource music = GameObject.Find("Music Source").audio;
+        Assert.True(music.isPlaying);
         r.Tap("SETTINGS");
         r.Tap("SFX: ON");
         r.Tap("MUSIC: ON");
+        Assert.False(music.isPlaying);
         Assert.Equal(0, PlayerPrefs.GetInt("SFXEnabled"));
         Assert.Equal(0, PlayerPrefs.GetInt("musicEnabled"));
         Assert.NotNull(r.Find("SFX: OFF"));
