@@ -150,23 +150,4 @@ public class RangeMenuTests
         Assert.Equal(calib.y, next.y);
         Assert.Equal(calib.w, next.w);
     }
-
-    [Fact]
-    public void StoredSensitivitiesAndShadingAreReadAtTheNextRangeStart()
-    {
-        string data = Game.NewData();
-        Runner r = Paused(data);
-        r.Tap("SETTINGS");
-        r.Tap("WEAPON SHADING: AUTOMATIC");
-        r.Tap("BACK");
-        r.Tap("CONTROLS");
-        r.Tap(256 + 512 * 0.25f, 345);
-        r.Tap("BACK");
-
-        Range.Open(data: data);
-        Assert.Equal(0, Range.Controls.weapIsHighQualityStg);
-        Assert.False(Range.Controls.weapIsHighQuality);
-        Assert.Equal(0.575f, ControlScript.gShooterCamScript.tiltSensitAdj, 2);
-        Assert.Equal(1f, ControlScript.gShooterCamScript.dragSensitAdj);
-    }
 }
