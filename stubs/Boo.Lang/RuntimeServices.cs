@@ -13,7 +13,6 @@ namespace Boo.Lang.Runtime
     {
         // a string and a value give their concatenation as a string
         public static string op_Addition(string left, object right) { return left + Text(right); }
-        public static string op_Addition(object left, string right) { return Text(left) + right; }
         public static string op_Addition(string left, string right) { return left + right; }
 
         static string Text(object v)

@@ -1,6 +1,6 @@
 // Stand-in for the game engine's assets and the components that show or play them
 // (UnityEngine 3.x): textures, materials, shaders, fonts, sound, animation clips, renderers,
-// particle emitters, lens flares, lights, rigidbodies, GUI textures and texts. Nothing is rendered
+// particle emitters, lens flares, rigidbodies, GUI textures and texts. Nothing is rendered
 // or heard: they keep the state the scripts set and read, and animation clips end on time with
 // their event, which is how the range's targets drop and rise (a clip with keys also moves them).
 using System;
@@ -10,10 +10,10 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
-    public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
+    public enum WrapMode { Once = 1, Loop = 2 }
+    public enum PlayMode { StopSameLayer = 0 }
 
-    public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, PVRTC_RGB2 = 30, PVRTC_RGBA2 = 31, PVRTC_RGB4 = 32, PVRTC_RGBA4 = 33 }
+    public enum TextureFormat { PVRTC_RGB4 = 32 }
 
     public class Texture : Object
     {
@@ -36,7 +36,6 @@ namespace UnityEngine
         {
             if (x >= 0 && y >= 0 && x < width && y < height) Pixels[y * width + x] = c;
         }
-        public void Apply() { }
         internal override Object CloneAsset()
         {
             Texture2D t = (Texture2D)base.CloneAsset();
@@ -58,19 +57,12 @@ namespace UnityEngine
         public Shader shader;
         public Color color = Color.white;
         public Material() { }
-        public Material(Shader shader) { this.shader = shader; }
         public Material(Material source) { shader = source.shader; color = source.color; name = source.name; foreach (var kv in source.textures) textures[kv.Key] = kv.Value; }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-        public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-        public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
         public void SetTexture(string prop, Texture t) { textures[prop] = t; }
         public Texture GetTexture(string prop) { return textures.TryGetValue(prop, out Texture t) ? t : null; }
         public void SetTextureOffset(string prop, Vector2 v) { offsets[prop] = v; }
-        public Vector2 GetTextureOffset(string prop) { return offsets.TryGetValue(prop, out Vector2 v) ? v : Vector2.zero; }
         public void SetTextureScale(string prop, Vector2 v) { scales[prop] = v; }
-        public Vector2 GetTextureScale(string prop) { return scales.TryGetValue(prop, out Vector2 v) ? v : Vector2.one; }
-        public void SetColor(string prop, Color c) { if (prop == "_Color") color = c; }
-        public void SetFloat(string prop, float v) { }
         internal override Object CloneAsset() { return new Material(this); }
     }
 
@@ -84,18 +76,13 @@ namespace UnityEngine
         public float length = 1f;
     }
 
-    public class TextAsset : Object
-    {
-        public string text = "";
-    }
-
     public class AudioSource : Behaviour
     {
         float playUntil = -1f;
         bool paused;
         public AudioClip clip;
-        public float volume = 1f, pitch = 1f;
-        public bool loop, mute, playOnAwake = true;
+        public float volume = 1f;
+        public bool loop;
         public bool isPlaying { get { return !paused && playUntil >= 0 && (loop || Time.realtimeSinceStartup < playUntil); } }
         public void Play()
         {
@@ -105,7 +92,6 @@ namespace UnityEngine
         public void Stop() { playUntil = -1f; paused = false; }
         public void Pause() { if (isPlaying) paused = true; }
         public void PlayOneShot(AudioClip c) { }
-        public void PlayOneShot(AudioClip c, float volumeScale) { }
     }
 
     public class AnimationClip : Object
@@ -136,18 +122,15 @@ namespace UnityEngine
     {
         public string name;
         public AnimationClip clip;
-        public float speed = 1f, time, weight;
+        public float speed = 1f, time;
         public bool enabled;
         public WrapMode wrapMode;
-        public float length { get { return clip.length; } }
     }
 
     public class Animation : Behaviour, IEnumerable
     {
         readonly List<AnimationState> states = new List<AnimationState>();
         public AnimationClip clip;
-        public bool playAutomatically = true;
-        public WrapMode wrapMode;
 
         public void AddClip(AnimationClip c, string name)
         {
@@ -158,9 +141,7 @@ namespace UnityEngine
         public AnimationState this[string name] { get { return states.FirstOrDefault(s => s.name == name); } }
         public IEnumerator GetEnumerator() { return states.ToList().GetEnumerator(); }
         public bool isPlaying { get { return states.Any(s => s.enabled); } }
-        public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
 
-        public bool Play() { return clip != null && Play(states.First(s => s.clip == clip).name); }
         public bool Play(string name) { return Play(name, PlayMode.StopSameLayer); }
         public bool Play(string name, PlayMode mode)
         {
@@ -172,9 +153,7 @@ namespace UnityEngine
             Engine.animations.Add(this);
             return true;
         }
-        public void CrossFade(string name) { Play(name); }
         public void CrossFade(string name, float fadeLength) { Play(name); }
-        public void Stop() { foreach (AnimationState s in states) s.enabled = false; }
         public void Stop(string name) { AnimationState s = this[name]; if (s != null) s.enabled = false; }
 
         // advances the playing clip; at its end it sends the clip's event and stops, or loops
@@ -196,7 +175,6 @@ namespace UnityEngine
     {
         Material[] mats = new Material[0];
         public bool enabled = true;
-        public bool castShadows, receiveShadows;
         public Bounds bounds = new Bounds(Vector3.zero, Vector3.one);
         public Material material
         {
@@ -207,44 +185,27 @@ namespace UnityEngine
             }
             set { if (mats.Length == 0) mats = new[] { value }; else mats[0] = value; }
         }
-        public Material sharedMaterial { get { return material; } set { material = value; } }
         public Material[] materials { get { return mats; } set { mats = value ?? new Material[0]; } }
-        public Material[] sharedMaterials { get { return mats; } set { materials = value; } }
     }
     public class MeshRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer { }
-    public class ParticleRenderer : Renderer { }
 
     public class ParticleEmitter : Component
     {
         public bool emit;
-        public bool enabled = true;
-        public float minSize, maxSize, minEnergy, maxEnergy, minEmission, maxEmission;
-        public int particleCount;
-        public void Emit() { particleCount++; }
-        public void Emit(int count) { particleCount += count; }
-        public void ClearParticles() { particleCount = 0; }
     }
 
     public class LensFlare : Behaviour
     {
         public float brightness = 1f;
-        public Color color = Color.white;
-    }
-
-    public class Light : Behaviour
-    {
-        public float intensity = 1f, range = 10f;
-        public Color color = Color.white;
     }
 
     public class Rigidbody : Component
     {
-        public Vector3 velocity, angularVelocity;
-        public float mass = 1f, drag, angularDrag = 0.05f;
-        public bool useGravity = true, isKinematic;
+        public Vector3 velocity;
+        public float mass = 1f;
+        public bool isKinematic;
         public void AddForce(Vector3 force) { velocity += force / mass * Time.deltaTime; }
-        public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
         // the engine's physics step, as far as the stand-in goes: each body moves by its velocity
         // (no gravity, drag or contacts)
         internal static void Simulate(float dt)
@@ -264,7 +225,6 @@ namespace UnityEngine
     public class GUITexture : GUIElement
     {
         public Texture texture;
-        public Color color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
         public Rect pixelInset;
         // the screen rect as the engine draws it: the object's scale is a size in viewport units
         // centred on its viewport position, and the pixel inset is added to that
@@ -274,17 +234,10 @@ namespace UnityEngine
             return new Rect((p.x - s.x / 2) * Screen.width + pixelInset.x, (p.y - s.y / 2) * Screen.height + pixelInset.y,
                 s.x * Screen.width + pixelInset.width, s.y * Screen.height + pixelInset.height);
         }
-        public bool HitTest(Vector3 screenPos) { return GetScreenRect().Contains(screenPos); }
     }
 
     public class GUIText : GUIElement
     {
         public string text = "";
-        public Font font;
-        public Material material;
-        public Vector2 pixelOffset;
-        public TextAnchor anchor;
-        public TextAlignment alignment;
     }
-    public enum TextAlignment { Left, Center, Right }
 }

@@ -43,7 +43,6 @@ namespace UnityEngine
             if (!obj) return;
             Engine.pendingDestroys.Add(new KeyValuePair<float, Object>(Time.time + t, obj));
         }
-        public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object obj)
         {
             GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
@@ -72,30 +71,15 @@ namespace UnityEngine
         public GameObject gameObject { get { return go; } }
         public Transform transform { get { return go.transform; } }
         public override string name { get { return go.name; } set { go.name = value; } }
-        public string tag { get { return go.tag; } set { go.tag = value; } }
         public Renderer renderer { get { return go.renderer; } }
         public AudioSource audio { get { return go.audio; } }
         public GUITexture guiTexture { get { return go.guiTexture; } }
-        public GUIText guiText { get { return go.guiText; } }
         public Animation animation { get { return go.animation; } }
         public Camera camera { get { return go.camera; } }
         public ParticleEmitter particleEmitter { get { return go.particleEmitter; } }
-        public Collider collider { get { return go.collider; } }
-        public Rigidbody rigidbody { get { return go.rigidbody; } }
-        public Light light { get { return go.light; } }
 
         public Component GetComponent(Type t) { return go.GetComponent(t); }
         public T GetComponent<T>() where T : Component { return go.GetComponent<T>(); }
-        public Component GetComponentInChildren(Type t) { return go.GetComponentInChildren(t); }
-        public Component[] GetComponentsInChildren(Type t) { return go.GetComponentsInChildren(t); }
-        public bool CompareTag(string t) { return go.tag == t; }
-        public void SendMessage(string m) { go.SendMessage(m); }
-        public void SendMessage(string m, object v) { go.SendMessage(m, v); }
-        public void SendMessage(string m, object v, SendMessageOptions o) { go.SendMessage(m, v, o); }
-        public void BroadcastMessage(string m) { go.BroadcastMessage(m); }
-        public void BroadcastMessage(string m, object v) { go.BroadcastMessage(m, v); }
-        public void BroadcastMessage(string m, SendMessageOptions o) { go.BroadcastMessage(m, o); }
-        public void BroadcastMessage(string m, object v, SendMessageOptions o) { go.BroadcastMessage(m, v, o); }
     }
 
     public class Behaviour : Component
@@ -110,7 +94,6 @@ namespace UnityEngine
         internal float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-    public class WaitForEndOfFrame : YieldInstruction { }
 
     public class Coroutine : YieldInstruction
     {
@@ -190,9 +173,6 @@ namespace UnityEngine
         {
             invokes.Add(new KeyValuePair<float, string>(Time.time + time, methodName));
         }
-        public void CancelInvoke() { invokes.Clear(); }
-        public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.Value == methodName); }
-        public bool IsInvoking(string methodName) { return invokes.Any(i => i.Value == methodName); }
     }
 
     public class GameObject : Object
@@ -221,9 +201,7 @@ namespace UnityEngine
         public Animation animation { get { return GetComponent<Animation>(); } }
         public Camera camera { get { return GetComponent<Camera>(); } }
         public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
-        public Collider collider { get { return GetComponent<Collider>(); } }
         public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-        public Light light { get { return GetComponent<Light>(); } }
         public GameObject gameObject { get { return this; } }
 
         public bool active
@@ -269,22 +247,15 @@ namespace UnityEngine
             return c;
         }
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-        public Component AddComponent(string className) { return AddComponent(Engine.FindType(className)); }
         internal void AddInternal(Component c) { c.go = this; components.Add(c); }
 
         public Component GetComponent(Type t) { return components.FirstOrDefault(c => t.IsInstanceOfType(c) && c); }
         public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
-        public Component GetComponent(string typeName) { return components.FirstOrDefault(c => c.GetType().Name == typeName && c); }
         public Component[] GetComponents(Type t) { return components.Where(c => t.IsInstanceOfType(c) && c).ToArray(); }
-        public Component GetComponentInChildren(Type t)
-        {
-            return Hierarchy().Where(g => g.activeInHierarchy).Select(g => g.GetComponent(t)).FirstOrDefault(c => c);
-        }
         public Component[] GetComponentsInChildren(Type t)
         {
             return Hierarchy().SelectMany(g => g.GetComponents(t)).ToArray();
         }
-        public bool CompareTag(string t) { return tag == t; }
 
         public static GameObject Find(string name)
         {
@@ -301,17 +272,7 @@ namespace UnityEngine
             }
             return Engine.objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
-        public static GameObject FindWithTag(string tag)
-        {
-            return Engine.objects.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
-        }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Engine.objects.Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
-        }
 
-        public void SendMessage(string m) { SendMessage(m, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string m, object v) { SendMessage(m, v, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string m, object v, SendMessageOptions o)
         {
             if (!Engine.Send(new[] { this }, m, v) && o == SendMessageOptions.RequireReceiver)
@@ -342,8 +303,6 @@ namespace UnityEngine
             if (p != null) p.children.Add(this);
         }
         public Transform root { get { Transform t = this; while (t.parentT != null) t = t.parentT; return t; } }
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int i) { return children[i]; }
         public Transform Find(string path)
         {
             Transform t = this;
@@ -571,10 +530,6 @@ namespace UnityEngine
                 m = b.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                     .Where(x => x.Name == name && x.GetParameters().Length <= 1).OrderBy(x => x.GetParameters().Length).FirstOrDefault();
             return methodCache[(t, name)] = m;
-        }
-        internal static Type FindType(string name)
-        {
-            return AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null);
         }
 
         // Calls a message on a behaviour; a method returning IEnumerator starts as a coroutine.

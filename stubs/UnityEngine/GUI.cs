@@ -8,11 +8,9 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-    public enum KeyCode { None = 0, Escape = 27, Menu = 319 }
-    public enum EventType { MouseDown, MouseUp, MouseMove, MouseDrag, KeyDown, KeyUp, ScrollWheel, Repaint, Layout, Used = 12 }
-    public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+    public enum KeyCode { Escape = 27, Menu = 319 }
+    public enum EventType { MouseDown, MouseUp, MouseDrag, Repaint, Used = 12 }
+    public enum ScaleMode { StretchToFill }
 
     public struct Touch
     {
@@ -36,7 +34,6 @@ namespace UnityEngine
 
         public static Vector3 acceleration = new Vector3(0, 0, -1);
         public static Touch[] touches { get; private set; } = new Touch[0];
-        public static int touchCount { get { return touches.Length; } }
         public static Vector3 mousePosition { get; private set; }
 
         /// <summary>The host's pointer (finger 0 is also the mouse): a GUI point, or null when up.</summary>
@@ -81,8 +78,6 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) { return keys.Contains(key); }
         public static bool GetMouseButton(int button) { return button == 0 && before[0].HasValue; }
-        public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
-        public static bool GetMouseButtonUp(int button) { return button == 0 && mouseUp; }
         public static bool GetButton(string name) { return name == "Fire1" && GetMouseButton(0); }
         public static bool GetButtonDown(string name) { return name == "Fire1" && mouseDown; }
         public static bool GetButtonUp(string name) { return name == "Fire1" && mouseUp; }
@@ -110,11 +105,8 @@ namespace UnityEngine
         public static readonly GUIContent none = new GUIContent("");
         public string text = "";
         public Texture image;
-        public string tooltip = "";
         public GUIContent() { }
         public GUIContent(string text) { this.text = text; }
-        public GUIContent(Texture image) { this.image = image; }
-        public GUIContent(string text, Texture image) { this.text = text; this.image = image; }
     }
 
     [Serializable]
@@ -129,32 +121,20 @@ namespace UnityEngine
     public class GUIStyleState
     {
         public Texture2D background;
-        public Color textColor = Color.black;
     }
 
     [Serializable]
     public class GUIStyle
     {
-        public static GUIStyle none { get { return new GUIStyle(); } }
         public string name = "";
         public Font font;
         public int fontSize;
-        public FontStyle fontStyle;
-        public TextAnchor alignment;
         public bool wordWrap;
         public float fixedWidth, fixedHeight;
-        public GUIStyleState normal = new GUIStyleState(), hover = new GUIStyleState(), active = new GUIStyleState(),
-            onNormal = new GUIStyleState(), onHover = new GUIStyleState(), onActive = new GUIStyleState(), focused = new GUIStyleState();
-        public RectOffset padding = new RectOffset(), margin = new RectOffset(), border = new RectOffset(), overflow = new RectOffset();
-        public Vector2 contentOffset;
+        public GUIStyleState normal = new GUIStyleState(), active = new GUIStyleState();
+        public RectOffset padding = new RectOffset();
 
         public GUIStyle() { }
-        public GUIStyle(GUIStyle other)
-        {
-            name = other.name; font = other.font; fontSize = other.fontSize; fontStyle = other.fontStyle;
-            alignment = other.alignment; wordWrap = other.wordWrap; fixedWidth = other.fixedWidth; fixedHeight = other.fixedHeight;
-            normal = other.normal; hover = other.hover; active = other.active; padding = other.padding; margin = other.margin;
-        }
 
         // an estimate from the font size: characters about half as wide as the line is high
         int Size { get { return fontSize > 0 ? fontSize : font != null && font.size > 0 ? font.size : 16; } }
@@ -177,10 +157,7 @@ namespace UnityEngine
 
     public class GUISkin : Object
     {
-        public Font font;
-        public GUIStyle box = new GUIStyle(), label = new GUIStyle(), button = new GUIStyle(), toggle = new GUIStyle(),
-            textField = new GUIStyle(), horizontalSlider = new GUIStyle(), horizontalSliderThumb = new GUIStyle(),
-            verticalSlider = new GUIStyle(), verticalSliderThumb = new GUIStyle(), window = new GUIStyle();
+        public GUIStyle label = new GUIStyle(), button = new GUIStyle();
     }
 
     /// <summary>What a Repaint drew: the host prints these.</summary>
@@ -208,7 +185,6 @@ namespace UnityEngine
         public static Color backgroundColor = Color.white;
         public static bool enabled = true;
         public static bool changed;
-        public static Matrix4x4 matrix = Matrix4x4.identity;
         public static GUISkin skin { get { return currentSkin ?? defaultSkin; } set { currentSkin = value; } }
         public static int depth { get { return current != null ? current.guiDepth : 0; } set { if (current != null) current.guiDepth = value; } }
 
@@ -262,14 +238,8 @@ namespace UnityEngine
 
         public static void Label(Rect r, string text) { Record("label", r, text); }
         public static void Label(Rect r, string text, GUIStyle style) { Record("label", r, text); }
-        public static void Label(Rect r, Texture image) { Record("label", r, "[" + (image ? image.name : "null") + "]"); }
-        public static void Label(Rect r, Texture image, GUIStyle style) { Label(r, image); }
-        public static void Label(Rect r, GUIContent c) { Record("label", r, TextOf(c)); }
-        public static void Label(Rect r, GUIContent c, GUIStyle style) { Record("label", r, TextOf(c)); }
-        public static void Box(Rect r, string text) { Record("box", r, text); }
 
         public static void DrawTexture(Rect r, Texture image) { DrawTexture(r, image, ScaleMode.StretchToFill, true); }
-        public static void DrawTexture(Rect r, Texture image, ScaleMode mode) { DrawTexture(r, image, mode, true); }
         public static void DrawTexture(Rect r, Texture image, ScaleMode mode, bool alphaBlend)
         {
             if (!image)
@@ -282,9 +252,6 @@ namespace UnityEngine
 
         public static bool Button(Rect r, string text) { return Button(r, new GUIContent(text), skin.button); }
         public static bool Button(Rect r, string text, GUIStyle style) { return Button(r, new GUIContent(text), style); }
-        public static bool Button(Rect r, Texture image) { return Button(r, new GUIContent(image), skin.button); }
-        public static bool Button(Rect r, Texture image, GUIStyle style) { return Button(r, new GUIContent(image), style); }
-        public static bool Button(Rect r, GUIContent c) { return Button(r, c, skin.button); }
         public static bool Button(Rect r, GUIContent c, GUIStyle style)
         {
             Event e = Event.current;
@@ -299,10 +266,6 @@ namespace UnityEngine
             return false;
         }
 
-        public static bool RepeatButton(Rect r, string text) { return RepeatButton(r, new GUIContent(text), skin.button); }
-        public static bool RepeatButton(Rect r, GUIContent c) { return RepeatButton(r, c, skin.button); }
-        public static bool RepeatButton(Rect r, string text, GUIStyle style) { return RepeatButton(r, new GUIContent(text), style); }
-        public static bool RepeatButton(Rect r, Texture image, GUIStyle style) { return RepeatButton(r, new GUIContent(image), style); }
         public static bool RepeatButton(Rect r, GUIContent c, GUIStyle style)
         {
             Event e = Event.current;
@@ -319,15 +282,7 @@ namespace UnityEngine
         {
             return Slider(r, value, left, right, true);
         }
-        public static float HorizontalSlider(Rect r, float value, float left, float right, GUIStyle slider, GUIStyle thumb)
-        {
-            return Slider(r, value, left, right, true);
-        }
         public static float VerticalSlider(Rect r, float value, float top, float bottom)
-        {
-            return Slider(r, value, top, bottom, false);
-        }
-        public static float VerticalSlider(Rect r, float value, float top, float bottom, GUIStyle slider, GUIStyle thumb)
         {
             return Slider(r, value, top, bottom, false);
         }
@@ -345,10 +300,5 @@ namespace UnityEngine
             if (v != value) changed = true;
             return v;
         }
-    }
-
-    public static class GUIUtility
-    {
-        public static int hotControl;
     }
 }

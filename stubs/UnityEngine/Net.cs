@@ -24,7 +24,6 @@ namespace UnityEngine
         public string error { get; private set; }
         public byte[] bytes { get; private set; } = new byte[0];
         public bool isDone { get { return Time.frameCount > frame; } }
-        public float progress { get { return 1f; } }
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
 
         public WWW(string url)
@@ -111,7 +110,6 @@ namespace UnityEngine
         }
 
         public Object Load(string name) { return assets.FirstOrDefault(a => a.name == name); }
-        public Object Load(string name, Type type) { return assets.FirstOrDefault(a => a.name == name && type.IsInstanceOfType(a)); }
         public bool Contains(string name) { return assets.Any(a => a.name == name); }
         public void Unload(bool unloadAllLoadedObjects)
         {
