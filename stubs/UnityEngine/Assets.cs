@@ -52,8 +52,6 @@ namespace UnityEngine
     public class Material : Object
     {
         readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-        readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
-        readonly Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
         public Shader shader;
         public Color color = Color.white;
         public Material() { }
@@ -61,8 +59,9 @@ namespace UnityEngine
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
         public void SetTexture(string prop, Texture t) { textures[prop] = t; }
         public Texture GetTexture(string prop) { return textures.TryGetValue(prop, out Texture t) ? t : null; }
-        public void SetTextureOffset(string prop, Vector2 v) { offsets[prop] = v; }
-        public void SetTextureScale(string prop, Vector2 v) { scales[prop] = v; }
+        // nothing is drawn and nothing reads a texture's placement back, so it is not kept
+        public void SetTextureOffset(string prop, Vector2 v) { }
+        public void SetTextureScale(string prop, Vector2 v) { }
         internal override Object CloneAsset() { return new Material(this); }
     }
 
