@@ -28,6 +28,7 @@ public class Achievement {
 		isPersistData = pIsPersData;
 		
 		OFId = pOFid;
+		this.GCId = GCId;
 
 		submited = false;
 		if(PlayerPrefs.GetInt("Achievement_" + id + "_submited",0) == 1) {

@@ -213,7 +213,7 @@ public partial class Achievements : MonoBehaviour
 			PlayerPrefs.SetInt("Achievement_" + ac.id + "_submited", 1);
 			if (PersDataHolder.FBenabled)
 			{
-				gameObject.BroadcastMessage("FBPostMessage", "I've just unlocked '" + ac.id + "' achievement at Arma 2: Firing Range");
+				gameObject.BroadcastMessage("FBPostMessage", "I've just unlocked '" + ac.name + "' achievement at Arma 2: Firing Range");
 			}
 		}
 	}

@@ -269,7 +269,11 @@ public class CareerScreen : MonoBehaviour
             }
         }
 
-        if (theFollWeaponName == -1) return "none";
+        if (theFollWeaponName == -1)
+        {
+            mostUsedWeapAttaches = string.Empty;
+            return "none";
+        }
         // The asset name is cut at the first dot, and the part before it is used to find the
         // weapon's scene object by name.
         string[] parsed = ((string)AssetLoading.AssetList[theFollWeaponName]).Split(new string[] {"."}, StringSplitOptions.RemoveEmptyEntries);

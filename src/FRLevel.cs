@@ -63,10 +63,9 @@ public class FRLevel : MonoBehaviour
 		// mode.
 		if (ResourceManager.resourceGetMode == resourceLoadingMode.RESMODE_GET_FROM_WEB_BUNDLES && controlScript.curLevel != gameLevels.levelDesert)
 		{
-			// Runs without waiting, so the offsets, skybox assignment and loading-image hiding
-			// below run before the bundle arrives; LoadSkyboxBundle repeats those steps once its
-			// textures are set.
-			StartCoroutine(LoadSkyboxBundle());
+			// Waits for the bundle, so the skybox plane below gets the bundle's front texture and
+			// the loading image stays until the faces are set (or the load has failed).
+			yield return StartCoroutine(LoadSkyboxBundle());
 		}
 		else
 		{
@@ -181,6 +180,7 @@ public class FRLevel : MonoBehaviour
 			print("[RESOURCE MANAGER] .. path 1 error : " + www.error);
 			localPath = "file://" + Application.persistentDataPath + "/A2FR_Resource_" + AssetLoading.GetAssetIdxForName(realSkyboxObjectName) + ".unity3d";
 			print("[RESOURCE MANAGER] .. path 2 : " + localPath);
+			www.Dispose();
 			www = new WWW(localPath);
 			startTime = Time.realtimeSinceStartup;
 			yield return www;
@@ -198,6 +198,7 @@ public class FRLevel : MonoBehaviour
 		{
 			print("[RESOURCE MANAGER] .. ERROR : " + www.error);
 			Debug.LogError("ERROR when loading skybox :" + www.error);
+			www.Dispose();
 			// On failure the skybox is never assigned, skyboxesLoaded is not set here and the
 			// loading image is not hidden by this coroutine.
 			yield break;
@@ -218,6 +219,7 @@ public class FRLevel : MonoBehaviour
 		skyboxMaterial.SetTexture("_LeftTex", texL);
 		Texture2D texR = assetBundle.Load(skyboxLeftImgName) as Texture2D;
 		skyboxMaterial.SetTexture("_RightTex", texR);
+		www.Dispose();
 		SetSkyboxMatOffsets();
 		yield return new WaitForSeconds(0.1f);
 		RenderSettings.skybox = skyboxMaterial;

@@ -30,7 +30,7 @@ public class FlyOutScore : MonoBehaviour
     public virtual void OnGUI()
     {
         // Alpha drops 0.5 per second, so a pop-up starting at 1 lasts about 2 seconds.
-        alpha -= Time.deltaTime / 2;
+        if (Event.current.type == EventType.Repaint) alpha -= Time.deltaTime / 2;
         if (alpha <= 0)
         {
             UnityEngine.Object.Destroy(gameObject);

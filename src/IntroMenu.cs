@@ -298,14 +298,14 @@ public class IntroMenu : MonoBehaviour
 		{
 			// guiMoveSpeed 2.5 means a slide takes about 0.4 s. Lerp clamps at 1, so the exact
 			// equality check is reached once the percentage passes 1.
-			curMoveTrackPerc += Time.deltaTime * guiMoveSpeed;
+			if (Event.current.type == EventType.Repaint) curMoveTrackPerc += Time.deltaTime * guiMoveSpeed;
 			curXOffset = Mathf.Lerp(maxOffscreenXOffset, 0, curMoveTrackPerc);
 			if (curXOffset == 0)
 				GUImovedIn();
 		}
 		else if (movingState == 2)
 		{
-			curMoveTrackPerc += Time.deltaTime * guiMoveSpeed;
+			if (Event.current.type == EventType.Repaint) curMoveTrackPerc += Time.deltaTime * guiMoveSpeed;
 			curXOffset = Mathf.Lerp(0, maxOffscreenXOffset, curMoveTrackPerc);
 			if (curXOffset == maxOffscreenXOffset)
 				GUImovedOut();

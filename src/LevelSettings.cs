@@ -638,12 +638,11 @@ public class LevelSettings : MonoBehaviour
 			else
 				DrawLvlSetText(0.3f,"Targets to show: "+ tempTargAtOnce, "(Score x "+GetAdjFractString(scoreAdjPerc)+") (LOCKED)", 0.75f );
 		
-			//Time that they are shown
-			DrawSliderDesc(LevelSetSlider2Rect, string.Empty + lvlSettingsTargVisTimeMin + " s", string.Empty + lvlSettingsTargVisTimeMax+" s");
 		}				
 		
-		// Unlike the other sliders, this one is drawn without the settingsAreLocked check, and the
-		// min/max labels are drawn only inside the non-sandbox block.
+		//Time that they are shown
+		DrawSliderDesc(LevelSetSlider2Rect, string.Empty + lvlSettingsTargVisTimeMin + " s", string.Empty + lvlSettingsTargVisTimeMax+" s");
+		// Unlike the other sliders, this one is drawn without the settingsAreLocked check.
 		lvlSettingsTargVisTime = GUI.HorizontalSlider(LevelSetSlider2Rect, lvlSettingsTargVisTime, lvlSettingsTargVisTimeMin, lvlSettingsTargVisTimeMax);				
 		
 		if(lvlSettingsTargVisTime < lvlSettingsTargVisTimeBase)		//Shorter time than fefault earns bonus

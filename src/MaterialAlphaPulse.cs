@@ -30,8 +30,8 @@ public class MaterialAlphaPulse : MonoBehaviour
 		if(state == 0) //fade IN
 		{
 			// A full 0-to-1 fade takes timeFade (0.15 s), so reaching 0.75 takes about 0.11 s. The
-			// last frame can overshoot maxAlpha.
-			float alpha = this.gameObject.renderer.material.color.a + Time.deltaTime/timeFade;
+			// last frame stops at maxAlpha.
+			float alpha = Mathf.Min(this.gameObject.renderer.material.color.a + Time.deltaTime/timeFade, maxAlpha);
 			Color col = this.gameObject.renderer.material.color;
 			col.a = alpha;
 			this.gameObject.renderer.material.color = col;

@@ -313,7 +313,7 @@ public class Menu : MonoBehaviour {
 		this.buttonHeight = 0f;
 		this.currPosY = 0f;
 		if (this.movingState == 1) {
-			this.curMoveTrackPerc += Time.deltaTime * this.guiMoveSpeed;
+			if (Event.current.type == EventType.Repaint) this.curMoveTrackPerc += Time.deltaTime * this.guiMoveSpeed;
 			// Mathf.Lerp clamps t to 1, so curXOffset reaches exactly 0 and the equality test ends
 			// the slide. At guiMoveSpeed 2.5 that takes 0.4 s.
 			this.curXOffset = Mathf.Lerp(this.maxOffscreenXOffset, 0f, this.curMoveTrackPerc);
@@ -325,7 +325,7 @@ public class Menu : MonoBehaviour {
 		}
 		else {
 			if (this.movingState == 2) {
-				this.curMoveTrackPerc += Time.deltaTime * this.guiMoveSpeed;
+				if (Event.current.type == EventType.Repaint) this.curMoveTrackPerc += Time.deltaTime * this.guiMoveSpeed;
 				this.curXOffset = Mathf.Lerp(0f, this.maxOffscreenXOffset, this.curMoveTrackPerc);
 				// The equality holds once the clamped lerp reaches its end. The component then
 				// disables itself, so OnGUI and Update stop until MoveGUIIn.
@@ -590,7 +590,7 @@ public class Menu : MonoBehaviour {
 
 	public virtual void ReleaseListWeaponImages() {
 		for (int i = 0; i < maxWeaponInList; i++) {
-			Menu.mainWeaponListSorted[this.shownWeapArrIdx[i]].weaponListRenderTexture = null;
+			this.SetWeapOutlineTextureForUnload(Menu.mainWeaponListSorted[this.shownWeapArrIdx[i]]);
 		}
 	}
 

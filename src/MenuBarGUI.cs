@@ -225,8 +225,9 @@ public class MenuBarGUI : MonoBehaviour
 
             t2 = DateTime.UtcNow; //Засекаем текущее  время
             span = t2 - t1; //высчитываем разницу между временем
-            // A value of exactly 300 seconds does not restart; only a longer absence does.
-            if (span.TotalSeconds > inactTimeToForceRestart){ //inactTimeToForceRestart == 5 минут == 300 секунд
+            // A value of exactly 300 seconds does not restart; only a longer absence does. A resume
+            // with no pause before it (t1 never set) does not restart either.
+            if (t1 != DateTime.MinValue && span.TotalSeconds > inactTimeToForceRestart){ //inactTimeToForceRestart == 5 минут == 300 секунд
                 // The short wait lets the resumed frame run before the scene reload. The
                 // PlayerPrefs flag lets the reloaded menu know the restart was forced.
                 yield return new WaitForSeconds(0.1f);
@@ -548,15 +549,16 @@ public class MenuBarGUI : MonoBehaviour
         GUI.color = Color.white;
         GUI.skin = myGUISkin;
 
-        // Inactive until Start has finished waiting for resources. Nothing is drawn before that.
-        if (!isActive) return;
+        // Inactive until Start has finished waiting for resources. Before that only the black
+        // background below is drawn.
+        if (!isActive && !keepBlackBcg) return;
         
         xOffs = 0;
         GUIStyle style;
         string helpText;
 
         //Самый первый фон под всё остальное, когда информация об элементах извне готова
-        if ((overlayActive) && (bcgOverlayTxtr != null))
+        if ((overlayActive) && (bcgOverlayTxtr != null) && !keepBlackBcg)
         {
             if (curOverlay == overlays.OVER_CAREER){
                 // The career overlay uses a more opaque backdrop (0.96) than the other overlays
@@ -946,7 +948,7 @@ public class MenuBarGUI : MonoBehaviour
         else{
             if (fadeBcgAlpha > 0){
                 if (fadeBcg != null){
-                    fadeBcgAlpha -= Time.deltaTime / 2;
+                    if (Event.current.type == EventType.Repaint) fadeBcgAlpha -= Time.deltaTime / 2;
                     if (fadeBcgAlpha < 0) fadeBcgAlpha = 0;
                     SetGUIAlpha(fadeBcgAlpha);
                     GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), fadeBcg);

@@ -128,6 +128,7 @@ public class MessageSystem : UnityEngine.MonoBehaviour
     if (messageState != messageStates.MESSAGE_OFF)
 			messageState = messageStates.MESSAGE_OFF;
 
+		showingMessage = false;
 		showAtBottom = false;
 
   }
@@ -163,10 +164,12 @@ public class MessageSystem : UnityEngine.MonoBehaviour
     currColor.a = messageCurrAlpha = curMessageAlpha;
     UnityEngine.GUI.color = currColor;
     
+    // OnGUI runs for every GUI event; the state below advances on the Repaint one, once a frame.
+    float frameTime = UnityEngine.Event.current.type == UnityEngine.EventType.Repaint ? UnityEngine.Time.deltaTime : 0;
 
     if (messageState == messageStates.MESSAGE_FADING_IN) {
       // Fade-in runs at 1 alpha per second, taking about one second; fadeInTime is not used.
-      curMessageAlpha += UnityEngine.Time.deltaTime;
+      curMessageAlpha += frameTime;
 
       if(!(curMessageAlpha < 1))
 	     	messageState = messageStates.MESSAGE_DISPLAYED;
@@ -176,9 +179,9 @@ public class MessageSystem : UnityEngine.MonoBehaviour
       // Alpha drops by deltaTime over the fade time: at 2 s a full fade takes two seconds, at 0.3
       // s the fast one takes 0.3 s.
       if (messageState == messageStates.MESSAGE_FADING_OUT)
-        curMessageAlpha -= (UnityEngine.Time.deltaTime / fadeOutTime);
+        curMessageAlpha -= (frameTime / fadeOutTime);
       else
-        curMessageAlpha -= (UnityEngine.Time.deltaTime / fadeOutFastTime);
+        curMessageAlpha -= (frameTime / fadeOutFastTime);
 
       if(!(curMessageAlpha > 0)) {
         messageState = messageStates.MESSAGE_OFF;
@@ -187,7 +190,7 @@ public class MessageSystem : UnityEngine.MonoBehaviour
     }
 
     if (messageState == messageStates.MESSAGE_DISPLAYED) {
-      messageCountDownTime -= UnityEngine.Time.deltaTime;
+      messageCountDownTime -= frameTime;
 
       if(!(messageCountDownTime > 0))
         messageState = messageStates.MESSAGE_FADING_OUT;

@@ -55,6 +55,9 @@ public class ObliqueNear : MonoBehaviour {
 		// so basically if you have specific shadows, they will look incorrect on shaders with clip shifting
 		// Unity drops them for everything (like my skybox back in the day)
 			
+		// Back to the camera's own projection first, so each frame starts from its current fov and
+		// clip planes, not from last frame's oblique matrix.
+		camera.ResetProjectionMatrix();
 		Matrix4x4 defaultMatrix = camera.projectionMatrix;
 		Matrix4x4 worldToCamera = camera.worldToCameraMatrix;
 		

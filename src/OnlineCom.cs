@@ -51,6 +51,7 @@ public class OnlineCom : UnityEngine.MonoBehaviour
       if (DashBoardWhenLoggedIn && openFeint.isInitialized()) {
 	DashBoardWhenLoggedIn = false;
 	initializing = false;
+	gameObject.BroadcastMessage("OF_OpenDashboard");
       }
 
       // Scores requested before login are posted once the user logs in.
@@ -75,9 +76,12 @@ public class OnlineCom : UnityEngine.MonoBehaviour
       return;
 
     if (currOnlineStorage == eCurrOnlineStorage.OpenFeint) {
-      if (!openFeint.isInitialized() && !initializing) {
+      if (openFeint.isInitialized())
+	gameObject.BroadcastMessage("OF_OpenDashboard");
+      else if (!initializing) {
 				initializing = true;
 				DashBoardWhenLoggedIn = true;
+				gameObject.BroadcastMessage("OF_Init");
       }
     }  
   }

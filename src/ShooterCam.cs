@@ -477,6 +477,12 @@ public class ShooterCam : MonoBehaviour
 					}
 				}
 			}
+			else
+			{
+				// The gamepad turns the camera as the tilt does.
+				camAngX = Camera.main.transform.localEulerAngles.x + currFrameFireCamAdjust.x + xTouchAdj * Time.deltaTime;
+				camAngY = Camera.main.transform.localEulerAngles.y + currFrameFireCamAdjust.y + yTouchAdj * Time.deltaTime;
+			}
 			
 			if (resetCam == true)
 			{

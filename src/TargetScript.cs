@@ -225,14 +225,14 @@ public class TargetScript : UnityEngine.MonoBehaviour
 					humanHitPoints = LevelSettings.PtsPerTerroristHeadHit;
 					
 					//Talking sequences
-					SoldierCharScript.StartCoroutine_Auto(SoldierCharScript.TalkCheck(eTalkHitType.DoubleHit));						
+					if(SoldierCharScript != null) SoldierCharScript.StartCoroutine_Auto(SoldierCharScript.TalkCheck(eTalkHitType.DoubleHit));						
 				}
 				else
 				{
 					humanHitPoints = LevelSettings.PtsPerTerroristHit;
 					
 					//Talking sequences
-					SoldierCharScript.StartCoroutine_Auto(SoldierCharScript.TalkCheck(eTalkHitType.GoodHit));						
+					if(SoldierCharScript != null) SoldierCharScript.StartCoroutine_Auto(SoldierCharScript.TalkCheck(eTalkHitType.GoodHit));						
 				}
 	
 				//check career for CreasingShoots
@@ -264,7 +264,7 @@ public class TargetScript : UnityEngine.MonoBehaviour
 				humanHitPoints = LevelSettings.PtsPerCiviliantHit;
 				
 				//Talking sequences
-				SoldierCharScript.StartCoroutine_Auto(SoldierCharScript.TalkCheck(eTalkHitType.CrazyHit));						
+				if(SoldierCharScript != null) SoldierCharScript.StartCoroutine_Auto(SoldierCharScript.TalkCheck(eTalkHitType.CrazyHit));						
 			}
 			
 			ControlScript.FlyOutHitNum(humanHitPoints);
@@ -396,10 +396,10 @@ public class TargetScript : UnityEngine.MonoBehaviour
 					flyOutScore.text = string.Empty + hitPoints;
 					flyOutScore.scriptControls = scriptGameControls;
 					
-					if(hitPoints >= 4 && hitPoints  < 10)
+					if(hitPoints >= 4 && hitPoints  < 10 && SoldierCharScript != null)
 						//Talking sequences
 						SoldierCharScript.StartCoroutine_Auto(SoldierCharScript.TalkCheck(eTalkHitType.GoodHit));						
-					else if(hitPoints == 10)
+					else if(hitPoints == 10 && SoldierCharScript != null)
 						//Talking sequences
 						SoldierCharScript.StartCoroutine_Auto(SoldierCharScript.TalkCheck(eTalkHitType.DoubleHit));						
 						
@@ -445,7 +445,7 @@ public class TargetScript : UnityEngine.MonoBehaviour
 		else
 		{
 			//Talking sequences
-			SoldierCharScript.StartCoroutine_Auto(SoldierCharScript.TalkCheck(eTalkHitType.MissHit));
+			if(SoldierCharScript != null) SoldierCharScript.StartCoroutine_Auto(SoldierCharScript.TalkCheck(eTalkHitType.MissHit));
 			
 			//ACHS
 			scriptGameControls.AchievementScript.AchievementReset(scriptGameControls.AchievementScript.ACH_BULLS_EYE_MASTERY);

@@ -100,9 +100,8 @@ public class WeaponDetail : MonoBehaviour
 		Bounds bounds = r.bounds;
 		float  maxExtent = 0.1f;
 		float  minExtent = 0.06f;
-		// scaleFact stays 0 when the x extent already lies between 0.06 and 0.1; AdjustWeaponScale
-		// then clamps it up to minScale.
-		float scaleFact = new float();
+		// scaleFact stays 1 when the x extent already lies between 0.06 and 0.1.
+		float scaleFact = 1f;
 		vSliderValue = 0.6f;
 		if(bounds.extents.x > maxExtent)
 		{
@@ -122,9 +121,7 @@ public class WeaponDetail : MonoBehaviour
 		}
 		hSliderValue = 0;
 		curScale = scaleFact;
-		// The scale passed in is vSliderValue (0.6), not scaleFact, so the factor computed above
-		// only reaches curScale and is then replaced by the clamped 0.6.
-		AdjustWeaponScale(vSliderValue);
+		AdjustWeaponScale(scaleFact);
 		// From here on the vertical slider means field of view, starting at 60 degrees.
 		vSliderValue = 60;
 		AdjustFOV(vSliderValue);
@@ -296,6 +293,7 @@ public class WeaponDetail : MonoBehaviour
 		if(detailTouchPoints > 1)
 		{
 			wasPressed = false;
+			lastDetailTouchPoints = detailTouchPoints;
 		}
 		else
 		{

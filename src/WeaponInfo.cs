@@ -154,8 +154,8 @@ public class WeaponInfo : MonoBehaviour {
 		// Widths of 480 or less and widths under 1024 get their own description fonts. Wider
 		// screens keep the fonts set in Start.
 		if (Screen.width <= 480) {
-			if (Menu.mainWeaponListSorted[Menu.selectedWeaponIdx].smallDescFnt == trueVal) weapDescTextStyle.font = fontRefScript.GetProperFont(fontRefScript.fontBiggerSmall1024);
-			else weapDescTextStyle.font = fontRefScript.GetProperFont(fontRefScript.fontSmall1024);
+			if (Menu.mainWeaponListSorted[Menu.selectedWeaponIdx].smallDescFnt == trueVal) weapDescTextStyle.font = fontRefScript.GetProperFont(fontRefScript.fontSmall1024);
+			else weapDescTextStyle.font = fontRefScript.GetProperFont(fontRefScript.fontBiggerSmall1024);
                         
 			if (Menu.mainWeaponListSorted[Menu.selectedWeaponIdx].smallAttachFnt == trueVal) weapDescAttachTextStyle.font = fontRefScript.GetProperFont(fontRefScript.fontSmall1024);
 			else weapDescAttachTextStyle.font = fontRefScript.GetProperFont(fontRefScript.fontSmall1024);
@@ -365,7 +365,7 @@ public class WeaponInfo : MonoBehaviour {
 		// 512. Mathf.Lerp clamps at 1, so the offset lands exactly on 0 and the equality test ends
 		// the slide.
 		if (movingState == 1) {
-			curMoveTrackPerc += Time.deltaTime * guiMoveSpeed;
+			if (Event.current.type == EventType.Repaint) curMoveTrackPerc += Time.deltaTime * guiMoveSpeed;
 			curXOffset = (int)Mathf.Lerp(maxOffscreenXOffset, 0, curMoveTrackPerc);
 			if (curXOffset == 0) {
 				isActive = true;
@@ -376,7 +376,7 @@ public class WeaponInfo : MonoBehaviour {
 		// Slide-out mirrors the slide-in. Once the clamped Lerp reaches the edge, the screen drops
 		// its weapon images, stops drawing and disables itself until the next MoveGUIIn.
 		if (movingState == 2) {
-			curMoveTrackPerc += Time.deltaTime * guiMoveSpeed;
+			if (Event.current.type == EventType.Repaint) curMoveTrackPerc += Time.deltaTime * guiMoveSpeed;
 			curXOffset = (int)Mathf.Lerp(0, maxOffscreenXOffset, curMoveTrackPerc);
 			if (curXOffset == maxOffscreenXOffset) {
 				weaponImage = null;
@@ -426,7 +426,7 @@ public class WeaponInfo : MonoBehaviour {
 		
 		// The bottom button has three roles. For a bought weapon it opens the ranges, or warns if
 		// the weapon is not downloaded. For an unbought one it starts a purchase.
-		if (GUI.Button(new Rect(bottomRightRect.x + curXOffset, bottomRightRect.y, bottomRightRect.width, bottomRightRect.height), string.Empty, bottomButtonStyle) && !MenuBarGUI.overlayActive) {
+		if (GUI.Button(new Rect(bottomRightRect.x + curXOffset, bottomRightRect.y, bottomRightRect.width, bottomRightRect.height), string.Empty, bottomButtonStyle) && movingState == 0 && !MenuBarGUI.overlayActive) {
 			WeaponListScript.PlayClickSound();
 			if (Menu.mainWeaponListSorted[Menu.selectedWeaponIdx].isBought) {
 				if (weaponMissing) MessageSystem.ShowMessage("This weapon has not yet been downloaded", 4.0f); else {
@@ -526,10 +526,10 @@ public class WeaponInfo : MonoBehaviour {
 			// Since MoveGUIIn resets it to 0 while the fall phase is active, it switches to rising
 			// on the first frame.
 			if (previewHintAlphaState == 0) {
-				previewHintAlpha -= Time.deltaTime / 5;
+				if (Event.current.type == EventType.Repaint) previewHintAlpha -= Time.deltaTime / 5;
 				if (previewHintAlpha <= 0.1f) previewHintAlphaState = 1;
 			} else if (previewHintAlphaState == 1) {
-				previewHintAlpha += Time.deltaTime / 5;
+				if (Event.current.type == EventType.Repaint) previewHintAlpha += Time.deltaTime / 5;
 				if (previewHintAlpha >= 0.8f) previewHintAlphaState = 0;
 			}
 			

@@ -255,9 +255,9 @@ public class WeaponMap : MonoBehaviour {
 	
 	public void OnGUI() {
 		
-		// Mouse drags are handled here for every platform except iPhone, so on Android both this
-		// and the touch path in Update can move the list.
-		if(Application.platform != RuntimePlatform.IPhonePlayer) {
+		// Mouse drags are handled here on the platforms without touches; on iPhone and Android the
+		// touch path in Update moves the list.
+		if(Application.platform != RuntimePlatform.IPhonePlayer && Application.platform != RuntimePlatform.Android) {
 			if(Event.current.type == EventType.MouseDrag) { // mouse dragg
 				Vector2 mouseDraggDiffVal = Event.current.delta;
 				
@@ -280,7 +280,7 @@ public class WeaponMap : MonoBehaviour {
 		else {
 			GUI.depth = 100;
 			if(movingState == 1) {
-				curMoveTrackPerc += Time.deltaTime * guiMoveSpeed;
+				if (Event.current.type == EventType.Repaint) curMoveTrackPerc += Time.deltaTime * guiMoveSpeed;
 				curXOffset = Mathf.Lerp(maxOffscreenXOffset, 0, curMoveTrackPerc);
 				// Mathf.Lerp clamps t to 1, so the offset lands exactly on 0 after 1 /
 				// guiMoveSpeed = 0.4 s. That makes the float equality safe.
@@ -296,7 +296,7 @@ public class WeaponMap : MonoBehaviour {
 				}
 			}
 			else if(movingState == 2) {
-				curMoveTrackPerc += Time.deltaTime * guiMoveSpeed;
+				if (Event.current.type == EventType.Repaint) curMoveTrackPerc += Time.deltaTime * guiMoveSpeed;
 				curXOffset = Mathf.Lerp(0, maxOffscreenXOffset, curMoveTrackPerc);
 				// Same clamping as the slide-in, so the offset hits maxOffscreenXOffset exactly
 				// and the component turns itself off.

@@ -139,12 +139,12 @@ public class WeaponScript: MonoBehaviour {
 
 		WeaponScript copiedWeapSettScript = null ;
         if (copyWeapSettingsFrom != null)
-		{
             copiedWeapSettScript = copyWeapSettingsFrom.GetComponent(typeof(WeaponScript)) as WeaponScript ;
-            // The error is only logged. The field copies below still run on the null reference.
-            if (copiedWeapSettScript == null)
-                Debug.LogError("Weapon "+gameObject.name+" tries to copy weapon settings from invalid object") ;
-
+        // An object without a weapon script is logged, and the weapon keeps its own settings.
+        if (copyWeapSettingsFrom != null && copiedWeapSettScript == null)
+            Debug.LogError("Weapon "+gameObject.name+" tries to copy weapon settings from invalid object") ;
+        if (copiedWeapSettScript != null)
+		{
             roundsPerMinute = copiedWeapSettScript.roundsPerMinute;
             maxAmmoRounds = copiedWeapSettScript.maxAmmoRounds;
             reloadTime = copiedWeapSettScript.reloadTime;
@@ -442,10 +442,10 @@ public class WeaponScript: MonoBehaviour {
 
             // turn on reticule
             scriptMainCam.ToggleReticule(true);
-            // With a shot budget (not -1), redrawing restores only the rounds still allowed, not a
-            // full magazine.
+            // With a shot budget (not -1), redrawing restores only the rounds still allowed, at most
+            // a full magazine.
             if (scriptGameControls.maxBulletsToUse != -1)
-                ammoRoundsLeft = scriptGameControls.maxBulletsToUse - scriptGameControls.totalBulletsFired ;
+                ammoRoundsLeft = Mathf.Min(maxAmmoRounds, scriptGameControls.maxBulletsToUse - scriptGameControls.totalBulletsFired) ;
             else 
                 ammoRoundsLeft = maxAmmoRounds ;
 
@@ -809,12 +809,11 @@ public class WeaponScript: MonoBehaviour {
                     WeaponModel.audio.PlayOneShot(reloadSound);
                 waitTime = reloadSound.length;
             }
-            // With a budget, the magazine is refilled to the budget left, even when that is more
-            // than maxAmmoRounds.
+            // With a budget, the magazine is refilled to the budget left, at most maxAmmoRounds.
             if (scriptGameControls.maxBulletsToUse != -1)
             {
                 if (scriptGameControls.maxBulletsToUse - scriptGameControls.totalBulletsFired > maxAmmoRounds)
-                    ammoRoundsLeft = scriptGameControls.maxBulletsToUse - scriptGameControls.totalBulletsFired ;
+                    ammoRoundsLeft = maxAmmoRounds ;
                 else
                     ammoRoundsLeft = scriptGameControls.maxBulletsToUse - scriptGameControls.totalBulletsFired ;
             }

@@ -207,7 +207,7 @@ public class ah : MonoBehaviour  {
 				// Progress grows by guiMoveSpeed per second, so a slide takes 1/2.5 = 0.4 s.
 				// Mathf.Lerp clamps its factor at 1, which is what lets curXOffset land exactly on
 				// 0 or maxOffscreenXOffset for the equality tests below.
-				curMoveTrackPerc += (Time.deltaTime * guiMoveSpeed);
+				if (Event.current.type == EventType.Repaint) curMoveTrackPerc += (Time.deltaTime * guiMoveSpeed);
 				curXOffset = Mathf.Lerp(maxOffscreenXOffset,0, curMoveTrackPerc);
 				if(curXOffset == 0){
 					if(CurrWeaponHasGL()) MessageSystem.ShowMessage("Note: grenade launcher attachments are not available at these firing ranges.", 6); 
@@ -217,7 +217,7 @@ public class ah : MonoBehaviour  {
 				}
 			}
 			else if(movingState == 2){
-				curMoveTrackPerc += (Time.deltaTime * guiMoveSpeed);
+				if (Event.current.type == EventType.Repaint) curMoveTrackPerc += (Time.deltaTime * guiMoveSpeed);
 				curXOffset = Mathf.Lerp(0, maxOffscreenXOffset, curMoveTrackPerc);
 				// Once fully offscreen the component disables itself and returns before drawing,
 				// so no buttons can be clicked while hidden.
@@ -253,7 +253,7 @@ public class ah : MonoBehaviour  {
 					MessageSystem.ShowMessage(mapNotDowloadedText, 4);
 				}
 				//factory hidden at start
-				else if(currentMapPage == 2 && PlayerPrefs.GetInt("CareerFactoryUnlocked", 0) == 0){
+				else if(shownMapsArrayIdx[0] == 3 && PlayerPrefs.GetInt("CareerFactoryUnlocked", 0) == 0){
 					MessageSystem.ShowMessage("Accomplish career mode orders to unlock.", 4);
 				}
 				else{
@@ -323,25 +323,25 @@ public class ah : MonoBehaviour  {
 			SetGUIAlpha(1f);
 			
 			//draw maps with offs depending on scroll state
-			if((!FactoryUnlocked && currentMapPage == 2) || (shownMapsResourceStateArrayIdx[0] >= 0 && ResourceManager.resourceItems[shownMapsResourceStateArrayIdx[0]] != resourceState.RES_STATE_PRESENT_BOUGHT && ResourceManager.resourceItems[shownMapsResourceStateArrayIdx[0]] != resourceState.RES_STATE_INTEGRAL))
+			if((!FactoryUnlocked && shownMapsArrayIdx[0] == 3) || (shownMapsResourceStateArrayIdx[0] >= 0 && ResourceManager.resourceItems[shownMapsResourceStateArrayIdx[0]] != resourceState.RES_STATE_PRESENT_BOUGHT && ResourceManager.resourceItems[shownMapsResourceStateArrayIdx[0]] != resourceState.RES_STATE_INTEGRAL))
 				mapButtContentAlpha = .3f;
 			else
 				mapButtContentAlpha = 1f;
 			
 			SetGUIAlpha(mapButtContentAlpha);
-			GUI.DrawTexture(new Rect(mapsMoveXOffs[0] + buttCalcRect1.x+buttImgOffs.x, buttCalcRect1.y + buttImgOffs.y, buttImgSize.x, buttImgSize.y), buttonImages[shownMapsArrayIdx[0]], ScaleMode.StretchToFill, true);
-			GUI.Label ( new Rect(mapsMoveXOffs[0] + buttCalcRect1.x + textHeadlineOffset.x, buttCalcRect1.y + textHeadlineOffset.y, 500, 500), headlineButtonTexts[shownMapsArrayIdx[0]], textHeadlineStyle);
-			GUI.Label ( new Rect(mapsMoveXOffs[0] + buttCalcRect1.x + textOffset.x, buttCalcRect1.y + textOffset.y, textSize.x, textSize.y), descButtonTexts[shownMapsArrayIdx[0]], textStyle);
+			GUI.DrawTexture(new Rect(buttCalcRect1.x+buttImgOffs.x, buttCalcRect1.y + buttImgOffs.y, buttImgSize.x, buttImgSize.y), buttonImages[shownMapsArrayIdx[0]], ScaleMode.StretchToFill, true);
+			GUI.Label ( new Rect(buttCalcRect1.x + textHeadlineOffset.x, buttCalcRect1.y + textHeadlineOffset.y, 500, 500), headlineButtonTexts[shownMapsArrayIdx[0]], textHeadlineStyle);
+			GUI.Label ( new Rect(buttCalcRect1.x + textOffset.x, buttCalcRect1.y + textOffset.y, textSize.x, textSize.y), descButtonTexts[shownMapsArrayIdx[0]], textStyle);
 
 			// The score is drawn twice, first in black offset by 1 px as a shadow, then in white
 			// on top; SetGUIAlpha is reapplied because setting GUI.color resets alpha.
 			GUI.color = Color.black;
 			SetGUIAlpha(mapButtContentAlpha);
-			GUI.Label (new Rect(mapsMoveXOffs[0] + buttCalcRect1.x + scoreTextOffset.x+1, buttCalcRect1.y + scoreTextOffset.y+1, textSize.x, textSize.y), "Personal best: " + MenuBarGUI.bestScore[shownMapsArrayIdx[0]], textStyle);
+			GUI.Label (new Rect(buttCalcRect1.x + scoreTextOffset.x+1, buttCalcRect1.y + scoreTextOffset.y+1, textSize.x, textSize.y), "Personal best: " + MenuBarGUI.bestScore[shownMapsArrayIdx[0]], textStyle);
 			
 			GUI.color = Color.white;
 			SetGUIAlpha(mapButtContentAlpha);
-			GUI.Label (new Rect(mapsMoveXOffs[0] + buttCalcRect1.x + scoreTextOffset.x, buttCalcRect1.y + scoreTextOffset.y, textSize.x, textSize.y), "Personal best: " + MenuBarGUI.bestScore[shownMapsArrayIdx[0]], textStyle);
+			GUI.Label (new Rect(buttCalcRect1.x + scoreTextOffset.x, buttCalcRect1.y + scoreTextOffset.y, textSize.x, textSize.y), "Personal best: " + MenuBarGUI.bestScore[shownMapsArrayIdx[0]], textStyle);
 			
 			// map 2
 			if(shownMapsArrayIdx[1] > -1){
@@ -351,17 +351,17 @@ public class ah : MonoBehaviour  {
 					mapButtContentAlpha = 1f;
 					
 				SetGUIAlpha(mapButtContentAlpha);
-				GUI.DrawTexture(new Rect(mapsMoveXOffs[1] + buttCalcRect2.x+buttImgOffs.x, buttCalcRect2.y + buttImgOffs.y, buttImgSize.x, buttImgSize.y), buttonImages[shownMapsArrayIdx[1]], ScaleMode.StretchToFill, true);
-				GUI.Label ( new Rect(mapsMoveXOffs[1] + buttCalcRect2.x + textHeadlineOffset.x, buttCalcRect2.y + textHeadlineOffset.y, 500, 500), headlineButtonTexts[shownMapsArrayIdx[1]], textHeadlineStyle);
-				GUI.Label ( new Rect(mapsMoveXOffs[1] + buttCalcRect2.x + textOffset.x, buttCalcRect2.y + textOffset.y, textSize.x, textSize.y), descButtonTexts[shownMapsArrayIdx[1]], textStyle);
+				GUI.DrawTexture(new Rect(buttCalcRect2.x+buttImgOffs.x, buttCalcRect2.y + buttImgOffs.y, buttImgSize.x, buttImgSize.y), buttonImages[shownMapsArrayIdx[1]], ScaleMode.StretchToFill, true);
+				GUI.Label ( new Rect(buttCalcRect2.x + textHeadlineOffset.x, buttCalcRect2.y + textHeadlineOffset.y, 500, 500), headlineButtonTexts[shownMapsArrayIdx[1]], textHeadlineStyle);
+				GUI.Label ( new Rect(buttCalcRect2.x + textOffset.x, buttCalcRect2.y + textOffset.y, textSize.x, textSize.y), descButtonTexts[shownMapsArrayIdx[1]], textStyle);
 				
 				GUI.color = Color.black;
 				SetGUIAlpha(mapButtContentAlpha);
-				GUI.Label (new Rect(mapsMoveXOffs[1] + buttCalcRect2.x + scoreTextOffset.x+1, buttCalcRect2.y + scoreTextOffset.y+1, textSize.x, textSize.y), "Personal best: " + MenuBarGUI.bestScore[shownMapsArrayIdx[1]], textStyle);
+				GUI.Label (new Rect(buttCalcRect2.x + scoreTextOffset.x+1, buttCalcRect2.y + scoreTextOffset.y+1, textSize.x, textSize.y), "Personal best: " + MenuBarGUI.bestScore[shownMapsArrayIdx[1]], textStyle);
 				
 				GUI.color = Color.white;
 				SetGUIAlpha(mapButtContentAlpha);
-				GUI.Label (new Rect(mapsMoveXOffs[1] + buttCalcRect2.x + scoreTextOffset.x, buttCalcRect2.y + scoreTextOffset.y, textSize.x, textSize.y), "Personal best: " + MenuBarGUI.bestScore[shownMapsArrayIdx[1]], textStyle);
+				GUI.Label (new Rect(buttCalcRect2.x + scoreTextOffset.x, buttCalcRect2.y + scoreTextOffset.y, textSize.x, textSize.y), "Personal best: " + MenuBarGUI.bestScore[shownMapsArrayIdx[1]], textStyle);
 			}
 			
 			// map 3
@@ -373,17 +373,17 @@ public class ah : MonoBehaviour  {
 					
 				GUI.color = Color.white;
 				SetGUIAlpha(mapButtContentAlpha);
-				GUI.DrawTexture(new Rect(mapsMoveXOffs[2] + buttCalcRect3.x+buttImgOffs.x, buttCalcRect3.y + buttImgOffs.y, buttImgSize.x, buttImgSize.y), buttonImages[shownMapsArrayIdx[2]], ScaleMode.StretchToFill, true);
-				GUI.Label ( new Rect(mapsMoveXOffs[2] + buttCalcRect3.x + textHeadlineOffset.x, buttCalcRect3.y + textHeadlineOffset.y, 500, 500), headlineButtonTexts[shownMapsArrayIdx[2]], textHeadlineStyle);
-				GUI.Label ( new Rect(mapsMoveXOffs[2] + buttCalcRect3.x + textOffset.x, buttCalcRect3.y + textOffset.y, textSize.x, textSize.y), descButtonTexts[shownMapsArrayIdx[2]], textStyle);
+				GUI.DrawTexture(new Rect(buttCalcRect3.x+buttImgOffs.x, buttCalcRect3.y + buttImgOffs.y, buttImgSize.x, buttImgSize.y), buttonImages[shownMapsArrayIdx[2]], ScaleMode.StretchToFill, true);
+				GUI.Label ( new Rect(buttCalcRect3.x + textHeadlineOffset.x, buttCalcRect3.y + textHeadlineOffset.y, 500, 500), headlineButtonTexts[shownMapsArrayIdx[2]], textHeadlineStyle);
+				GUI.Label ( new Rect(buttCalcRect3.x + textOffset.x, buttCalcRect3.y + textOffset.y, textSize.x, textSize.y), descButtonTexts[shownMapsArrayIdx[2]], textStyle);
 				
 				GUI.color = Color.black;
 				SetGUIAlpha(mapButtContentAlpha);
-				GUI.Label (new Rect(mapsMoveXOffs[2] + buttCalcRect3.x + scoreTextOffset.x+1, buttCalcRect3.y + scoreTextOffset.y+1, textSize.x, textSize.y), "Personal best: " + MenuBarGUI.bestScore[shownMapsArrayIdx[2]], textStyle);
+				GUI.Label (new Rect(buttCalcRect3.x + scoreTextOffset.x+1, buttCalcRect3.y + scoreTextOffset.y+1, textSize.x, textSize.y), "Personal best: " + MenuBarGUI.bestScore[shownMapsArrayIdx[2]], textStyle);
 				
 				GUI.color = Color.white;
 				SetGUIAlpha(mapButtContentAlpha);
-				GUI.Label (new Rect(mapsMoveXOffs[2] + buttCalcRect3.x + scoreTextOffset.x, buttCalcRect3.y + scoreTextOffset.y, textSize.x, textSize.y), "Personal best: " + MenuBarGUI.bestScore[shownMapsArrayIdx[2]], textStyle);
+				GUI.Label (new Rect(buttCalcRect3.x + scoreTextOffset.x, buttCalcRect3.y + scoreTextOffset.y, textSize.x, textSize.y), "Personal best: " + MenuBarGUI.bestScore[shownMapsArrayIdx[2]], textStyle);
 			}
 			// draw button for changing maps...
 			SetGUIAlpha(1f);

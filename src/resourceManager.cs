@@ -205,6 +205,8 @@ public class ResourceManager : MonoBehaviour {
 	public IEnumerator Start()
 	{
 		WWW www = null;
+		// Read before ResStatesInit stores the current version, for the check of a new version below.
+		String storedGameVer = PlayerPrefs.GetString("Prefs_GameVersion", "1.1");
 
 		dataStorages = new String[3];
 		dataStorages [0] = "http://downloads.example/A2FR";
@@ -285,7 +287,7 @@ public class ResourceManager : MonoBehaviour {
 			{
 				if (Application.platform != RuntimePlatform.Android && Application.platform != RuntimePlatform.WindowsEditor)
 				{
-					if ((PlayerPrefs.GetString("Prefs_GameVersion", "1.1") == currentGameVer) || (Application.platform == RuntimePlatform.WindowsWebPlayer) || Application.platform == RuntimePlatform.OSXWebPlayer)
+					if ((storedGameVer == currentGameVer) || (Application.platform == RuntimePlatform.WindowsWebPlayer) || Application.platform == RuntimePlatform.OSXWebPlayer)
 					{
 						StartGame();
 					}
@@ -499,6 +501,9 @@ public class ResourceManager : MonoBehaviour {
 			}
 			StoreResourceItemsArray();
 		}
+		// A state saved before assets were added is shorter: the new assets start not defined, and
+		// ResStatesInit gives them their state.
+		resArString = resArString.PadRight(resourceItemsCount + 1, '0');
 		for (int i=0; i <= resourceItemsCount ; i++)
 		{
 			itemState = int.Parse(resArString.Substring(i,1));
@@ -554,6 +559,7 @@ public class ResourceManager : MonoBehaviour {
 	{
 		WWW www = null;
 		float startTime = Time.realtimeSinceStartup;
+		lastWWWDownloaded = null;
 		
 		if (bestDataStorageIdx == -1)
 		{
@@ -647,7 +653,7 @@ public class ResourceManager : MonoBehaviour {
 				{
 					yield return StartCoroutine(ResManagerGetResourceFile(i));
 					www = lastWWWDownloaded;
-					if (www.error != null)
+					if (www == null || www.error != null)
 					{
 						continue;
 					}
@@ -725,8 +731,12 @@ public class ResourceManager : MonoBehaviour {
 
 		if (GUI.Button(new Rect(Screen.width*0.5f-64, Screen.height*0.725f, 128, 50), "CONTINUE") && ConfirmDialog.isActive==false)
 		{
-			PlayerPrefs.SetInt("Prefs_AllowDownload", 1);
-			allowDownload = true;
+			// Where the download toggle is shown, the player's choice on it stands.
+			if (!showAllowDownloadButton)
+			{
+				PlayerPrefs.SetInt("Prefs_AllowDownload", 1);
+				allowDownload = true;
+			}
 			StartGame();
 		}
 		else

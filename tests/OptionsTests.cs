@@ -225,6 +225,8 @@ public class OptionsTests
     public void OnTheDesktopPauseOnlyEndsTheSession()
     {
         Runner r = Game.Start(platform: RuntimePlatform.WindowsPlayer);
+        r.Wait(0.5f);
+        r.Tap("CONTINUE");
         r.Wait(1f);
         AudioSource music = GameObject.Find("Music Source").audio;
         using Log log = new Log();

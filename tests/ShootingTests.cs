@@ -50,6 +50,12 @@ public static class Shoot
         r.Wait(0.3f);
     }
 
+    public static void Reload(Runner r)
+    {
+        Button(r, "myReloadButton");
+        r.Wait(3f);
+    }
+
     /// <summary>Waits until a pop-up target comes up and returns it.</summary>
     public static TargetScript WaitForRaise(Runner r, float seconds = 20)
     {
@@ -318,12 +324,17 @@ public class ShootingTests
         Console.SetError(log);
         try
         {
+            // the Colt1911's magazine holds 7 of the 10 rounds, and a reload fills it to 7 at most
+            Assert.True(r.Shows("AMMO: 7 / 7   ROUNDS LEFT: 10"));
             for (int i = 0; i < 9; i++)
             {
+                if (i == 2) Shoot.Reload(r);
+                if (i == 2) Assert.True(r.Shows("AMMO: 7 / 7   ROUNDS LEFT: 8"));
                 Shoot.AimAt(r, Shoot.Face("Target Main", 0, 0.5f - 234f / 512f));
                 Shoot.Fire(r);
             }
             Assert.False(Range.Controls.showChallengeEndScreen);
+            Shoot.Reload(r);
             Shoot.Fire(r);
             r.Wait(2f);
         }
@@ -346,7 +357,11 @@ public class ShootingTests
         for (int round = 0; round < 2; round++)
         {
             Range.Start(r);
-            for (int i = 0; i < 10; i++) Shoot.Fire(r);
+            for (int i = 0; i < 10; i++)
+            {
+                if (i == 7) Shoot.Reload(r);
+                Shoot.Fire(r);
+            }
             r.Wait(2f);
             Assert.True(r.Shows("Your score: "));
             if (round == 0)

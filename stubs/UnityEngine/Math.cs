@@ -457,6 +457,7 @@ namespace UnityEngine
 
         public static float Min(float a, float b) => a < b ? a : b;
         public static float Max(float a, float b) => a > b ? a : b;
+        public static int Min(int a, int b) => a < b ? a : b;
         public static int Max(int a, int b) => a > b ? a : b;
 
         // Rounding halves to even, as the engine does (System.Math.Round).

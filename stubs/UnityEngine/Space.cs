@@ -125,6 +125,8 @@ namespace UnityEngine
             set { customProjection = value; }
         }
 
+        public void ResetProjectionMatrix() { customProjection = null; }
+
         // the inverse of the camera's pose (scale ignored) with Z flipped: camera space looks down -Z
         public Matrix4x4 worldToCameraMatrix
         {
