@@ -119,6 +119,10 @@ public class ComponentTests
         Assert.Equal(-1f, NdcZ(new Vector3(-2, -1, 20)), 3);
         Assert.InRange(NdcZ(new Vector3(0, -2, 5)), -1f, 1f);
         Assert.True(NdcZ(new Vector3(0, 0, 5)) < -1f);
+        // a later change of the field of view reaches the projection
+        c.fieldOfView = 30;
+        r.Frames(1);
+        Assert.Equal(Matrix4x4.Perspective(30, c.aspect, c.nearClipPlane, c.farClipPlane)[0], c.projectionMatrix[0], 4);
     }
 
     [Fact]

@@ -213,6 +213,16 @@ public class MenuTests
         Assert.Equal(new Vector3(0, 0.985f, -9.85f), detail.weaponModel.transform.position);
         Vector3 view = Camera.main.WorldToViewportPoint(detail.weaponModel.transform.position);
         Assert.True(view.z > 0 && view.x > 0 && view.x < 1 && view.y > 0 && view.y < 1);
+        Assert.Equal(Vector3.one, detail.weaponModel.transform.localScale);  // its 0.1 m half-width fits as it is
+        // after a pinch, the finger left on the screen does not turn the model until it lifts too
+        Input.SetPointer(0, new Vector2(600, 300));
+        Input.SetPointer(1, new Vector2(800, 400));
+        r.Frames(2);
+        Input.SetPointer(1, null);
+        r.Move(700, 300);
+        r.Move(800, 300);
+        Assert.Equal(0f, detail.weaponModel.transform.eulerAngles.y, 3);
+        r.Release();
         r.Press(600, 300);
         r.Move(700, 300);
         r.Move(800, 300);

@@ -161,6 +161,11 @@ public class OptionsTests
         Assert.True(r.Shows(OFDisabled));
         r.Execute("key Escape");
         Assert.False(r.Shows(OFDisabled));
+        // a finger moving on the screen does not hurry a message: after 3 s it still shows in full
+        r.Press(400, 220);
+        MessageSystem.ShowMessageInst(OFDisabled, 4);
+        for (int i = 0; i < 90; i++) r.Move(400 + i % 2 * 10, 220);
+        Assert.Equal(1f, r.Find(OFDisabled).alpha);
     }
 
     [Fact]
@@ -241,6 +246,10 @@ public class OptionsTests
     {
         Runner r = Game.ToIntro();
         MenuBarGUI bar = (MenuBarGUI)UnityEngine.Object.FindObjectOfType(typeof(MenuBarGUI));
+        // a resume with no pause before it, as sent when the game starts, reloads nothing
+        r.Execute("resume");
+        r.Wait(0.2f);
+        Assert.True(bar);
         r.Execute("pause");
         // five minutes of game time cannot pass in a test: the pause is dated back instead
         typeof(MenuBarGUI).GetField("t1", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(bar, DateTime.UtcNow.AddSeconds(-301));

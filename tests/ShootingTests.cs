@@ -176,6 +176,11 @@ public class ShootingTests
         AudioSource instructor = GameObject.Find("Soldier").audio;
         Assert.True(instructor.isPlaying);
         Assert.StartsWith("clipBullsEye", instructor.clip.name);
+        // a finger dragging over the screen does not hurry the pop-up's two-second fade
+        r.Press(400, 400);
+        for (int i = 0; i < 36; i++) r.Move(400 + i, 400);
+        Assert.NotNull(r.Find("FlyoutNumBcg"));
+        r.Release();
         // 100 px right of it: the fourth ring, 3 points; 13 shows as 10
         Shoot.AimAt(r, Shoot.Face("Target Main", 100f / 512f, 0.5f - 234f / 512f));
         Shoot.Fire(r);

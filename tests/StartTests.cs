@@ -26,10 +26,13 @@ public class StartTests
         string data = Game.NewData();
         Game.ToIntro(data);
         PlayerPrefs.SetInt("SFXEnabled", 0);
+        // states stored by a version with 50 assets: the later ones start missing
+        PlayerPrefs.SetString("ResManager_ResourcesState", PlayerPrefs.GetString("ResManager_ResourcesState").Substring(0, 50));
         Runner r = Game.Start(data);
         r.Wait(1f);
         Assert.Null(r.Find("CONTINUE"));
         Assert.NotNull(r.Find("introBcg"));
+        Assert.Equal(resourceState.RES_STATE_MISSING_BOUGHT, ResourceManager.resourceItems[100]);
         Assert.True(ResourceManager.allowDownload);
         Assert.False(PersDataHolder.SFXEnabled);
         Assert.True(PersDataHolder.musicEnabled);
