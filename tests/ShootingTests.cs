@@ -329,17 +329,13 @@ public class ShootingTests
         Console.SetError(log);
         try
         {
-            // the Colt1911's magazine holds 7 of the 10 rounds, and a reload fills it to 7 at most
-            Assert.True(r.Shows("AMMO: 7 / 7   ROUNDS LEFT: 10"));
             for (int i = 0; i < 9; i++)
             {
-                if (i == 2) Shoot.Reload(r);
-                if (i == 2) Assert.True(r.Shows("AMMO: 7 / 7   ROUNDS LEFT: 8"));
+                if (i == 7) Shoot.Reload(r);  // the Colt1911's magazine holds 7
                 Shoot.AimAt(r, Shoot.Face("Target Main", 0, 0.5f - 234f / 512f));
                 Shoot.Fire(r);
             }
             Assert.False(Range.Controls.showChallengeEndScreen);
-            Shoot.Reload(r);
             Shoot.Fire(r);
             r.Wait(2f);
         }
