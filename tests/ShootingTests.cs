@@ -137,8 +137,7 @@ public class ShootingTests
 
         // reload (once the weapon has settled) fills the magazine again
         r.Wait(0.5f);
-        Shoot.Button(r, "myReloadButton");
-        r.Wait(3f);
+        Shoot.Reload(r);
         Assert.True(r.Shows("AMMO: 30 / 30"));
 
         // zoom brings the weapon in and shows the scope
