@@ -11,7 +11,7 @@ public class MenuBarGUI : MonoBehaviour
     public static bool debugAllFRAvailable = true;
     
     float inactTimeToForceRestart = 300;
-    DateTime t1, t2;
+    DateTime pauseTime, resumeTime;
     public static float overlayAlpha = 0.9f;
     
     string downloadText;
@@ -209,9 +209,9 @@ public class MenuBarGUI : MonoBehaviour
             //отключить звук плеера
             if (MusicSourceObj != null) MusicSourceObj.audio.volume = 0;
 
-            // t1 is only written on pause, so the resume check below measures the time spent in
+            // pauseTime is only written on pause, so the resume check below measures the time spent in
             // background.
-            t1 = DateTime.UtcNow; //Засекаем текущее время
+            pauseTime = DateTime.UtcNow; //Засекаем текущее время
 
             //отключить отображение камеры
             Camera.main.rect = new Rect(0, 0, 0, 0);
@@ -223,11 +223,11 @@ public class MenuBarGUI : MonoBehaviour
             //включить отображение камеры
             Camera.main.rect = new Rect(0, 0, 1, 1);
 
-            t2 = DateTime.UtcNow; //Засекаем текущее  время
-            span = t2 - t1; //высчитываем разницу между временем
+            resumeTime = DateTime.UtcNow; //Засекаем текущее  время
+            span = resumeTime - pauseTime; //высчитываем разницу между временем
             // A value of exactly 300 seconds does not restart; only a longer absence does. A resume
-            // with no pause before it (t1 never set) does not restart either.
-            if (t1 != DateTime.MinValue && span.TotalSeconds > inactTimeToForceRestart){ //inactTimeToForceRestart == 5 минут == 300 секунд
+            // with no pause before it (pauseTime never set) does not restart either.
+            if (pauseTime != DateTime.MinValue && span.TotalSeconds > inactTimeToForceRestart){ //inactTimeToForceRestart == 5 минут == 300 секунд
                 // The short wait lets the resumed frame run before the scene reload. The
                 // PlayerPrefs flag lets the reloaded menu know the restart was forced.
                 yield return new WaitForSeconds(0.1f);

@@ -252,7 +252,7 @@ public class OptionsTests
         Assert.True(bar);
         r.Execute("pause");
         // five minutes of game time cannot pass in a test: the pause is dated back instead
-        typeof(MenuBarGUI).GetField("t1", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(bar, DateTime.UtcNow.AddSeconds(-301));
+        typeof(MenuBarGUI).GetField("pauseTime", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(bar, DateTime.UtcNow.AddSeconds(-301));
         r.Execute("resume");
         r.Wait(0.2f);
         Assert.False(bar);
