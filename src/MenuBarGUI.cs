@@ -349,9 +349,9 @@ public class MenuBarGUI : MonoBehaviour
         return new Vector2(vect.x * aspectRatio, vect.y * aspectRatio);
     }
 
-    public static float GetAspAdjustedDist(float num)
+    public static float GetAspAdjustedDist(float dist)
     {
-        return num * aspectRatio;
+        return dist * aspectRatio;
     }
 
     /// <summary>
@@ -435,10 +435,10 @@ public class MenuBarGUI : MonoBehaviour
         //Пытаемся найти плеер по имени объекта (плеер в данном случае - объект с привязанным к нему музыкальным компонентом)
         MusicSourceObj = GameObject.Find("Music Source");
 
-        ResourceManager scr = GetComponent(typeof(ResourceManager)) as ResourceManager;
+        ResourceManager resourceManager = GetComponent(typeof(ResourceManager)) as ResourceManager;
         // While waiting, OnGUI draws only a full-screen background and skips the bar.
         keepBlackBcg = true;
-        while (!scr.startGame) yield return null;
+        while (!resourceManager.startGame) yield return null;
         keepBlackBcg = false;
         isActive = true;
 
@@ -644,8 +644,7 @@ public class MenuBarGUI : MonoBehaviour
             if (careerGlowActive){
                 // Pulse alpha is 0.2 + sin(3t)/3, ranging from about -0.13 to 0.53 with a period
                 // of 2π/3 ≈ 2.1 s.
-                float prevColorAlpha = 0.2f + Mathf.Sin(Time.realtimeSinceStartup * 3) / 3;
-                SetGUIAlpha(prevColorAlpha);
+                SetGUIAlpha(0.2f + Mathf.Sin(Time.realtimeSinceStartup * 3) / 3);
                 GUI.DrawTexture(new Rect(weaponListMenuPos.x + xOffs, weaponListMenuPos.y, weaponListMenuAchievSize.x, weaponListMenuAchievSize.y), careerGlowTexture);
                 SetGUIAlpha(1);
             }
