@@ -111,7 +111,7 @@ public class MessageSystem : UnityEngine.MonoBehaviour
     posOverrideY = -1;
     messageStyleStatic = messageStyle;
 
-    fontRefScript = ((FontRefs)(this.GetComponent(typeof(FontRefs)) as FontRefs));
+    fontRefScript = GetComponent(typeof(FontRefs)) as FontRefs;
 
     messageStyle.font = fontRefScript.GetProperFont(fontRefScript.fontSemiMedium1024);
     messageShadowStyle.font = fontRefScript.GetProperFont(fontRefScript.fontSemiMedium1024);
@@ -156,12 +156,11 @@ public class MessageSystem : UnityEngine.MonoBehaviour
     UnityEngine.GUI.depth = 1;
 
     UnityEngine.Color currColor;
-    float messageCurrAlpha;
 
     currColor = UnityEngine.GUI.color;
     // The alpha is applied before this frame's update, so the drawn value lags one frame behind
     // the state changes below.
-    currColor.a = messageCurrAlpha = curMessageAlpha;
+    currColor.a = curMessageAlpha;
     UnityEngine.GUI.color = currColor;
     
     // OnGUI runs for every GUI event; the state below advances on the Repaint one, once a frame.
@@ -219,11 +218,9 @@ public class MessageSystem : UnityEngine.MonoBehaviour
         newColorBcg.a = bcgAlpha;
         UnityEngine.GUI.color = newColorBcg;
         if(!(UnityEngine.GUI.color.a >= 0)) {
-          int messageAlpha;
-          messageAlpha = 0;
           UnityEngine.Color totalColor_wAlpha;
           totalColor_wAlpha = UnityEngine.GUI.color;
-          totalColor_wAlpha.a = messageAlpha;
+          totalColor_wAlpha.a = 0;
           UnityEngine.GUI.color = totalColor_wAlpha;
         }
         if (useLightBcg)
@@ -241,16 +238,14 @@ public class MessageSystem : UnityEngine.MonoBehaviour
  			UnityEngine.GUI.color = UnityEngine.Color.black;
       UnityEngine.Color totalColor_wAlpha3;
       totalColor_wAlpha3 = UnityEngine.GUI.color;
-      float float3 = curMessageAlpha;
-      totalColor_wAlpha3.a = float3;
+      totalColor_wAlpha3.a = curMessageAlpha;
       UnityEngine.GUI.color = totalColor_wAlpha3;
       UnityEngine.GUI.Label(new UnityEngine.Rect ((UnityEngine.Screen.width / 4) + 1, bcgY + (curMessageTextSize.y / 2) + 1, UnityEngine.Screen.width / 2, 0), curMessageString, messageStyle);
       
       UnityEngine.GUI.color = UnityEngine.Color.white;
       UnityEngine.Color totalColor_wAlpha4;
       totalColor_wAlpha4 = UnityEngine.GUI.color;
-      float float4 = curMessageAlpha;
-      totalColor_wAlpha4.a = float4;
+      totalColor_wAlpha4.a = curMessageAlpha;
       UnityEngine.GUI.color = totalColor_wAlpha4;
       UnityEngine.GUI.Label(new UnityEngine.Rect ((UnityEngine.Screen.width / 4) + 2, bcgY + (curMessageTextSize.y / 2) + 2, UnityEngine.Screen.width / 2, 0), curMessageString, messageShadowStyle);
       // Height 0 relies on the style not clipping; the text width is limited to the middle half of
