@@ -218,35 +218,35 @@ public class MessageSystem : UnityEngine.MonoBehaviour
         newColorBcg.a = bcgAlpha;
         UnityEngine.GUI.color = newColorBcg;
         if(!(UnityEngine.GUI.color.a >= 0)) {
-          UnityEngine.Color totalColor_wAlpha;
-          totalColor_wAlpha = UnityEngine.GUI.color;
-          totalColor_wAlpha.a = 0;
-          UnityEngine.GUI.color = totalColor_wAlpha;
+          UnityEngine.Color zeroAlphaColor;
+          zeroAlphaColor = UnityEngine.GUI.color;
+          zeroAlphaColor.a = 0;
+          UnityEngine.GUI.color = zeroAlphaColor;
         }
         if (useLightBcg)
           UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(0, bcgY, UnityEngine.Screen.width, curMessageTextSize.y * 2.5f), messageBcgLight, UnityEngine.ScaleMode.StretchToFill, true);
         else
           UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(0, bcgY, UnityEngine.Screen.width, curMessageTextSize.y * 2.5f), messageBcg, UnityEngine.ScaleMode.StretchToFill, true);
 
-        UnityEngine.Color totalColor_wAlpha2;
-        totalColor_wAlpha2 = UnityEngine.GUI.color;
-        totalColor_wAlpha2.a = curMessageAlpha;
-        UnityEngine.GUI.color = totalColor_wAlpha2;
+        UnityEngine.Color messageAlphaColor;
+        messageAlphaColor = UnityEngine.GUI.color;
+        messageAlphaColor.a = curMessageAlpha;
+        UnityEngine.GUI.color = messageAlphaColor;
       }
             
       // draw label with fancy shadow
  			UnityEngine.GUI.color = UnityEngine.Color.black;
-      UnityEngine.Color totalColor_wAlpha3;
-      totalColor_wAlpha3 = UnityEngine.GUI.color;
-      totalColor_wAlpha3.a = curMessageAlpha;
-      UnityEngine.GUI.color = totalColor_wAlpha3;
+      UnityEngine.Color blackWithAlpha;
+      blackWithAlpha = UnityEngine.GUI.color;
+      blackWithAlpha.a = curMessageAlpha;
+      UnityEngine.GUI.color = blackWithAlpha;
       UnityEngine.GUI.Label(new UnityEngine.Rect ((UnityEngine.Screen.width / 4) + 1, bcgY + (curMessageTextSize.y / 2) + 1, UnityEngine.Screen.width / 2, 0), curMessageString, messageStyle);
       
       UnityEngine.GUI.color = UnityEngine.Color.white;
-      UnityEngine.Color totalColor_wAlpha4;
-      totalColor_wAlpha4 = UnityEngine.GUI.color;
-      totalColor_wAlpha4.a = curMessageAlpha;
-      UnityEngine.GUI.color = totalColor_wAlpha4;
+      UnityEngine.Color whiteWithAlpha;
+      whiteWithAlpha = UnityEngine.GUI.color;
+      whiteWithAlpha.a = curMessageAlpha;
+      UnityEngine.GUI.color = whiteWithAlpha;
       UnityEngine.GUI.Label(new UnityEngine.Rect ((UnityEngine.Screen.width / 4) + 2, bcgY + (curMessageTextSize.y / 2) + 2, UnityEngine.Screen.width / 2, 0), curMessageString, messageShadowStyle);
       // Height 0 relies on the style not clipping; the text width is limited to the middle half of
       // the screen.
