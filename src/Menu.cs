@@ -125,7 +125,7 @@ public class Menu : MonoBehaviour {
 		{
 			return;
 		}
-		((Component)this).audio.PlayOneShot(this.clickSound);
+		this.audio.PlayOneShot(this.clickSound);
 	}
 
 	/// <summary>
@@ -144,19 +144,19 @@ public class Menu : MonoBehaviour {
 		shownWeapArrIdx = new int[maxWeaponInList];
 		weaponsInListCount = 0;
 		yield return new WaitForSeconds(0.2f);
-		this.weaponInfoScript = ((WeaponInfo)((Component)this).GetComponent(typeof(WeaponInfo)));
-		this.weaponMapScript = ((WeaponMap)((Component)this).GetComponent(typeof(WeaponMap)));
-		this.introScreenScript = ((IntroMenu)((Component)this).GetComponent(typeof(IntroMenu)));
-		this.fontRefScript = ((FontRefs)((Component)this).GetComponent(typeof(FontRefs)));
+		this.weaponInfoScript = (WeaponInfo)this.GetComponent(typeof(WeaponInfo));
+		this.weaponMapScript = (WeaponMap)this.GetComponent(typeof(WeaponMap));
+		this.introScreenScript = (IntroMenu)this.GetComponent(typeof(IntroMenu));
+		this.fontRefScript = (FontRefs)this.GetComponent(typeof(FontRefs));
 		this.persDataHolderScript = ((PersDataHolder)GameObject.Find("Pers Data Holder").GetComponent(typeof(PersDataHolder)));
-		this.resourceManagerScript = ((ResourceManager)((Component)this).GetComponent(typeof(ResourceManager)));
+		this.resourceManagerScript = (ResourceManager)this.GetComponent(typeof(ResourceManager));
 		this.maxOffscreenXOffset = 0 - Screen.width;
 		this.SetGUI();
 		StartCoroutine_Auto(this.ToggleAllFamilyGroups(true));
 		if (this.debugForceBought) {
 			this.SetBought(1);
 		}
-		((Behaviour)this).enabled = false;
+		this.enabled = false;
 	}
 
 	public virtual void SetGUI() {
@@ -185,7 +185,7 @@ public class Menu : MonoBehaviour {
 	}
 
 	public virtual void MoveGUIIn(bool fromRight) {
-		((Behaviour)this).enabled = true;
+		this.enabled = true;
 		menuState = menuStates.WEAPON_LIST;
 		this.isActive = true;
 		// Menu bar clicks stay blocked until the slide finishes in OnGUI.
@@ -333,7 +333,7 @@ public class Menu : MonoBehaviour {
 					this.isActive = false;
 					MenuBarGUI.ignoreGUIbarClicks = false;
 					this.movingState = 0;
-					((Behaviour)this).enabled = false;
+					this.enabled = false;
 					return;
 				}
 			}
