@@ -608,7 +608,7 @@ public class Menu : MonoBehaviour {
 	/// </summary>
 	public virtual void SortWeaponList() {
 		int curMinIdxVal = 9999999;
-		int prevXVal = 0;
+		int prevMinIdxVal = 0;
 		int curIdx = -1;
 		int sortedArrMax = 0;
 		Menu.mainWeaponListSorted = new WeaponDef[maxWeaponInList];
@@ -616,9 +616,9 @@ public class Menu : MonoBehaviour {
 			curIdx = -1;
 			curMinIdxVal = 9999999;
 			for (int j = 0; j < weaponsInListCount; j++) {
-				// The strict "greater than prevXVal" test ends the loop, because each pass must
+				// The strict "greater than prevMinIdxVal" test ends the loop, because each pass must
 				// pick a larger key or find none.
-				if (Menu.mainWeaponList[j].SortIdx < curMinIdxVal && Menu.mainWeaponList[j].SortIdx > prevXVal) {
+				if (Menu.mainWeaponList[j].SortIdx < curMinIdxVal && Menu.mainWeaponList[j].SortIdx > prevMinIdxVal) {
 					curMinIdxVal = Menu.mainWeaponList[j].SortIdx;
 					curIdx = j;
 				}
@@ -630,7 +630,7 @@ public class Menu : MonoBehaviour {
 			else {
 				break;
 			}
-			prevXVal = curMinIdxVal;
+			prevMinIdxVal = curMinIdxVal;
 		}
 		Menu.weaponListSorted = true;
 	}
