@@ -700,8 +700,7 @@ public class Menu : MonoBehaviour {
 
 	public virtual void SetTogglerStrings() {
 		int count = 0;
-		WeaponDef[] array = Menu.mainWeaponListSorted;
-		foreach (WeaponDef w in array) {
+		foreach (WeaponDef w in Menu.mainWeaponListSorted) {
 			if (w != null && w.isFamilyToggler == true) {
 				// The count only includes complete, non-toggler members, so a family of one gets
 				// the singular text.
@@ -799,8 +798,7 @@ public class Menu : MonoBehaviour {
 
 	public virtual int GetFamilyWeapCount(string familyName) {
 		int count = 0;
-		WeaponDef[] array = Menu.mainWeaponList;
-		foreach (WeaponDef w in array) {
+		foreach (WeaponDef w in Menu.mainWeaponList) {
 			if (w != null && w.isFamilyToggler == false && w.familyName == familyName && w.isComplete) {
 				count++;
 			}
@@ -846,8 +844,7 @@ public class Menu : MonoBehaviour {
 	}
 
 	public virtual void SetFamilyHiddenFlag(string familyName, bool isHidden) {
-		WeaponDef[] array = Menu.mainWeaponList;
-		foreach (WeaponDef w in array) {
+		foreach (WeaponDef w in Menu.mainWeaponList) {
 			if (w != null && w.familyName == familyName) {
 				w.isFamilyHidden = isHidden;
 			}
@@ -863,8 +860,7 @@ public class Menu : MonoBehaviour {
 			MessageSystem.ShowMessageInst("Loading Weapon Previews ", 4f);
 			yield return new WaitForSeconds(0.1f);
 		}
-		WeaponDef[] array1 = Menu.mainWeaponList;
-		foreach (WeaponDef w in array1) {
+		foreach (WeaponDef w in Menu.mainWeaponList) {
 			if (w != null && w.isFamilyToggler == true) {
 				w.isFamilyHidden = isHidden;
 				this.SetFamilyHiddenFlag(w.familyName, isHidden);
@@ -877,8 +873,7 @@ public class Menu : MonoBehaviour {
 
 	public virtual bool IsAnyGroupsOpen() {
 		bool res = false;
-		WeaponDef[] array = Menu.mainWeaponList;
-		foreach (WeaponDef w in array) {
+		foreach (WeaponDef w in Menu.mainWeaponList) {
 			if (w != null && w.isFamilyToggler == true && !w.isFamilyHidden) {
 				res = true;
 				break;
