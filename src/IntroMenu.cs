@@ -121,8 +121,8 @@ public class IntroMenu : MonoBehaviour
 		int restarts = PlayerPrefs.GetInt("GameForceRestarts", 0);
 		PlayerPrefs.SetInt("GameForceRestarts", 0);
 
-		ResourceManager scr = GetComponent(typeof(ResourceManager)) as ResourceManager;
-		while (!scr.startGame)
+		ResourceManager resManScript = GetComponent(typeof(ResourceManager)) as ResourceManager;
+		while (!resManScript.startGame)
 			yield return null;
 
 		print(" RETURN FROM " + PlayerPrefs.GetString("Prefs_ReturnFromFR", "false"));
@@ -150,9 +150,9 @@ public class IntroMenu : MonoBehaviour
 
 		yield return new WaitForSeconds(0.2f);
 
-		GameObject bt = GameObject.Find("BlackTile") as GameObject;
+		GameObject blackTile = GameObject.Find("BlackTile");
 		// Throws if no "BlackTile" object exists in the scene.
-		bt.guiTexture.enabled = false;
+		blackTile.guiTexture.enabled = false;
 
 		if (PersDataHolder.musicEnabled)
 			MenuBarGUI.ToggleMenuMusic(true);
