@@ -79,15 +79,15 @@ public class CareerScreen : MonoBehaviour
 
     public virtual void Start()
     {
-        MenuBarGUIScript = ((Component)this).GetComponent(typeof(MenuBarGUI)) as MenuBarGUI;
+        MenuBarGUIScript = GetComponent(typeof(MenuBarGUI)) as MenuBarGUI;
         // Layout and fonts are deferred to DelayedInits, which runs 0.1 s later. Until then all
         // rects are empty and persDataHolderScript may be unset.
         Invoke("DelayedInits", 0.1f);
         if (PlayerPrefs.GetInt("OrdersAcknowledged", 0) == 1) ordersAcknowledged = true;
         else ordersAcknowledged = false;
-        OnlineComScript = ((Component)this).GetComponent(typeof(OnlineCom)) as OnlineCom;
+        OnlineComScript = GetComponent(typeof(OnlineCom)) as OnlineCom;
         currCareerStep = PlayerPrefs.GetInt("CareerCurrState", 0);
-        WeaponListScript = ((Component)this).GetComponent(typeof(Menu)) as Menu;
+        WeaponListScript = GetComponent(typeof(Menu)) as Menu;
         // Index 0 stays empty so the rank row can show "no lower rank" when the current rank is 1.
         // Index 9 is left unset and is read as the upper neighbour only when the rank reaches 8.
         soldierRankNames[0] = string.Empty;
@@ -116,8 +116,8 @@ public class CareerScreen : MonoBehaviour
         SoldierNameRect3 = MenuBarGUI.GetAspAdjustedRect(new Rect(115, 734, 0, 0));
         OFRect = MenuBarGUI.GetAspAdjustedRect(new Rect(735, 670, 250, 87));
         PlayButtonRect = MenuBarGUI.GetAspAdjustedRect(new Rect(735, 470, 250, 150));
-        confirmDialogScript = ((Component)this).GetComponent(typeof(ConfirmDialog)) as ConfirmDialog;
-        fontRefScript = ((Component)this).GetComponent(typeof(FontRefs)) as FontRefs;
+        confirmDialogScript = GetComponent(typeof(ConfirmDialog)) as ConfirmDialog;
+        fontRefScript = GetComponent(typeof(FontRefs)) as FontRefs;
         myGUISkin.button.font = fontRefScript.GetProperFont(fontRefScript.fontSmall1024);
         soldierNameStyle.font = fontRefScript.GetProperFont(fontRefScript.fontSemiMedium1024);
         headlineTextStyle.font = fontRefScript.GetProperFont(fontRefScript.fontMedium1024);
@@ -152,7 +152,7 @@ public class CareerScreen : MonoBehaviour
         myGUISkin.button.padding.top = Mathf.FloorToInt(Screen.height / 1024f * 63f);
         // The persistent holder is looked up by object name, and only if one was not already
         // assigned.
-        if ((UnityEngine.Object)persDataHolderScript == (UnityEngine.Object)null) persDataHolderScript = GameObject.Find("Pers Data Holder").GetComponent(typeof(PersDataHolder)) as PersDataHolder;
+        if (persDataHolderScript == null) persDataHolderScript = GameObject.Find("Pers Data Holder").GetComponent(typeof(PersDataHolder)) as PersDataHolder;
     }
 
     public virtual void ResetStatValues()
@@ -276,7 +276,7 @@ public class CareerScreen : MonoBehaviour
         }
         // The asset name is cut at the first dot, and the part before it is used to find the
         // weapon's scene object by name.
-        string[] parsed = ((string)AssetLoading.AssetList[theFollWeaponName]).Split(new string[] {"."}, StringSplitOptions.RemoveEmptyEntries);
+        string[] parsed = AssetLoading.AssetList[theFollWeaponName].Split(new string[] {"."}, StringSplitOptions.RemoveEmptyEntries);
         GameObject weapObj = GameObject.Find(parsed[0]);
         if (weapObj != null)
         {
@@ -327,7 +327,7 @@ public class CareerScreen : MonoBehaviour
         if (currCareerStep == 3 && !ResourceManager.gameVerIsFull)
             GUI.Label(SoldierTextRect, CareerTexts.soldierTextDemoEnd, soldierTextStyle);
         else GUI.Label(SoldierTextRect, CareerTexts.soldierTexts[currCareerStep], soldierTextStyle);
-        GUI.DrawTexture(SoldierImageRect, (Texture)SoldierImage, ScaleMode.StretchToFill, true);
+        GUI.DrawTexture(SoldierImageRect, SoldierImage, ScaleMode.StretchToFill, true);
         // Rank labels read indices currentRankIdx+1, currentRankIdx and currentRankIdx-1, so
         // currentRankIdx must stay within 1..8. At 1 the lower neighbour is index 0, which holds
         // an empty string. The upper entry at index 9 is never assigned in Start.
