@@ -308,9 +308,8 @@ public class CareerScreen : MonoBehaviour
         // Once orders are acknowledged, the orders button area is drawn faded at 0.6 alpha.
         if (ordersAcknowledged)
         {
-            float color = 0.6f;
             Color tempColor = GUI.color;
-            tempColor.a = color;
+            tempColor.a = 0.6f;
             GUI.color = tempColor;
         }
 
@@ -318,9 +317,8 @@ public class CareerScreen : MonoBehaviour
         {
         }
 
-        float color1 = 1f;
         Color tempColor1 = GUI.color;
-        tempColor1.a = color1;
+        tempColor1.a = 1f;
         GUI.color = tempColor1;
         // In the demo, step 3 is the end of reachable content, so the demo-end text replaces the
         // normal orders text for that step.
@@ -332,24 +330,20 @@ public class CareerScreen : MonoBehaviour
         // currentRankIdx must stay within 1..8. At 1 the lower neighbour is index 0, which holds
         // an empty string. The upper entry at index 9 is never assigned in Start.
         string[] ranks = {soldierRankNames[currentRankIdx + 1], soldierRankNames[currentRankIdx], soldierRankNames[currentRankIdx - 1]};
-        float color3 = 0.15f;
         Color tempColor3 = GUI.color;
-        tempColor3.a = color3;
+        tempColor3.a = 0.15f;
         GUI.color = tempColor3;
         GUI.Label(SoldierNameRect, ranks[0], soldierNameStyle);
-        float color4 = 1f;
         Color tempColor4 = GUI.color;
-        tempColor4.a = color4;
+        tempColor4.a = 1f;
         GUI.color = tempColor4;
         GUI.Label(SoldierNameRect2, ranks[1], soldierNameStyle);
-        float color5 = 0.15f;
         Color tempColor5 = GUI.color;
-        tempColor5.a = color5;
+        tempColor5.a = 0.15f;
         GUI.color = tempColor5;
         GUI.Label(SoldierNameRect3, ranks[2], soldierNameStyle);
-        float color6 = 0.35f;
         Color tempColor6 = GUI.color;
-        tempColor6.a = color6;
+        tempColor6.a = 0.35f;
         GUI.color = tempColor6;
         // The whole stats panel is an invisible button that opens the reset-career confirmation,
         // which is why the faint "TAP TO RESET" label is drawn over it.
@@ -360,9 +354,8 @@ public class CareerScreen : MonoBehaviour
             ConfirmDialog.ShowConfirmDialog(eWindowType.WIN_RESET_CAREER);
         }
 
-        float color7 = 1f;
         Color tempColor7 = GUI.color;
-        tempColor7.a = color7;
+        tempColor7.a = 1f;
         GUI.color = tempColor7;
         GUI.skin = MenuBarGUIScript.myGUISkin;
         // Play appears only for steps 0..2 in the demo and steps 0..6 in the full version. In the
@@ -422,40 +415,35 @@ public class CareerScreen : MonoBehaviour
         if (PlayerPrefs.GetInt("OFEnabled", 0) == 0) GUI.enabled = false;
         if (GUI.Button(OFRect, "OPENFEINT", OFButtStyle) && !ConfirmDialog.isActive) WeaponListScript.PlayClickSound();
         GUI.enabled = true;
-        float color9 = 1f;
         Color tempColor9 = GUI.color;
-        tempColor9.a = color9;
+        tempColor9.a = 1f;
         GUI.color = tempColor9;
         GUI.Label(OrdersHeadlineRect, "CURRENT ORDERS", headlineTextStyle);
         GUI.Label(CareerStatsHeadlineRect, "CAREER STATS", headlineTextStyle);
-        float color10 = 0.65f;
         Color tempColor10 = GUI.color;
-        tempColor10.a = color10;
+        tempColor10.a = 0.65f;
         GUI.color = tempColor10;
         GUI.Label(StatItemShotsRect, "Shots fired: ", statsTextStyle);
         GUI.Label(StatItemTimeRect, "Shooting time:", statsTextStyle);
         GUI.Label(StatItemAccRect, "Accuracy:", statsTextStyle);
         GUI.Label(StatItemWeaponRect, "Weapon:", statsTextStyle);
         GUI.Label(StatItemFRangeRect, "Favorite firing range:", statsTextStyle);
-        float color8 = 0.85f;
         Color tempColor8 = GUI.color;
-        tempColor8.a = color8;
+        tempColor8.a = 0.85f;
         GUI.color = tempColor8;
         GUI.Label(StatItemShotsValRect, RuntimeServices.op_Addition(string.Empty, TotalShots), statsValTextStyle);
         GUI.Label(StatItemTimeValRect, TotalTime, statsValTextStyle);
         GUI.Label(StatItemAccValRect, RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, Accuracy.ToString("f2")), "%"), statsValTextStyle);
         GUI.Label(StatItemWeaponValRect, WeaponMostUsedName, statsValTextStyle);
         GUI.Label(StatItemFRangeValRect, LevelMostRanName, statsValTextStyle);
-        float color11 = 0.25f;
         Color tempColor11 = GUI.color;
-        tempColor11.a = color11;
+        tempColor11.a = 0.25f;
         GUI.color = tempColor11;
         GUI.Label(StatItemWeaponAttachValRect, mostUsedWeapAttaches, statsValTextStyle);
         if (Debug.isDebugBuild)
         {
-            float color12 = 1f;
             Color tempColor12 = GUI.color;
-            tempColor12.a = color12;
+            tempColor12.a = 1f;
             GUI.color = tempColor12;
             // This button is drawn only in debug builds, so DebugAdvanceCareer is reachable only
             // there from this screen.
@@ -463,15 +451,13 @@ public class CareerScreen : MonoBehaviour
                 DebugAdvanceCareer();
         }
 
-        float color13 = 0.15f;
         Color tempColor13 = GUI.color;
-        tempColor13.a = color13;
+        tempColor13.a = 0.15f;
         GUI.color = tempColor13;
         GUI.Label(StatResetRect, "TAP TO RESET", statsTextStyle);
         // Alpha is restored to 1 so other OnGUI drawers are not left with faded colour.
-        float color2 = 1f;
         Color tempColor2 = GUI.color;
-        tempColor2.a = color2;
+        tempColor2.a = 1f;
         GUI.color = tempColor2;
     }
 
