@@ -255,28 +255,28 @@ public class CareerScreen : MonoBehaviour
 
     public virtual string GetMostUsedWeaponName()
     {
-        int crtWeapRunCount = 0;
-        int theFollWeaponName = -1;
+        int highestUseCnt = 0;
+        int mostUsedWeapIdx = -1;
         for (int i = 0; i < 200; i++)
         {
             int currentUseCnt = PlayerPrefs.GetInt(RuntimeServices.op_Addition("CareerUseCountWeapon", i), 0);
             // Ties keep the lowest asset index, and all-zero counts return "none" before AssetList
             // is indexed.
-            if (currentUseCnt > crtWeapRunCount)
+            if (currentUseCnt > highestUseCnt)
             {
-                crtWeapRunCount = currentUseCnt;
-                theFollWeaponName = i;
+                highestUseCnt = currentUseCnt;
+                mostUsedWeapIdx = i;
             }
         }
 
-        if (theFollWeaponName == -1)
+        if (mostUsedWeapIdx == -1)
         {
             mostUsedWeapAttaches = string.Empty;
             return "none";
         }
         // The asset name is cut at the first dot, and the part before it is used to find the
         // weapon's scene object by name.
-        string[] parsed = AssetLoading.AssetList[theFollWeaponName].Split(new string[] {"."}, StringSplitOptions.RemoveEmptyEntries);
+        string[] parsed = AssetLoading.AssetList[mostUsedWeapIdx].Split(new string[] {"."}, StringSplitOptions.RemoveEmptyEntries);
         GameObject weapObj = GameObject.Find(parsed[0]);
         if (weapObj != null)
         {
@@ -483,7 +483,7 @@ public class CareerScreen : MonoBehaviour
     public virtual void PressedPlay()
     {
         string weapName = null;
-        int charleVer;
+        int weapAssetIdx;
         int gameLevelToLoad = 0;
         int statLvlLoaded = 0;
         if (currCareerStep == 0)
@@ -547,9 +547,9 @@ public class CareerScreen : MonoBehaviour
 
         // The weapon use count is incremented before the scene loads, so every started task counts
         // toward the favourite weapon even if it is abandoned.
-        charleVer = AssetLoading.GetAssetIdxForName(weapName);
-        PlayerPrefs.SetInt(RuntimeServices.op_Addition("CareerUseCountWeapon", charleVer),
-            PlayerPrefs.GetInt(RuntimeServices.op_Addition("CareerUseCountWeapon", charleVer), 0) + 1);
+        weapAssetIdx = AssetLoading.GetAssetIdxForName(weapName);
+        PlayerPrefs.SetInt(RuntimeServices.op_Addition("CareerUseCountWeapon", weapAssetIdx),
+            PlayerPrefs.GetInt(RuntimeServices.op_Addition("CareerUseCountWeapon", weapAssetIdx), 0) + 1);
         persDataHolderScript.selectedWeaponName = weapName;
         PersDataHolder.levelLoadings++;
         PersDataHolder.isLoadingLvlNum = 1;
