@@ -488,19 +488,19 @@ public class CareerScreen : MonoBehaviour
         int statLvlLoaded = 0;
         if (currCareerStep == 0)
         {
-            gameLevelToLoad = (int) gameLevels.Hangar;
+            gameLevelToLoad = (int) gameLevels.levelDesert;
             statLvlLoaded = 0;
             weapName = "Colt1911";
         }
         else if (currCareerStep == 1)
         {
-            gameLevelToLoad = (int) gameLevels.Hangar;
+            gameLevelToLoad = (int) gameLevels.levelDesert;
             statLvlLoaded = 0;
             weapName = "MK16 Short Holo Lamp";
         }
         else if (currCareerStep == 2)
         {
-            gameLevelToLoad = (int) gameLevels.Hangar;
+            gameLevelToLoad = (int) gameLevels.levelDesert;
             statLvlLoaded = 0;
             weapName = "AK107 PSO";
             // From step 2 on, the task's weapon and range must already be present, or the task
@@ -509,10 +509,10 @@ public class CareerScreen : MonoBehaviour
         }
         else if (currCareerStep == 3)
         {
-            gameLevelToLoad = (int) gameLevels.Desert;
+            gameLevelToLoad = (int) gameLevels.levelTajikistan;
             // statLvlLoaded is the stat slot read by GetMostRunLevel (0 Desert, 1 Plains, 2
             // Hangar, 3 Ruins). It is kept separate from the gameLevels value. Steps 0..2 load
-            // Hangar but count toward slot 0.
+            // levelDesert but count toward slot 0.
             statLvlLoaded = 1;
             weapName = "G36K";
             if (!HasUsedWeapon(weapName)) return;
@@ -522,7 +522,7 @@ public class CareerScreen : MonoBehaviour
         }
         else if (currCareerStep == 4)
         {
-            gameLevelToLoad = (int) gameLevels.Plains;
+            gameLevelToLoad = (int) gameLevels.levelHangar;
             statLvlLoaded = 2;
             weapName = "AK74 Cobra";
             if (!HasUsedWeapon(weapName)) return;
@@ -530,7 +530,7 @@ public class CareerScreen : MonoBehaviour
         }
         else if (currCareerStep == 5)
         {
-            gameLevelToLoad = (int) gameLevels.Ruins;
+            gameLevelToLoad = (int) gameLevels.levelRuins;
             statLvlLoaded = 3;
             weapName = "MK16 Short Holo Lamp";
             if (!HasUsedWeapon(weapName)) return;
@@ -538,7 +538,7 @@ public class CareerScreen : MonoBehaviour
         }
         else if (currCareerStep == 6)
         {
-            gameLevelToLoad = (int) gameLevels.Ruins;
+            gameLevelToLoad = (int) gameLevels.levelRuins;
             statLvlLoaded = 3;
             weapName = "MK16 Short Holo Lamp";
             if (!HasUsedWeapon(weapName)) return;

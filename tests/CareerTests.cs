@@ -169,7 +169,7 @@ public class CareerTests
         FramesUntil(r, "Empty Scene");
         int weapon = AssetLoading.GetAssetIdxForName("MK16 Short Holo Lamp");
         Assert.Equal(Holder.selectedWeaponName + ".prefab", AssetLoading.AssetList[weapon]);
-        Assert.Equal(gameLevels.Hangar, Holder.curLevel);
+        Assert.Equal(gameLevels.levelDesert, Holder.curLevel);
         Assert.True(PersDataHolder.isCareerTask);
         Assert.Equal(1, PlayerPrefs.GetInt("WillOpenCareer"));
         Assert.Equal(1, PlayerPrefs.GetInt("CareerUseCountWeapon" + weapon));
