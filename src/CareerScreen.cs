@@ -567,7 +567,7 @@ public class CareerScreen : MonoBehaviour
     {
         // Each range passes only when its asset is either bought-and-present or integral. Any
         // other resource state blocks the task and shows a message.
-        if (levelToLoad == 3 &&
+        if (levelToLoad == (int) gameLevels.levelHangar &&
             ResourceManager.resourceItems[AssetLoading.GetAssetIdxForName("Hangar95")] !=
             resourceState.RES_STATE_PRESENT_BOUGHT &&
             ResourceManager.resourceItems[AssetLoading.GetAssetIdxForName("Hangar95")] !=
@@ -576,7 +576,7 @@ public class CareerScreen : MonoBehaviour
             MessageSystem.ShowMessageInst("Firing range Hangar has to be downloaded first.", 4f);
             return false;
         }
-        else if (levelToLoad == 4 &&
+        else if (levelToLoad == (int) gameLevels.levelRuins &&
                  ResourceManager.resourceItems[AssetLoading.GetAssetIdxForName("Ruins95")] !=
                  resourceState.RES_STATE_PRESENT_BOUGHT &&
                  ResourceManager.resourceItems[AssetLoading.GetAssetIdxForName("Ruins95")] !=
@@ -585,7 +585,7 @@ public class CareerScreen : MonoBehaviour
             MessageSystem.ShowMessageInst("Firing range Factory has to be downloaded first.", 4f);
             return false;
         }
-        else if (levelToLoad == 1 &&
+        else if (levelToLoad == (int) gameLevels.levelTajikistan &&
                  ResourceManager.resourceItems[AssetLoading.GetAssetIdxForName("Tajikistan95")] !=
                  resourceState.RES_STATE_PRESENT_BOUGHT &&
                  ResourceManager.resourceItems[AssetLoading.GetAssetIdxForName("Tajikistan95")] !=
