@@ -79,15 +79,15 @@ public class CareerScreen : MonoBehaviour
 
     public virtual void Start()
     {
-        MenuBarGUIScript = ((Component)this).GetComponent(typeof(MenuBarGUI)) as MenuBarGUI;
+        MenuBarGUIScript = GetComponent(typeof(MenuBarGUI)) as MenuBarGUI;
         // Layout and fonts are deferred to DelayedInits, which runs 0.1 s later. Until then all
         // rects are empty and persDataHolderScript may be unset.
         Invoke("DelayedInits", 0.1f);
         if (PlayerPrefs.GetInt("OrdersAcknowledged", 0) == 1) ordersAcknowledged = true;
         else ordersAcknowledged = false;
-        OnlineComScript = ((Component)this).GetComponent(typeof(OnlineCom)) as OnlineCom;
+        OnlineComScript = GetComponent(typeof(OnlineCom)) as OnlineCom;
         currCareerStep = PlayerPrefs.GetInt("CareerCurrState", 0);
-        WeaponListScript = ((Component)this).GetComponent(typeof(Menu)) as Menu;
+        WeaponListScript = GetComponent(typeof(Menu)) as Menu;
         // Index 0 stays empty so the rank row can show "no lower rank" when the current rank is 1.
         // Index 9 is left unset and is read as the upper neighbour only when the rank reaches 8.
         soldierRankNames[0] = string.Empty;
@@ -116,8 +116,8 @@ public class CareerScreen : MonoBehaviour
         SoldierNameRect3 = MenuBarGUI.GetAspAdjustedRect(new Rect(115, 734, 0, 0));
         OFRect = MenuBarGUI.GetAspAdjustedRect(new Rect(735, 670, 250, 87));
         PlayButtonRect = MenuBarGUI.GetAspAdjustedRect(new Rect(735, 470, 250, 150));
-        confirmDialogScript = ((Component)this).GetComponent(typeof(ConfirmDialog)) as ConfirmDialog;
-        fontRefScript = ((Component)this).GetComponent(typeof(FontRefs)) as FontRefs;
+        confirmDialogScript = GetComponent(typeof(ConfirmDialog)) as ConfirmDialog;
+        fontRefScript = GetComponent(typeof(FontRefs)) as FontRefs;
         myGUISkin.button.font = fontRefScript.GetProperFont(fontRefScript.fontSmall1024);
         soldierNameStyle.font = fontRefScript.GetProperFont(fontRefScript.fontSemiMedium1024);
         headlineTextStyle.font = fontRefScript.GetProperFont(fontRefScript.fontMedium1024);
@@ -152,7 +152,7 @@ public class CareerScreen : MonoBehaviour
         myGUISkin.button.padding.top = Mathf.FloorToInt(Screen.height / 1024f * 63f);
         // The persistent holder is looked up by object name, and only if one was not already
         // assigned.
-        if ((UnityEngine.Object)persDataHolderScript == (UnityEngine.Object)null) persDataHolderScript = GameObject.Find("Pers Data Holder").GetComponent(typeof(PersDataHolder)) as PersDataHolder;
+        if (persDataHolderScript == null) persDataHolderScript = GameObject.Find("Pers Data Holder").GetComponent(typeof(PersDataHolder)) as PersDataHolder;
     }
 
     public virtual void ResetStatValues()
@@ -255,28 +255,28 @@ public class CareerScreen : MonoBehaviour
 
     public virtual string GetMostUsedWeaponName()
     {
-        int crtWeapRunCount = 0;
-        int theFollWeaponName = -1;
+        int highestUseCnt = 0;
+        int mostUsedWeapIdx = -1;
         for (int i = 0; i < 200; i++)
         {
             int currentUseCnt = PlayerPrefs.GetInt(RuntimeServices.op_Addition("CareerUseCountWeapon", i), 0);
             // Ties keep the lowest asset index, and all-zero counts return "none" before AssetList
             // is indexed.
-            if (currentUseCnt > crtWeapRunCount)
+            if (currentUseCnt > highestUseCnt)
             {
-                crtWeapRunCount = currentUseCnt;
-                theFollWeaponName = i;
+                highestUseCnt = currentUseCnt;
+                mostUsedWeapIdx = i;
             }
         }
 
-        if (theFollWeaponName == -1)
+        if (mostUsedWeapIdx == -1)
         {
             mostUsedWeapAttaches = string.Empty;
             return "none";
         }
         // The asset name is cut at the first dot, and the part before it is used to find the
         // weapon's scene object by name.
-        string[] parsed = ((string)AssetLoading.AssetList[theFollWeaponName]).Split(new string[] {"."}, StringSplitOptions.RemoveEmptyEntries);
+        string[] parsed = AssetLoading.AssetList[mostUsedWeapIdx].Split(new string[] {"."}, StringSplitOptions.RemoveEmptyEntries);
         GameObject weapObj = GameObject.Find(parsed[0]);
         if (weapObj != null)
         {
@@ -308,9 +308,8 @@ public class CareerScreen : MonoBehaviour
         // Once orders are acknowledged, the orders button area is drawn faded at 0.6 alpha.
         if (ordersAcknowledged)
         {
-            float color = 0.6f;
             Color tempColor = GUI.color;
-            tempColor.a = color;
+            tempColor.a = 0.6f;
             GUI.color = tempColor;
         }
 
@@ -318,38 +317,33 @@ public class CareerScreen : MonoBehaviour
         {
         }
 
-        float color1 = 1f;
         Color tempColor1 = GUI.color;
-        tempColor1.a = color1;
+        tempColor1.a = 1f;
         GUI.color = tempColor1;
         // In the demo, step 3 is the end of reachable content, so the demo-end text replaces the
         // normal orders text for that step.
         if (currCareerStep == 3 && !ResourceManager.gameVerIsFull)
             GUI.Label(SoldierTextRect, CareerTexts.soldierTextDemoEnd, soldierTextStyle);
         else GUI.Label(SoldierTextRect, CareerTexts.soldierTexts[currCareerStep], soldierTextStyle);
-        GUI.DrawTexture(SoldierImageRect, (Texture)SoldierImage, ScaleMode.StretchToFill, true);
+        GUI.DrawTexture(SoldierImageRect, SoldierImage, ScaleMode.StretchToFill, true);
         // Rank labels read indices currentRankIdx+1, currentRankIdx and currentRankIdx-1, so
         // currentRankIdx must stay within 1..8. At 1 the lower neighbour is index 0, which holds
         // an empty string. The upper entry at index 9 is never assigned in Start.
         string[] ranks = {soldierRankNames[currentRankIdx + 1], soldierRankNames[currentRankIdx], soldierRankNames[currentRankIdx - 1]};
-        float color3 = 0.15f;
         Color tempColor3 = GUI.color;
-        tempColor3.a = color3;
+        tempColor3.a = 0.15f;
         GUI.color = tempColor3;
         GUI.Label(SoldierNameRect, ranks[0], soldierNameStyle);
-        float color4 = 1f;
         Color tempColor4 = GUI.color;
-        tempColor4.a = color4;
+        tempColor4.a = 1f;
         GUI.color = tempColor4;
         GUI.Label(SoldierNameRect2, ranks[1], soldierNameStyle);
-        float color5 = 0.15f;
         Color tempColor5 = GUI.color;
-        tempColor5.a = color5;
+        tempColor5.a = 0.15f;
         GUI.color = tempColor5;
         GUI.Label(SoldierNameRect3, ranks[2], soldierNameStyle);
-        float color6 = 0.35f;
         Color tempColor6 = GUI.color;
-        tempColor6.a = color6;
+        tempColor6.a = 0.35f;
         GUI.color = tempColor6;
         // The whole stats panel is an invisible button that opens the reset-career confirmation,
         // which is why the faint "TAP TO RESET" label is drawn over it.
@@ -360,9 +354,8 @@ public class CareerScreen : MonoBehaviour
             ConfirmDialog.ShowConfirmDialog(eWindowType.WIN_RESET_CAREER);
         }
 
-        float color7 = 1f;
         Color tempColor7 = GUI.color;
-        tempColor7.a = color7;
+        tempColor7.a = 1f;
         GUI.color = tempColor7;
         GUI.skin = MenuBarGUIScript.myGUISkin;
         // Play appears only for steps 0..2 in the demo and steps 0..6 in the full version. In the
@@ -422,40 +415,35 @@ public class CareerScreen : MonoBehaviour
         if (PlayerPrefs.GetInt("OFEnabled", 0) == 0) GUI.enabled = false;
         if (GUI.Button(OFRect, "OPENFEINT", OFButtStyle) && !ConfirmDialog.isActive) WeaponListScript.PlayClickSound();
         GUI.enabled = true;
-        float color9 = 1f;
         Color tempColor9 = GUI.color;
-        tempColor9.a = color9;
+        tempColor9.a = 1f;
         GUI.color = tempColor9;
         GUI.Label(OrdersHeadlineRect, "CURRENT ORDERS", headlineTextStyle);
         GUI.Label(CareerStatsHeadlineRect, "CAREER STATS", headlineTextStyle);
-        float color10 = 0.65f;
         Color tempColor10 = GUI.color;
-        tempColor10.a = color10;
+        tempColor10.a = 0.65f;
         GUI.color = tempColor10;
         GUI.Label(StatItemShotsRect, "Shots fired: ", statsTextStyle);
         GUI.Label(StatItemTimeRect, "Shooting time:", statsTextStyle);
         GUI.Label(StatItemAccRect, "Accuracy:", statsTextStyle);
         GUI.Label(StatItemWeaponRect, "Weapon:", statsTextStyle);
         GUI.Label(StatItemFRangeRect, "Favorite firing range:", statsTextStyle);
-        float color8 = 0.85f;
         Color tempColor8 = GUI.color;
-        tempColor8.a = color8;
+        tempColor8.a = 0.85f;
         GUI.color = tempColor8;
         GUI.Label(StatItemShotsValRect, RuntimeServices.op_Addition(string.Empty, TotalShots), statsValTextStyle);
         GUI.Label(StatItemTimeValRect, TotalTime, statsValTextStyle);
         GUI.Label(StatItemAccValRect, RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, Accuracy.ToString("f2")), "%"), statsValTextStyle);
         GUI.Label(StatItemWeaponValRect, WeaponMostUsedName, statsValTextStyle);
         GUI.Label(StatItemFRangeValRect, LevelMostRanName, statsValTextStyle);
-        float color11 = 0.25f;
         Color tempColor11 = GUI.color;
-        tempColor11.a = color11;
+        tempColor11.a = 0.25f;
         GUI.color = tempColor11;
         GUI.Label(StatItemWeaponAttachValRect, mostUsedWeapAttaches, statsValTextStyle);
         if (Debug.isDebugBuild)
         {
-            float color12 = 1f;
             Color tempColor12 = GUI.color;
-            tempColor12.a = color12;
+            tempColor12.a = 1f;
             GUI.color = tempColor12;
             // This button is drawn only in debug builds, so DebugAdvanceCareer is reachable only
             // there from this screen.
@@ -463,15 +451,13 @@ public class CareerScreen : MonoBehaviour
                 DebugAdvanceCareer();
         }
 
-        float color13 = 0.15f;
         Color tempColor13 = GUI.color;
-        tempColor13.a = color13;
+        tempColor13.a = 0.15f;
         GUI.color = tempColor13;
         GUI.Label(StatResetRect, "TAP TO RESET", statsTextStyle);
         // Alpha is restored to 1 so other OnGUI drawers are not left with faded colour.
-        float color2 = 1f;
         Color tempColor2 = GUI.color;
-        tempColor2.a = color2;
+        tempColor2.a = 1f;
         GUI.color = tempColor2;
     }
 
@@ -497,24 +483,24 @@ public class CareerScreen : MonoBehaviour
     public virtual void PressedPlay()
     {
         string weapName = null;
-        int charleVer;
+        int weapAssetIdx;
         int gameLevelToLoad = 0;
         int statLvlLoaded = 0;
         if (currCareerStep == 0)
         {
-            gameLevelToLoad = (int) gameLevels.Hangar;
+            gameLevelToLoad = (int) gameLevels.levelDesert;
             statLvlLoaded = 0;
             weapName = "Colt1911";
         }
         else if (currCareerStep == 1)
         {
-            gameLevelToLoad = (int) gameLevels.Hangar;
+            gameLevelToLoad = (int) gameLevels.levelDesert;
             statLvlLoaded = 0;
             weapName = "MK16 Short Holo Lamp";
         }
         else if (currCareerStep == 2)
         {
-            gameLevelToLoad = (int) gameLevels.Hangar;
+            gameLevelToLoad = (int) gameLevels.levelDesert;
             statLvlLoaded = 0;
             weapName = "AK107 PSO";
             // From step 2 on, the task's weapon and range must already be present, or the task
@@ -523,10 +509,10 @@ public class CareerScreen : MonoBehaviour
         }
         else if (currCareerStep == 3)
         {
-            gameLevelToLoad = (int) gameLevels.Desert;
+            gameLevelToLoad = (int) gameLevels.levelTajikistan;
             // statLvlLoaded is the stat slot read by GetMostRunLevel (0 Desert, 1 Plains, 2
             // Hangar, 3 Ruins). It is kept separate from the gameLevels value. Steps 0..2 load
-            // Hangar but count toward slot 0.
+            // levelDesert but count toward slot 0.
             statLvlLoaded = 1;
             weapName = "G36K";
             if (!HasUsedWeapon(weapName)) return;
@@ -536,7 +522,7 @@ public class CareerScreen : MonoBehaviour
         }
         else if (currCareerStep == 4)
         {
-            gameLevelToLoad = (int) gameLevels.Plains;
+            gameLevelToLoad = (int) gameLevels.levelHangar;
             statLvlLoaded = 2;
             weapName = "AK74 Cobra";
             if (!HasUsedWeapon(weapName)) return;
@@ -544,7 +530,7 @@ public class CareerScreen : MonoBehaviour
         }
         else if (currCareerStep == 5)
         {
-            gameLevelToLoad = (int) gameLevels.Ruins;
+            gameLevelToLoad = (int) gameLevels.levelRuins;
             statLvlLoaded = 3;
             weapName = "MK16 Short Holo Lamp";
             if (!HasUsedWeapon(weapName)) return;
@@ -552,7 +538,7 @@ public class CareerScreen : MonoBehaviour
         }
         else if (currCareerStep == 6)
         {
-            gameLevelToLoad = (int) gameLevels.Ruins;
+            gameLevelToLoad = (int) gameLevels.levelRuins;
             statLvlLoaded = 3;
             weapName = "MK16 Short Holo Lamp";
             if (!HasUsedWeapon(weapName)) return;
@@ -561,9 +547,9 @@ public class CareerScreen : MonoBehaviour
 
         // The weapon use count is incremented before the scene loads, so every started task counts
         // toward the favourite weapon even if it is abandoned.
-        charleVer = AssetLoading.GetAssetIdxForName(weapName);
-        PlayerPrefs.SetInt(RuntimeServices.op_Addition("CareerUseCountWeapon", charleVer),
-            PlayerPrefs.GetInt(RuntimeServices.op_Addition("CareerUseCountWeapon", charleVer), 0) + 1);
+        weapAssetIdx = AssetLoading.GetAssetIdxForName(weapName);
+        PlayerPrefs.SetInt(RuntimeServices.op_Addition("CareerUseCountWeapon", weapAssetIdx),
+            PlayerPrefs.GetInt(RuntimeServices.op_Addition("CareerUseCountWeapon", weapAssetIdx), 0) + 1);
         persDataHolderScript.selectedWeaponName = weapName;
         PersDataHolder.levelLoadings++;
         PersDataHolder.isLoadingLvlNum = 1;
@@ -581,7 +567,7 @@ public class CareerScreen : MonoBehaviour
     {
         // Each range passes only when its asset is either bought-and-present or integral. Any
         // other resource state blocks the task and shows a message.
-        if (levelToLoad == 3 &&
+        if (levelToLoad == (int) gameLevels.levelHangar &&
             ResourceManager.resourceItems[AssetLoading.GetAssetIdxForName("Hangar95")] !=
             resourceState.RES_STATE_PRESENT_BOUGHT &&
             ResourceManager.resourceItems[AssetLoading.GetAssetIdxForName("Hangar95")] !=
@@ -590,7 +576,7 @@ public class CareerScreen : MonoBehaviour
             MessageSystem.ShowMessageInst("Firing range Hangar has to be downloaded first.", 4f);
             return false;
         }
-        else if (levelToLoad == 4 &&
+        else if (levelToLoad == (int) gameLevels.levelRuins &&
                  ResourceManager.resourceItems[AssetLoading.GetAssetIdxForName("Ruins95")] !=
                  resourceState.RES_STATE_PRESENT_BOUGHT &&
                  ResourceManager.resourceItems[AssetLoading.GetAssetIdxForName("Ruins95")] !=
@@ -599,7 +585,7 @@ public class CareerScreen : MonoBehaviour
             MessageSystem.ShowMessageInst("Firing range Factory has to be downloaded first.", 4f);
             return false;
         }
-        else if (levelToLoad == 1 &&
+        else if (levelToLoad == (int) gameLevels.levelTajikistan &&
                  ResourceManager.resourceItems[AssetLoading.GetAssetIdxForName("Tajikistan95")] !=
                  resourceState.RES_STATE_PRESENT_BOUGHT &&
                  ResourceManager.resourceItems[AssetLoading.GetAssetIdxForName("Tajikistan95")] !=
