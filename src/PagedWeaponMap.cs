@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 [System.Serializable]
-public class ah : MonoBehaviour  {
+public class PagedWeaponMap : MonoBehaviour  {
 	public Texture2D mapBcg;
 	public Texture2D loadBcg;
 	
