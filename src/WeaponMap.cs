@@ -109,7 +109,7 @@ public class WeaponMap : MonoBehaviour {
 		
 		// get persistent data holder
 		if(persDataHolderScript == null) {
-			persDataHolderScript = ((GameObject)GameObject.Find("Pers Data Holder")).GetComponent(typeof(PersDataHolder)) as PersDataHolder;
+			persDataHolderScript = GameObject.Find("Pers Data Holder").GetComponent(typeof(PersDataHolder)) as PersDataHolder;
 		}
 		curWeapon = Menu.mainWeaponListSorted[Menu.selectedWeaponIdx];
 		
@@ -440,7 +440,7 @@ public class WeaponMap : MonoBehaviour {
 			} else {
 				
 				if(persDataHolderScript == null) {
-					persDataHolderScript = ((GameObject)GameObject.Find("Pers Data Holder")).GetComponent(typeof(PersDataHolder)) as PersDataHolder;
+					persDataHolderScript = GameObject.Find("Pers Data Holder").GetComponent(typeof(PersDataHolder)) as PersDataHolder;
 				}
 				
 				persDataHolderScript.curLevel = Levels[shownMapsArrayIdx[idx]];
