@@ -319,9 +319,8 @@ public class WeaponMap : MonoBehaviour {
 				mapBcgRect.width, mapBcgRect.height),
 				mapBcg, ScaleMode.StretchToFill, true);
 			
-			float tempAlpha = 1.0f;
 			Color tempColor = GUI.color;
-			tempColor.a = tempAlpha;
+			tempColor.a = 1.0f;
 			GUI.color = tempColor;
 			
 			//events
@@ -336,9 +335,8 @@ public class WeaponMap : MonoBehaviour {
 			GUI.DrawTexture(new Rect(0, 0, Screen.width, WeaponListScript.weaponListWeaponButtsCrop.y),
 				WeaponListScript.cropBlackTile, ScaleMode.StretchToFill, false);
 			
-			tempAlpha = 1.0f;
 			tempColor = GUI.color;
-			tempColor.a = tempAlpha;
+			tempColor.a = 1.0f;
 			GUI.color = tempColor;
 			
 			GUI.DrawTexture(mapTopCropRect, mapBcgTopCrop, ScaleMode.StretchToFill, true);
@@ -370,16 +368,14 @@ public class WeaponMap : MonoBehaviour {
 			((idx == 3 && !FactoryUnlocked) ||
 			(idx != 0 && !ResourceManager.gameVerIsFull) || !shownMapDownloaded[idx])  ) {
 			
-			float tempAlpha = 0.30f;
 			Color tempColor = GUI.color;
-			tempColor.a = tempAlpha;
+			tempColor.a = 0.30f;
 			GUI.color = tempColor;
 			
 		} else {
 			
-			float tempAlpha = 1.0f;
 			Color tempColor = GUI.color;
-			tempColor.a = tempAlpha;
+			tempColor.a = 1.0f;
 			GUI.color = tempColor;
 			
 		}
@@ -395,17 +391,15 @@ public class WeaponMap : MonoBehaviour {
 		if(idx < 4) { // best score text
 			
 			GUI.color = Color.black;
-			float tempAlpha = mapButtContentAlpha;
 			Color tempColor = GUI.color;
-			tempColor.a = tempAlpha;
+			tempColor.a = mapButtContentAlpha;
 			GUI.color = tempColor;
 			GUI.Label(new Rect(xPos + scoreTextOffset.x + 1, yPos + scoreTextOffset.y + 1, textSize.x, textSize.y),
 				"Personal best: " + MenuBarGUI.bestScore[shownMapsArrayIdx[idx]], textStyle);
 		
 			GUI.color = Color.white;
-			tempAlpha = mapButtContentAlpha;
 			tempColor = GUI.color;
-			tempColor.a = tempAlpha;
+			tempColor.a = mapButtContentAlpha;
 			GUI.color = tempColor;
 			GUI.Label(new Rect(xPos + scoreTextOffset.x, yPos + scoreTextOffset.y, textSize.x, textSize.y),
 				"Personal best: " + MenuBarGUI.bestScore[shownMapsArrayIdx[idx]], textStyle);
