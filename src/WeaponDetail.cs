@@ -519,9 +519,8 @@ public class WeaponDetail : MonoBehaviour
 				isHighQuality = !isHighQuality;
 			}
 		}
-		float a = 0.35f;
 		Color prevColor = GUI.color;
-		prevColor.a = a;
+		prevColor.a = 0.35f;
 		GUI.color = prevColor;
 		// Max and min are passed in reverse order, so the top of the slider is the narrow,
 		// zoomed-in view.
@@ -553,7 +552,7 @@ public class WeaponDetail : MonoBehaviour
 	public virtual void  SetWeaponShader( Material mat , bool useHigh , bool correctOnly  )
 	{
 		Shader wMat = mat.shader;
-		GameObject shaderDummyHolder = (GameObject.Find("ShaderDummyHolder") as GameObject);
+		GameObject shaderDummyHolder = GameObject.Find("ShaderDummyHolder");
 		Shader baseMat = shaderMBumpDiff;
 		Shader higherMat = shaderMBumpSpec1L;
 		// A material on any other shader is treated as the higher one when only correcting.
