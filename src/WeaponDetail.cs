@@ -328,15 +328,15 @@ public class WeaponDetail : MonoBehaviour
 							startPressPos = Input.mousePosition;
 						}
 						wasPressed = false;
-						Vector3 tempVec = Vector3.zero;
+						Vector3 dragDelta = Vector3.zero;
 						// On the first frame of a drag there is no previous position, so no jump
 						// in speed is applied.
 						if(lastMousePos != Vector3.zero)
 						{
-							tempVec = ((Input.mousePosition - startPressPos) - lastMousePos);
+							dragDelta = ((Input.mousePosition - startPressPos) - lastMousePos);
 						}
-						rotSpeed.x = (tempVec.y * 10);
-						rotSpeed.y = (tempVec.x * -10);
+						rotSpeed.x = (dragDelta.y * 10);
+						rotSpeed.y = (dragDelta.x * -10);
 						lastMousePos = Input.mousePosition;
 					}
 					else
@@ -503,15 +503,15 @@ public class WeaponDetail : MonoBehaviour
 		}
 		if(!isHighQuality)
 		{
-			tempString = "ENHANCED";
+			qualityButtonText = "ENHANCED";
 		}
 		else
 		{
-			tempString = "BASIC SHADING";
+			qualityButtonText = "BASIC SHADING";
 		}
 		if(!MenuBarGUI.overlayActive)
 		{
-			if(GUI.Button(qualityBUttonRect, tempString))
+			if(GUI.Button(qualityBUttonRect, qualityButtonText))
 			{
 				// Shaders are switched to the opposite quality before the flag flips, so the flag
 				// always matches the current look.
@@ -538,11 +538,11 @@ public class WeaponDetail : MonoBehaviour
 		}
 	}
 
-	private string tempString;
+	private string qualityButtonText;
 
 	public virtual void  SetWeaponAllShaders( bool useHigh , bool correctOnly  )
 	{
-		Shader w1mat = weaponModel.renderer.material.shader;
+		Shader modelShader = weaponModel.renderer.material.shader;
 		foreach(Material material in weaponModel.renderer.materials)
 		{
 			SetWeaponShader(material, useHigh, correctOnly);
@@ -551,28 +551,28 @@ public class WeaponDetail : MonoBehaviour
 	
 	public virtual void  SetWeaponShader( Material mat , bool useHigh , bool correctOnly  )
 	{
-		Shader wMat = mat.shader;
+		Shader matShader = mat.shader;
 		GameObject shaderDummyHolder = GameObject.Find("ShaderDummyHolder");
-		Shader baseMat = shaderMBumpDiff;
-		Shader higherMat = shaderMBumpSpec1L;
+		Shader baseShader = shaderMBumpDiff;
+		Shader higherShader = shaderMBumpSpec1L;
 		// A material on any other shader is treated as the higher one when only correcting.
-		if((wMat != baseMat) && (wMat != higherMat))
+		if((matShader != baseShader) && (matShader != higherShader))
 		{
-			wMat = higherMat;
+			matShader = higherShader;
 		}
 		if(correctOnly)
 		{
-			mat.shader = wMat;
+			mat.shader = matShader;
 		}
 		else
 		{
 			if(!useHigh)
 			{
-				mat.shader = baseMat;
+				mat.shader = baseShader;
 			}
 			else
 			{
-				mat.shader = higherMat;
+				mat.shader = higherShader;
 			}
 		}
 	}
