@@ -556,7 +556,7 @@ public class WeaponInfo : MonoBehaviour {
 	/// an empty attachment name are not written.
 	/// </summary>
 	public virtual int GetAttachCount() {
-		curWeapon = Menu.mainWeaponListSorted[Menu.selectedWeaponIdx] as WeaponDef;
+		curWeapon = Menu.mainWeaponListSorted[Menu.selectedWeaponIdx];
 		Texture2D attachImg = null;
 		attachImgs[0] = weaponImage;
 		for (int i = 1; i < 5; i++) {
