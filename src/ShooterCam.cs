@@ -122,14 +122,14 @@ public class ShooterCam : MonoBehaviour
 		xCamMin = xCamStartRot - xCamLockAngle;
 		
 		gReticule = (GameObject.Find("Reticule")).guiTexture;
-		scriptControl = (ControlScript)(GameObject.Find("Game Controls")).GetComponent(typeof(ControlScript)) as ControlScript;
+		scriptControl = GameObject.Find("Game Controls").GetComponent(typeof(ControlScript)) as ControlScript;
 		ControlScript.gShooterCamScript = this;
 		
 		gReticule.pixelInset = new Rect(0,0, MiscTools.GetAspAdjustedSize(new Vector2(40, 40)).x, MiscTools.GetAspAdjustedSize(new Vector2(40, 40)).y);
 		
 		SetStoredTiltCalibration();
 		
-		GameObject gGround = GameObject.Find("Ground") as GameObject;
+		GameObject gGround = GameObject.Find("Ground");
 		if( gGround != null )
 			gGround.renderer.enabled = false;
 		

@@ -178,14 +178,14 @@ public class WeaponScript: MonoBehaviour {
             // for the lookups and then back off, leaving only its root active.
             copyPositionsFrom.SetActiveRecursively(true);
 
-            WeaponNearPosition =  GameObject.Find(copyPositionsFrom.name+"/pos near") as GameObject ;
-            WeaponFarPosition  = GameObject.Find(copyPositionsFrom.name+"/pos far") as GameObject ;
-            WeaponReloadPosition  = GameObject.Find(copyPositionsFrom.name+"/pos reload") as GameObject ;
+            WeaponNearPosition =  GameObject.Find(copyPositionsFrom.name+"/pos near") ;
+            WeaponFarPosition  = GameObject.Find(copyPositionsFrom.name+"/pos far") ;
+            WeaponReloadPosition  = GameObject.Find(copyPositionsFrom.name+"/pos reload") ;
 
 
-            sightPlane = GameObject.Find(copyPositionsFrom.name+"/weapon/sight plane") as GameObject ;
-            muzzle  = GameObject.Find(copyPositionsFrom.name+"/weapon/muzzle") as GameObject ;
-            sight = GameObject.Find(copyPositionsFrom.name+"/weapon/sight") as GameObject ;
+            sightPlane = GameObject.Find(copyPositionsFrom.name+"/weapon/sight plane") ;
+            muzzle  = GameObject.Find(copyPositionsFrom.name+"/weapon/muzzle") ;
+            sight = GameObject.Find(copyPositionsFrom.name+"/weapon/sight") ;
  
             copyPositionsFrom.SetActiveRecursively(false);
             copyPositionsFrom.active = true;
@@ -366,25 +366,25 @@ public class WeaponScript: MonoBehaviour {
             childrenCached = true;
             gameObject.SetActiveRecursively(true);
             if (WeaponModel == null)
-                WeaponModel = GameObject.Find(gameObject.name+"/weapon") as GameObject ;
+                WeaponModel = GameObject.Find(gameObject.name+"/weapon") ;
 
             if (WeaponNearPosition == null)
-                WeaponNearPosition =  GameObject.Find(gameObject.name+"/pos near") as GameObject ;
+                WeaponNearPosition =  GameObject.Find(gameObject.name+"/pos near") ;
  
             if (WeaponFarPosition == null)
-             	WeaponFarPosition = GameObject.Find(gameObject.name+"/pos far") as GameObject ;
+             	WeaponFarPosition = GameObject.Find(gameObject.name+"/pos far") ;
 			
             if (WeaponReloadPosition == null)
-             	WeaponReloadPosition = GameObject.Find(gameObject.name+"/pos reload") as GameObject ;
+             	WeaponReloadPosition = GameObject.Find(gameObject.name+"/pos reload") ;
 
             if (muzzle == null)
-			muzzle = GameObject.Find(gameObject.name+"/weapon/muzzle") as GameObject ;
+			muzzle = GameObject.Find(gameObject.name+"/weapon/muzzle") ;
 			
             if (sight == null)
-			sight = GameObject.Find(gameObject.name+"/weapon/sight") as GameObject ;
+			sight = GameObject.Find(gameObject.name+"/weapon/sight") ;
 
             if (sightPlane == null)
-			sightPlane = GameObject.Find(gameObject.name+"/weapon/sight plane") as GameObject ;
+			sightPlane = GameObject.Find(gameObject.name+"/weapon/sight plane") ;
 			
             // The marker objects are only pose references and must stay hidden. sight and
             // sightPlane may be absent, which is why they are checked.
