@@ -207,8 +207,7 @@ public class ShooterCam : MonoBehaviour
 	// make sure Input.acceleration is adjusted by the calibration
 	public virtual    Vector3 FixAcceleration(Vector3 acceleration)
 	{
-		Vector3 accel = calibrationQuaternion * acceleration;
-		return accel;
+		return calibrationQuaternion * acceleration;
 	}
 	
 	// this is called last [now we use LateUpdate so it's called after all update calls]
@@ -561,7 +560,6 @@ public class ShooterCam : MonoBehaviour
 	// get the calibrated tilt value
 	public virtual float GetCalibratedValue( float curValue )
 	{
-		float res;
 		if( calibSpreadSize == 0 )
 		{
 			if( Mathf.Abs(calibrateValues.x) < (tiltMaxVal / 2) )
@@ -570,8 +568,7 @@ public class ShooterCam : MonoBehaviour
 				calibSpreadSize = Mathf.Abs(tiltMaxVal) - Mathf.Abs( calibrateValues.x );
 		}
 		curValue = Mathf.Clamp(curValue, calibrateValues.x - calibSpreadSize, tiltMaxVal);
-		res = ( Mathf.Abs(calibrateValues.x) - Mathf.Abs(curValue) ) / calibSpreadSize;
-		return res;
+		return ( Mathf.Abs(calibrateValues.x) - Mathf.Abs(curValue) ) / calibSpreadSize;
 	}
 	
 	public		virtual	void	ToggleMouseCameraMovement()

@@ -854,8 +854,7 @@ public class WeaponScript: MonoBehaviour {
         // This is the camera ray through the object's screen point, normalised, so its length is 1
         // before being scaled by bulletSpeed.
         Vector3 sc= Camera.main.WorldToScreenPoint(go.transform.position);
-        Vector3 outVect = Camera.main.ScreenPointToRay(sc).direction;
-        return outVect;
+        return Camera.main.ScreenPointToRay(sc).direction;
     }
     
 	
