@@ -592,7 +592,7 @@ public class WeaponScript: MonoBehaviour {
     }
 
     // move the weapon from it's current position to another one, in a constrained movement
-    public virtual IEnumerator MoveMeTo(GameObject     @object, GameObject startObj, GameObject  destObj, float moveSpeed)
+    public virtual IEnumerator MoveMeTo(GameObject     movedObj, GameObject startObj, GameObject  destObj, float moveSpeed)
     {
         float t= 0;
         
@@ -607,7 +607,7 @@ public class WeaponScript: MonoBehaviour {
             // exactly on the destination.
             t += Time.deltaTime * moveSpeed;
             t = Mathf.Min(t,1f);
-            @object.transform.position = Vector3.Lerp(startObj.transform.position, destObj.transform.position, t);
+            movedObj.transform.position = Vector3.Lerp(startObj.transform.position, destObj.transform.position, t);
             if (weaponOptics != optics.OPTICS_NONE)
             {
                 if (weaponState == eWeaponState.MovingClose)
@@ -626,7 +626,7 @@ public class WeaponScript: MonoBehaviour {
                     Camera.main.fieldOfView = Mathf.Lerp(Camera.main.fieldOfView, scriptMainCam.basicFOV, t);
             // Rotation is not interpolated. It is set to the destination's local rotation from the
             // first frame.
-            @object.transform.localRotation = destObj.transform.localRotation;
+            movedObj.transform.localRotation = destObj.transform.localRotation;
 
             yield return null;
         }
@@ -1128,7 +1128,7 @@ public class WeaponScript: MonoBehaviour {
 
         // to query future speed and position
         RaycastHit hit = new RaycastHit();
-        float distTravdled;
+        float distTravelled;
         
 
         
@@ -1174,11 +1174,11 @@ public class WeaponScript: MonoBehaviour {
 
                 // This start-to-current distance is also used as the length of the hit ray cast
                 // from prevPos below.
-                distTravdled = Vector3.Distance(activeBullets[tmpInt].startPos, activeBullets[tmpInt].curPos) ;
+                distTravelled = Vector3.Distance(activeBullets[tmpInt].startPos, activeBullets[tmpInt].curPos) ;
                 // The distance is measured from the start point, not per step. Once it passes
                 // bulletTerminalDist the bullet counts as a miss and triggers the same achievement
                 // resets and miss talk as a shot that hits scenery.
-                if (distTravdled > bulletTerminalDist)
+                if (distTravelled > bulletTerminalDist)
                 {
                     // disable the bullet
                     shotsInAir --;
@@ -1202,7 +1202,7 @@ public class WeaponScript: MonoBehaviour {
                 
 				// detect a hit using ray tracking
                 // check if is a target hit in the first hand and do callback
-                if (Physics.Raycast(prevPos, prevSpeed, out hit, distTravdled))
+                if (Physics.Raycast(prevPos, prevSpeed, out hit, distTravelled))
                 {
                     if (hit.collider != null)
                     {
@@ -1307,7 +1307,7 @@ public class WeaponScript: MonoBehaviour {
 	{
         Vector3 aimP = new Vector3(), aimDir = new Vector3();
         // The aim probe reaches 2000 units and returns null when nothing is hit in that range.
-        float tF = 2000;
+        float aimProbeDist = 2000;
         RaycastHit hit = new RaycastHit();
         
         if (!weaponIsNear)
@@ -1331,7 +1331,7 @@ public class WeaponScript: MonoBehaviour {
         }
         
         // do a raytrace to see the hit position
-        if (!Physics.Raycast(aimP, aimDir, out hit, tF))
+        if (!Physics.Raycast(aimP, aimDir, out hit, aimProbeDist))
                 return null;
             
         return hit.collider.gameObject;
