@@ -178,14 +178,14 @@ public class WeaponScript: MonoBehaviour {
             // for the lookups and then back off, leaving only its root active.
             copyPositionsFrom.SetActiveRecursively(true);
 
-            WeaponNearPosition =  GameObject.Find(copyPositionsFrom.name+"/pos near") as GameObject ;
-            WeaponFarPosition  = GameObject.Find(copyPositionsFrom.name+"/pos far") as GameObject ;
-            WeaponReloadPosition  = GameObject.Find(copyPositionsFrom.name+"/pos reload") as GameObject ;
+            WeaponNearPosition =  GameObject.Find(copyPositionsFrom.name+"/pos near") ;
+            WeaponFarPosition  = GameObject.Find(copyPositionsFrom.name+"/pos far") ;
+            WeaponReloadPosition  = GameObject.Find(copyPositionsFrom.name+"/pos reload") ;
 
 
-            sightPlane = GameObject.Find(copyPositionsFrom.name+"/weapon/sight plane") as GameObject ;
-            muzzle  = GameObject.Find(copyPositionsFrom.name+"/weapon/muzzle") as GameObject ;
-            sight = GameObject.Find(copyPositionsFrom.name+"/weapon/sight") as GameObject ;
+            sightPlane = GameObject.Find(copyPositionsFrom.name+"/weapon/sight plane") ;
+            muzzle  = GameObject.Find(copyPositionsFrom.name+"/weapon/muzzle") ;
+            sight = GameObject.Find(copyPositionsFrom.name+"/weapon/sight") ;
  
             copyPositionsFrom.SetActiveRecursively(false);
             copyPositionsFrom.active = true;
@@ -366,25 +366,25 @@ public class WeaponScript: MonoBehaviour {
             childrenCached = true;
             gameObject.SetActiveRecursively(true);
             if (WeaponModel == null)
-                WeaponModel = GameObject.Find(gameObject.name+"/weapon") as GameObject ;
+                WeaponModel = GameObject.Find(gameObject.name+"/weapon") ;
 
             if (WeaponNearPosition == null)
-                WeaponNearPosition =  GameObject.Find(gameObject.name+"/pos near") as GameObject ;
+                WeaponNearPosition =  GameObject.Find(gameObject.name+"/pos near") ;
  
             if (WeaponFarPosition == null)
-             	WeaponFarPosition = GameObject.Find(gameObject.name+"/pos far") as GameObject ;
+             	WeaponFarPosition = GameObject.Find(gameObject.name+"/pos far") ;
 			
             if (WeaponReloadPosition == null)
-             	WeaponReloadPosition = GameObject.Find(gameObject.name+"/pos reload") as GameObject ;
+             	WeaponReloadPosition = GameObject.Find(gameObject.name+"/pos reload") ;
 
             if (muzzle == null)
-			muzzle = GameObject.Find(gameObject.name+"/weapon/muzzle") as GameObject ;
+			muzzle = GameObject.Find(gameObject.name+"/weapon/muzzle") ;
 			
             if (sight == null)
-			sight = GameObject.Find(gameObject.name+"/weapon/sight") as GameObject ;
+			sight = GameObject.Find(gameObject.name+"/weapon/sight") ;
 
             if (sightPlane == null)
-			sightPlane = GameObject.Find(gameObject.name+"/weapon/sight plane") as GameObject ;
+			sightPlane = GameObject.Find(gameObject.name+"/weapon/sight plane") ;
 			
             // The marker objects are only pose references and must stay hidden. sight and
             // sightPlane may be absent, which is why they are checked.
@@ -592,7 +592,7 @@ public class WeaponScript: MonoBehaviour {
     }
 
     // move the weapon from it's current position to another one, in a constrained movement
-    public virtual IEnumerator MoveMeTo(GameObject     @object, GameObject startObj, GameObject  destObj, float moveSpeed)
+    public virtual IEnumerator MoveMeTo(GameObject     movedObj, GameObject startObj, GameObject  destObj, float moveSpeed)
     {
         float t= 0;
         
@@ -607,7 +607,7 @@ public class WeaponScript: MonoBehaviour {
             // exactly on the destination.
             t += Time.deltaTime * moveSpeed;
             t = Mathf.Min(t,1f);
-            @object.transform.position = Vector3.Lerp(startObj.transform.position, destObj.transform.position, t);
+            movedObj.transform.position = Vector3.Lerp(startObj.transform.position, destObj.transform.position, t);
             if (weaponOptics != optics.OPTICS_NONE)
             {
                 if (weaponState == eWeaponState.MovingClose)
@@ -626,7 +626,7 @@ public class WeaponScript: MonoBehaviour {
                     Camera.main.fieldOfView = Mathf.Lerp(Camera.main.fieldOfView, scriptMainCam.basicFOV, t);
             // Rotation is not interpolated. It is set to the destination's local rotation from the
             // first frame.
-            @object.transform.localRotation = destObj.transform.localRotation;
+            movedObj.transform.localRotation = destObj.transform.localRotation;
 
             yield return null;
         }
@@ -854,8 +854,7 @@ public class WeaponScript: MonoBehaviour {
         // This is the camera ray through the object's screen point, normalised, so its length is 1
         // before being scaled by bulletSpeed.
         Vector3 sc= Camera.main.WorldToScreenPoint(go.transform.position);
-        Vector3 outVect = Camera.main.ScreenPointToRay(sc).direction;
-        return outVect;
+        return Camera.main.ScreenPointToRay(sc).direction;
     }
     
 	
@@ -1129,7 +1128,7 @@ public class WeaponScript: MonoBehaviour {
 
         // to query future speed and position
         RaycastHit hit = new RaycastHit();
-        float distTravdled;
+        float distTravelled;
         
 
         
@@ -1175,11 +1174,11 @@ public class WeaponScript: MonoBehaviour {
 
                 // This start-to-current distance is also used as the length of the hit ray cast
                 // from prevPos below.
-                distTravdled = Vector3.Distance(activeBullets[tmpInt].startPos, activeBullets[tmpInt].curPos) ;
+                distTravelled = Vector3.Distance(activeBullets[tmpInt].startPos, activeBullets[tmpInt].curPos) ;
                 // The distance is measured from the start point, not per step. Once it passes
                 // bulletTerminalDist the bullet counts as a miss and triggers the same achievement
                 // resets and miss talk as a shot that hits scenery.
-                if (distTravdled > bulletTerminalDist)
+                if (distTravelled > bulletTerminalDist)
                 {
                     // disable the bullet
                     shotsInAir --;
@@ -1203,7 +1202,7 @@ public class WeaponScript: MonoBehaviour {
                 
 				// detect a hit using ray tracking
                 // check if is a target hit in the first hand and do callback
-                if (Physics.Raycast(prevPos, prevSpeed, out hit, distTravdled))
+                if (Physics.Raycast(prevPos, prevSpeed, out hit, distTravelled))
                 {
                     if (hit.collider != null)
                     {
@@ -1308,7 +1307,7 @@ public class WeaponScript: MonoBehaviour {
 	{
         Vector3 aimP = new Vector3(), aimDir = new Vector3();
         // The aim probe reaches 2000 units and returns null when nothing is hit in that range.
-        float tF = 2000;
+        float aimProbeDist = 2000;
         RaycastHit hit = new RaycastHit();
         
         if (!weaponIsNear)
@@ -1332,7 +1331,7 @@ public class WeaponScript: MonoBehaviour {
         }
         
         // do a raytrace to see the hit position
-        if (!Physics.Raycast(aimP, aimDir, out hit, tF))
+        if (!Physics.Raycast(aimP, aimDir, out hit, aimProbeDist))
                 return null;
             
         return hit.collider.gameObject;
