@@ -22,8 +22,7 @@ public class FlyOutScore : MonoBehaviour
     {
         float y = gameObject.transform.position.y + ySpeed * Time.deltaTime;
         Vector3 position = gameObject.transform.position;
-        float newY = y;
-        position.y = newY;
+        position.y = y;
         gameObject.transform.position = position;
     }
 
@@ -45,12 +44,9 @@ public class FlyOutScore : MonoBehaviour
             }
 
             Vector3 pos;
-            float resC = alpha;
             Color guiColor = GUI.color;
-            float newAlpha = resC;
-            guiColor.a = newAlpha;
-            Color fadedColor = guiColor;
-            GUI.color = fadedColor;
+            guiColor.a = alpha;
+            GUI.color = guiColor;
             pos = cam.WorldToScreenPoint(gameObject.transform.position);
             // Shifts the anchor up by half the background height so the box is centred on the
             // label point after the flip to GUI coordinates below.
@@ -64,12 +60,10 @@ public class FlyOutScore : MonoBehaviour
 
     public virtual void Start()
     {
-        GameObject gCam = GameObject.Find("Main Camera") as GameObject;
-        cam = gCam.GetComponent(typeof(Camera)) as Camera;
+        cam = GameObject.Find("Main Camera").GetComponent(typeof(Camera)) as Camera;
         float y = gameObject.transform.position.y + yOffset;
         Vector3 position = gameObject.transform.position;
-        float newY = y;
-        position.y = newY;
+        position.y = y;
         gameObject.transform.position = position;
         // Rise speed is 5 divided by distance from the world origin, e.g. a position 10 units out
         // rises 0.5 units per second; at the origin this divides by zero.
