@@ -17,7 +17,7 @@ public class ScoreTargetObject : MonoBehaviour
 	{
 		// Links this part to the TargetScript on the object returned here. Nothing is linked when
 		// no object or script is found.
-		GameObject scoringTargetParent = ControlScript.GetParentWTargetScript(this.gameObject) as GameObject;
+		GameObject scoringTargetParent = ControlScript.GetParentWTargetScript(this.gameObject);
 		
 		if(scoringTargetParent != null)
 		{

@@ -27,7 +27,7 @@ public class TerroristPlane : MonoBehaviour
 			}
 		}
 		GameObject starter;
-		starter = GameObject.Find("Starter") as GameObject;
+		starter = GameObject.Find("Starter");
 		// Must be set before SetMyType, which indexes these arrays.
 		targDefScript = starter.GetComponent(typeof(TerrorPlanesTxtrDefs)) as TerrorPlanesTxtrDefs;
 		SetMyType();
