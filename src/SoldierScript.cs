@@ -49,9 +49,9 @@ public class SoldierScript : MonoBehaviour
 		soldierTalkAS = GetComponent(typeof(AudioSource)) as AudioSource;
 		soldierTalkAS.volume = 0.9f;		
 		 
-		GameObject newPersDataHolder = GameObject.Find("Pers Data Holder") as GameObject;
-		if( newPersDataHolder != null )
-			persDataHolderScript = (PersDataHolder)(newPersDataHolder).GetComponent(typeof(PersDataHolder)) as PersDataHolder;
+		GameObject persDataHolderObj = GameObject.Find("Pers Data Holder");
+		if( persDataHolderObj != null )
+			persDataHolderScript = persDataHolderObj.GetComponent(typeof(PersDataHolder)) as PersDataHolder;
 		
         foreach( AnimationState state in gameObject.animation)
         {
@@ -75,8 +75,7 @@ public class SoldierScript : MonoBehaviour
 			
 		soldierState = newState;
 		
-		eSoldierState last_state = newState;
-		switch (last_state) 
+		switch (newState) 
 		{
 			case eSoldierState.BinocDown:
 				anim = "idleDown";
