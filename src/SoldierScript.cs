@@ -103,8 +103,8 @@ public class SoldierScript : MonoBehaviour
 	
 	public	virtual	IEnumerator		TalkCheck( eTalkHitType typ )
 	{
-		float random = Random.value;
-		float random2 = Random.value;
+		float talkRoll = Random.value;
+		float clipRoll = Random.value;
 		AudioClip clipToPlay = null;
 		
 		if( mesh.enabled == false )
@@ -134,32 +134,32 @@ public class SoldierScript : MonoBehaviour
 		}
 		
 		if( typ != lastSaidType )
-			random -= 0.3f;
+			talkRoll -= 0.3f;
 		
 		lastSaidType = typ;
 		
-		if( typ == eTalkHitType.GoodHit && random < talkProb_GoodHit )
+		if( typ == eTalkHitType.GoodHit && talkRoll < talkProb_GoodHit )
 		{
-			if( random2 <= 0.5f )
+			if( clipRoll <= 0.5f )
 				clipToPlay = clipGoodShot1;
 			else
 				clipToPlay = clipGoodShot2;
 		}
-		else if( typ == eTalkHitType.DoubleHit && random < talkProb_DoubleHit )
+		else if( typ == eTalkHitType.DoubleHit && talkRoll < talkProb_DoubleHit )
 		{
-			if( random2 <= 0.5f )
+			if( clipRoll <= 0.5f )
 				clipToPlay = clipBullsEye1;
 			else
 				clipToPlay = clipBullsEye2;
 		}
-		else if( typ == eTalkHitType.MissHit && random < talkProb_MissHit )
+		else if( typ == eTalkHitType.MissHit && talkRoll < talkProb_MissHit )
 		{
-			if( random2 <= 0.5f )
+			if( clipRoll <= 0.5f )
 				clipToPlay = clipMissed1;
 			else
 				clipToPlay = clipMissed2;
 		}
-		else if( typ == eTalkHitType.CrazyHit && random < talkProb_CrazyHit )
+		else if( typ == eTalkHitType.CrazyHit && talkRoll < talkProb_CrazyHit )
 		{
 			clipToPlay = clipCrazy1;
 		}
