@@ -190,8 +190,6 @@ public class TargetScript : UnityEngine.MonoBehaviour
 	{		
 		var hitRot = UnityEngine.Quaternion.FromToRotation(UnityEngine.Vector3.right, hit.normal);
 		UnityEngine.ParticleEmitter newParticle = null;
-		UnityEngine.ParticleEmitter newParticle2 = null;
-		UnityEngine.AudioClip newSound = null;
 		int rndIdx = 0;
 		
 		TerroristPlane human = hit.collider.gameObject.GetComponent(typeof(TerroristPlane)) as TerroristPlane;
@@ -526,14 +524,14 @@ public class TargetScript : UnityEngine.MonoBehaviour
 		// 1 - 15/30 = 0.5, and from 30 units on it is 0 or less.
 		float dist = pos.magnitude;
 		
-		UnityEngine.GameObject RifShot = new UnityEngine.GameObject("One shot audio");
-		RifShot.transform.position = new UnityEngine.Vector3(0,0,0);
-		UnityEngine.AudioSource RifShotSrc = RifShot.AddComponent(typeof(UnityEngine.AudioSource)) as UnityEngine.AudioSource;
-		RifShotSrc.clip = clip;
-		RifShotSrc.volume = 1 - (dist / maxDist); 
-		RifShotSrc.Play();
+		UnityEngine.GameObject oneShotAudio = new UnityEngine.GameObject("One shot audio");
+		oneShotAudio.transform.position = new UnityEngine.Vector3(0,0,0);
+		UnityEngine.AudioSource oneShotSrc = oneShotAudio.AddComponent(typeof(UnityEngine.AudioSource)) as UnityEngine.AudioSource;
+		oneShotSrc.clip = clip;
+		oneShotSrc.volume = 1 - (dist / maxDist); 
+		oneShotSrc.Play();
 		// The temporary audio object is destroyed once the clip's length has passed.
-		UnityEngine.Object.Destroy(RifShot, clip.length);
+		UnityEngine.Object.Destroy(oneShotAudio, clip.length);
 		
 	}
 	
