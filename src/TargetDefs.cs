@@ -50,14 +50,14 @@ public class TargetDefs : MonoBehaviour {
 		Vector2 hitCoords = new Vector2();
 		Texture2D targetTex = null;
 		Vector2 targetBullsEyePx = new Vector2();
-		float[] targetDistancesCM = new float[10];
+		float[] targetDistancesPx = new float[10];
 		int[] targetPointsAwarded = new int[10];
 		
 		if(targetType == scoreTargetTypes.SHORT_RANGE_BASIC){	
 			targetBullsEyePx = ShortRangeBasic_BullsEyeCenterPx;
 			targetTex = ShortRangeBasic_Texture;
 			for(int i = 0; i<10; i++){
-				targetDistancesCM[i] = ShortRangeBasic_Distances[i];
+				targetDistancesPx[i] = ShortRangeBasic_Distances[i];
 				// The points table is stored as floats. The checked cast throws if a value is out
 				// of int range.
 				targetPointsAwarded[i] = checked((int)ShortRangeBasic_Points[i]);
@@ -74,17 +74,17 @@ public class TargetDefs : MonoBehaviour {
 			// The y coordinate is flipped so it counts down from the top, as the bullseye pixel
 			// position does.
 			hitCoords.y = (1-yTxtrCoord) * targetTex.height;
-			float triDistance = Vector2.Distance(hitCoords, targetBullsEyePx);
+			float hitDistance = Vector2.Distance(hitCoords, targetBullsEyePx);
 			float allSections = 0;
 			
 			for(int i = 0; i < 10; i++){
 				// Ring widths add up, so each ring's outer radius is the running total: 23, 45,
 				// 90, 135, 180, 225 px. A hit 100 px out scores 3. Zero-width entries (6 to 9) are
 				// skipped, and anything past 225 px scores 0.
-				if(targetDistancesCM[i] > 0 && triDistance < targetDistancesCM[i]+allSections){
+				if(targetDistancesPx[i] > 0 && hitDistance < targetDistancesPx[i]+allSections){
 					return targetPointsAwarded[i];
 				}else{
-					allSections += targetDistancesCM[i];
+					allSections += targetDistancesPx[i];
 				}
 			}
 		}
