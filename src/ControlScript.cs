@@ -32,7 +32,7 @@ public class ControlScript : MonoBehaviour {
 
 	// hit ring: x, y texture coordinates of the hit and z the target's index
 	public static int targetMaxHitsCount = 50;
-	public static Vector3[] targetHits = new Vector3[50];
+	public static Vector3[] targetHits = new Vector3[targetMaxHitsCount];
 	public static int targetHitsRewrPos;
 	public static int targetHitsCount;
 	public static int curPreviewedTargIdx = -1;				// whose hits the HUD shows
