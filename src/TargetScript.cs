@@ -124,7 +124,7 @@ public class TargetScript : UnityEngine.MonoBehaviour
 		if(ControlScript.targetsStartDown == Targets_Start_Down && changesStateOnHit == true)
 			DropTarget();
 		
-		if(GetComponent(typeof(UnityEngine.AudioSource)) as UnityEngine.AudioSource == null)
+		if(GetComponent(typeof(UnityEngine.AudioSource)) == null)
 			gameObject.AddComponent(typeof(UnityEngine.AudioSource));
 		
 		if(isTransparent == true)
