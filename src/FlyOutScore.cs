@@ -12,7 +12,7 @@ public class FlyOutScore : MonoBehaviour
 {
     public string text = "";
     public float alpha = 1;
-    public float yOffset = 1.600000023841858f;
+    public float yOffset = 1.6f;
     public float ySpeed = 2;
     public ControlScript scriptControls;
     Camera cam;
