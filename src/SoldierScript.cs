@@ -49,9 +49,9 @@ public class SoldierScript : MonoBehaviour
 		soldierTalkAS = GetComponent(typeof(AudioSource)) as AudioSource;
 		soldierTalkAS.volume = 0.9f;		
 		 
-		GameObject newPersDataHolder = GameObject.Find("Pers Data Holder") as GameObject;
-		if( newPersDataHolder != null )
-			persDataHolderScript = (PersDataHolder)(newPersDataHolder).GetComponent(typeof(PersDataHolder)) as PersDataHolder;
+		GameObject persDataHolderObj = GameObject.Find("Pers Data Holder");
+		if( persDataHolderObj != null )
+			persDataHolderScript = persDataHolderObj.GetComponent(typeof(PersDataHolder)) as PersDataHolder;
 		
         foreach( AnimationState state in gameObject.animation)
         {
@@ -75,8 +75,7 @@ public class SoldierScript : MonoBehaviour
 			
 		soldierState = newState;
 		
-		eSoldierState last_state = newState;
-		switch (last_state) 
+		switch (newState) 
 		{
 			case eSoldierState.BinocDown:
 				anim = "idleDown";
@@ -104,8 +103,8 @@ public class SoldierScript : MonoBehaviour
 	
 	public	virtual	IEnumerator		TalkCheck( eTalkHitType typ )
 	{
-		float random = Random.value;
-		float random2 = Random.value;
+		float talkRoll = Random.value;
+		float clipRoll = Random.value;
 		AudioClip clipToPlay = null;
 		
 		if( mesh.enabled == false )
@@ -135,32 +134,32 @@ public class SoldierScript : MonoBehaviour
 		}
 		
 		if( typ != lastSaidType )
-			random -= 0.3f;
+			talkRoll -= 0.3f;
 		
 		lastSaidType = typ;
 		
-		if( typ == eTalkHitType.GoodHit && random < talkProb_GoodHit )
+		if( typ == eTalkHitType.GoodHit && talkRoll < talkProb_GoodHit )
 		{
-			if( random2 <= 0.5f )
+			if( clipRoll <= 0.5f )
 				clipToPlay = clipGoodShot1;
 			else
 				clipToPlay = clipGoodShot2;
 		}
-		else if( typ == eTalkHitType.DoubleHit && random < talkProb_DoubleHit )
+		else if( typ == eTalkHitType.DoubleHit && talkRoll < talkProb_DoubleHit )
 		{
-			if( random2 <= 0.5f )
+			if( clipRoll <= 0.5f )
 				clipToPlay = clipBullsEye1;
 			else
 				clipToPlay = clipBullsEye2;
 		}
-		else if( typ == eTalkHitType.MissHit && random < talkProb_MissHit )
+		else if( typ == eTalkHitType.MissHit && talkRoll < talkProb_MissHit )
 		{
-			if( random2 <= 0.5f )
+			if( clipRoll <= 0.5f )
 				clipToPlay = clipMissed1;
 			else
 				clipToPlay = clipMissed2;
 		}
-		else if( typ == eTalkHitType.CrazyHit && random < talkProb_CrazyHit )
+		else if( typ == eTalkHitType.CrazyHit && talkRoll < talkProb_CrazyHit )
 		{
 			clipToPlay = clipCrazy1;
 		}
