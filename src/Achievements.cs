@@ -26,12 +26,12 @@ public partial class Achievements
 		// StoreWeaponCheckedArr writes 66 digits, RefreshAchievementSpec writes "Achievement_part_FRdone" as 3.
 		WeaponsChecked = new int[66];
 		string frDone = PlayerPrefs.GetString("Achievement_part_FRdone", string.Empty);
-		for (int i = 0; i < frDone.Length && i < FRdone.Length; i = checked(i+1))
+		for (int i = 0; i < frDone.Length && i < FRdone.Length; i++)
 		{
 			FRdone[i] = frDone[i] == '1' ? 1 : 0;
 		}
 		string weapChecked = PlayerPrefs.GetString("Achievement_weapChecked", string.Empty);
-		for (int i = 0; i < weapChecked.Length && i < WeaponsChecked.Length; i = checked(i+1))
+		for (int i = 0; i < weapChecked.Length && i < WeaponsChecked.Length; i++)
 		{
 			WeaponsChecked[i] = weapChecked[i] == '1' ? 1 : 0;
 		}

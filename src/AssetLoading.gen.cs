@@ -148,7 +148,7 @@ public class AssetLoading : MonoBehaviour
 		// "AKM.prefab" and returns 10.
 		assetName = assetName.ToUpper();
 		// Starts at 1, so a valid result is never 0; null slots are skipped.
-		for (int i = 1; i < AssetList.Length; i = checked(i+1))
+		for (int i = 1; i < AssetList.Length; i++)
 		{
 			if (AssetList[i] != null && (AssetList[i].ToUpper() == assetName + ".PREFAB" || AssetList[i].ToUpper() == assetName + ".MAT"))
 			{
