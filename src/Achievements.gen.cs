@@ -104,22 +104,21 @@ public partial class Achievements : MonoBehaviour
 
 	public virtual void StoreWeaponCheckedArr()
 	{
-		string text = null;
-		text = string.Empty;
+		string checkedDigits = string.Empty;
 		// Writes exactly 66 digits, so WeaponsChecked must hold at least 66 entries or this
 		// throws.
-		for (int i = 0; i < 66; i = checked(i+1))
+		for (int i = 0; i < 66; i++)
 		{
 			// Each entry becomes one character only while it stays 0 or 1; a value like 10 would
 			// add two characters and shift every later position.
-			text = text + WeaponsChecked[i].ToString();
+			checkedDigits = checkedDigits + WeaponsChecked[i].ToString();
 		}
-		PlayerPrefs.SetString("Achievement_weapChecked", text);
+		PlayerPrefs.SetString("Achievement_weapChecked", checkedDigits);
 	}
 
 	public virtual void RefreshAchievementSpec(Achievement ac, int val)
 	{
-		int num = default(int);
+		int checkedCount = 0;
 		if (ac.isDone)
 		{
 			return;
@@ -144,14 +143,14 @@ public partial class Achievements : MonoBehaviour
 			WeaponsChecked[val] = 1;
 			// Only the first totalToDone entries are counted, so a check past that index is stored
 			// but adds no progress.
-			for (int i = 0; i < ACH_WEAPON_EXPERT.totalToDone; i = checked(i+1))
+			for (int i = 0; i < ACH_WEAPON_EXPERT.totalToDone; i++)
 			{
 				if (WeaponsChecked[i] == 1)
 				{
-					num = checked(num+1);
+					checkedCount++;
 				}
 			}
-			ac.progress = num;
+			ac.progress = checkedCount;
 			StoreWeaponCheckedArr();
 			if (ac.progress >= ac.totalToDone)
 			{
@@ -172,7 +171,6 @@ public partial class Achievements : MonoBehaviour
 
 	public virtual void RefreshAchievement(Achievement ac, int val, bool resetIfNotDone)
 	{
-		bool flag = true;
 		if (ac.isDone)
 		{
 			return;
@@ -195,7 +193,7 @@ public partial class Achievements : MonoBehaviour
 			AchievementDone(ac);
 			SubmitAchUnlocked(ac);
 		}
-		else if (resetIfNotDone == flag)
+		else if (resetIfNotDone)
 		{
 			ac.progress = 0;
 		}
@@ -258,10 +256,10 @@ public partial class Achievements : MonoBehaviour
 		if (persDataHolderScript == null)
 		{
 			// Looked up lazily because the holder object may come from another scene.
-			GameObject gameObject = GameObject.Find("Pers Data Holder");
-			if (gameObject != null)
+			GameObject persDataHolder = GameObject.Find("Pers Data Holder");
+			if (persDataHolder != null)
 			{
-				persDataHolderScript = (gameObject.GetComponent(typeof(PersDataHolder)) as PersDataHolder);
+				persDataHolderScript = (persDataHolder.GetComponent(typeof(PersDataHolder)) as PersDataHolder);
 			}
 		}
 		if (persDataHolderScript != null && sndFanfare != null && PersDataHolder.SFXEnabled)
