@@ -55,9 +55,9 @@ public class FRLevel : MonoBehaviour
 	
 	public virtual IEnumerator Start()
 	{
-		GameObject go = GameObject.Find("Game Controls");
-		controlScript = go.GetComponent(typeof(ControlScript)) as ControlScript;
-		resourcesScript = go.GetComponent(typeof(ResourceManager)) as ResourceManager;
+		GameObject gameControls = GameObject.Find("Game Controls");
+		controlScript = gameControls.GetComponent(typeof(ControlScript)) as ControlScript;
+		resourcesScript = gameControls.GetComponent(typeof(ResourceManager)) as ResourceManager;
 		controlScript.FRLevelScript = this;
 		// The desert level always loads from Resources, even when web bundles are the resource
 		// mode.
@@ -80,10 +80,10 @@ public class FRLevel : MonoBehaviour
 		// The skybox plane shows the same front image as the skybox.
 		controlScript.SkyboxPlaneMat.SetTexture("_MainTex", RenderSettings.skybox.GetTexture("_FrontTex"));
 		controlScript.skyboxesLoaded = true;
-		GameObject go1 = GameObject.Find("LoadingImage");
-		if (go1 != null)
+		GameObject loadingImage = GameObject.Find("LoadingImage");
+		if (loadingImage != null)
 		{
-			go1.active = false;
+			loadingImage.active = false;
 		}
 	}
 	
@@ -225,10 +225,10 @@ public class FRLevel : MonoBehaviour
 		RenderSettings.skybox = skyboxMaterial;
 		yield return new WaitForSeconds(0.1f);
 		controlScript.skyboxesLoaded = true;
-		GameObject go = GameObject.Find("LoadingImage");
-		if (go != null)
+		GameObject loadingImage = GameObject.Find("LoadingImage");
+		if (loadingImage != null)
 		{
-			go.active = false;
+			loadingImage.active = false;
 		}
 	}
 	

@@ -19,10 +19,10 @@ public class FreeLeveLoader : MonoBehaviour
 
 	public virtual IEnumerator Start()
 	{
-		GameObject gameObject = GameObject.Find("Pers Data Holder");
-		if (gameObject != null)
+		GameObject persDataHolder = GameObject.Find("Pers Data Holder");
+		if (persDataHolder != null)
 		{
-			persDataHolderScript = (gameObject.GetComponent(typeof(PersDataHolder)) as PersDataHolder);
+			persDataHolderScript = (persDataHolder.GetComponent(typeof(PersDataHolder)) as PersDataHolder);
 		}
 		else
 		{
@@ -30,10 +30,10 @@ public class FreeLeveLoader : MonoBehaviour
 			yield break;
 		}
 		// Any existing Game Controls object is removed before the next scene loads.
-		GameObject gameObject2 = GameObject.Find("Game Controls");
-		if (gameObject2 != null)
+		GameObject gameControls = GameObject.Find("Game Controls");
+		if (gameControls != null)
 		{
-			UnityEngine.Object.Destroy(gameObject2);
+			UnityEngine.Object.Destroy(gameControls);
 		}
 		// The short wait lets the Destroy finish before loading.
 		yield return new WaitForSeconds(0.1f);

@@ -18,11 +18,11 @@ public class FreeLeveLoader2 : MonoBehaviour
     
     public virtual IEnumerator Start()
     {
-        GameObject go = GameObject.Find("Pers Data Holder");
+        GameObject persDataHolder = GameObject.Find("Pers Data Holder");
         
-        if (go != null)
+        if (persDataHolder != null)
         {
-            persDataHolderScript = go.GetComponent(typeof(PersDataHolder)) as PersDataHolder;
+            persDataHolderScript = persDataHolder.GetComponent(typeof(PersDataHolder)) as PersDataHolder;
         }
         else
         {
@@ -30,11 +30,11 @@ public class FreeLeveLoader2 : MonoBehaviour
             yield break;
         }
         
-        GameObject go1 = GameObject.Find("Game Controls");
+        GameObject gameControls = GameObject.Find("Game Controls");
         
-        if (go1 != null)
+        if (gameControls != null)
         {
-            UnityEngine.Object.Destroy(go1);
+            UnityEngine.Object.Destroy(gameControls);
         }
         
         yield return new WaitForSeconds(0.1f);
