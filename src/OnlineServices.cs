@@ -26,9 +26,7 @@ public class OnlineServices : MonoBehaviour
     
     public virtual bool isConnectionAvailable()
     {
-        bool isOnline;
-        isOnline = IntroMenu.IsOnline();
-        return isOnline;
+        return IntroMenu.IsOnline();
     }
     
     public static void doUserLogin()
