@@ -63,7 +63,7 @@ public class InitScript : MonoBehaviour
     
     private string errLogStr;
     
-    private float resourcesProcdCount = (float)(0);
+    private float resourcesProcdCount = 0;
     
     public InitScript() {}
     
@@ -146,7 +146,7 @@ public class InitScript : MonoBehaviour
         
         if (downloadReady && appIsGenuine && !(isDownloading))
         {
-            if (GUI.Button(new Rect(checked(Screen.width / 2 - 128), Screen.height - Screen.height * (float)(0.40f), (float)(256), (float)(50)), "PLAY"))
+            if (GUI.Button(new Rect(checked(Screen.width / 2 - 128), Screen.height - Screen.height * 0.40f, 256, 50), "PLAY"))
             {
                 gameObject.guiTexture.enabled = false;
                 startGame = true;
@@ -155,14 +155,14 @@ public class InitScript : MonoBehaviour
         }
         else if (!displayErrorMessage && !downloadAlreadyStarted && appIsGenuine && !(isDownloading) && iPhoneSettings.internetReachability != iPhoneNetworkReachability.NotReachable)
         {
-            if (GUI.Button(new Rect(checked(Screen.width / 2 - 128), Screen.height - Screen.height * (float)(0.40f), (float)(256), (float)(50)), "DOWNLOAD NOW"))
+            if (GUI.Button(new Rect(checked(Screen.width / 2 - 128), Screen.height - Screen.height * 0.40f, 256, 50), "DOWNLOAD NOW"))
             {
                 StartCoroutine(DownloadAssets());
             }
         }
         else if (!displayErrorMessage && downloadAlreadyStarted && appIsGenuine && !(isDownloading) && iPhoneSettings.internetReachability != iPhoneNetworkReachability.NotReachable)
         {
-            if (GUI.Button(new Rect(checked(Screen.width / 2 - 128), Screen.height - Screen.height * (float)(0.40f), (float)(256), (float)(50)), "RESUME DOWNLOAD"))
+            if (GUI.Button(new Rect(checked(Screen.width / 2 - 128), Screen.height - Screen.height * 0.40f, 256, 50), "RESUME DOWNLOAD"))
             {
                 StartCoroutine(DownloadAssets());
                 displayErrorMessage = false;
@@ -170,7 +170,7 @@ public class InitScript : MonoBehaviour
         }
         else if (displayErrorMessage && appIsGenuine && !(isDownloading) && iPhoneSettings.internetReachability != iPhoneNetworkReachability.NotReachable)
         {
-            if (GUI.Button(new Rect(checked(Screen.width / 2 - 128), Screen.height - Screen.height * (float)(0.40f), (float)(256), (float)(50)), "TRY AGAIN"))
+            if (GUI.Button(new Rect(checked(Screen.width / 2 - 128), Screen.height - Screen.height * 0.40f, 256, 50), "TRY AGAIN"))
             {
                 StartCoroutine(DownloadAssets());
                 displayErrorMessage = false;
@@ -179,23 +179,23 @@ public class InitScript : MonoBehaviour
         
         if (forceAssetDownload && !(isDownloading))
         {
-            GUI.Label(new Rect(checked(Screen.width / 2), Screen.height - Screen.height * (float)(0.50f), (float)(0), (float)(0)), tryingToRepText, initScreenGUIStyle);
+            GUI.Label(new Rect(checked(Screen.width / 2), Screen.height - Screen.height * 0.50f, 0, 0), tryingToRepText, initScreenGUIStyle);
         }
         else if (displayErrorMessage)
         {
-            GUI.Label(new Rect(checked(Screen.width / 2), Screen.height - Screen.height * (float)(0.50f), (float)(0), (float)(0)), errorMessageText + errLogStr, initScreenGUIStyle);
+            GUI.Label(new Rect(checked(Screen.width / 2), Screen.height - Screen.height * 0.50f, 0, 0), errorMessageText + errLogStr, initScreenGUIStyle);
         }
         else if (downloadReady)
         {
-            GUI.Label(new Rect(checked(Screen.width / 2), Screen.height - Screen.height * (float)(0.50f), (float)(0), (float)(0)), downloadReadyText, initScreenGUIStyle);
+            GUI.Label(new Rect(checked(Screen.width / 2), Screen.height - Screen.height * 0.50f, 0, 0), downloadReadyText, initScreenGUIStyle);
         }
         else if (isDownloading)
         {
-            GUI.Label(new Rect(checked(Screen.width / 2), Screen.height - Screen.height * (float)(0.50f), (float)(0), (float)(0)), downloadingText + " " + (resourcesProcdCount / totalResFiles * 100.0f).ToString("F2") + "%", initScreenGUIStyle);
+            GUI.Label(new Rect(checked(Screen.width / 2), Screen.height - Screen.height * 0.50f, 0, 0), downloadingText + " " + (resourcesProcdCount / totalResFiles * 100.0f).ToString("F2") + "%", initScreenGUIStyle);
         }
         else if (appIsGenuine)
         {
-            GUI.Label(new Rect(checked(Screen.width / 2), Screen.height - Screen.height * (float)(0.50f), (float)(0), (float)(0)), firstTimeRunText, initScreenGUIStyle);
+            GUI.Label(new Rect(checked(Screen.width / 2), Screen.height - Screen.height * 0.50f, 0, 0), firstTimeRunText, initScreenGUIStyle);
         }
         else if (!appIsGenuine)
         {
@@ -206,11 +206,11 @@ public class InitScript : MonoBehaviour
         {
             if (iPhoneSettings.internetReachability == iPhoneNetworkReachability.ReachableViaCarrierDataNetwork)
             {
-                GUI.Label(new Rect(checked(Screen.width / 2), Screen.height - Screen.height * (float)(0.10f), (float)(0), (float)(0)), slowConnectText, initScreenGUIStyle);
+                GUI.Label(new Rect(checked(Screen.width / 2), Screen.height - Screen.height * 0.10f, 0, 0), slowConnectText, initScreenGUIStyle);
             }
             else if (iPhoneSettings.internetReachability == iPhoneNetworkReachability.NotReachable)
             {
-                GUI.Label(new Rect(checked(Screen.width / 2), Screen.height - Screen.height * (float)(0.10f), (float)(0), (float)(0)), noConnectText, initScreenGUIStyle);
+                GUI.Label(new Rect(checked(Screen.width / 2), Screen.height - Screen.height * 0.10f, 0, 0), noConnectText, initScreenGUIStyle);
             }
         }
     }
@@ -267,7 +267,7 @@ public class InitScript : MonoBehaviour
         downloadedCount = 0;
         foundLocallyCount = 0;
         notLoadedCount = 0;
-        resourcesProcdCount = (float)(0);
+        resourcesProcdCount = 0;
         PlayerPrefs.SetInt("ExtAssetsDownloadStarted", 1);
         yield return new WaitForSeconds(0.1f);
         
@@ -281,7 +281,7 @@ public class InitScript : MonoBehaviour
 
             if (www.error == null && !forceAssetDownload)
             {
-                foundLocallyCount = checked(foundLocallyCount + 1);
+                foundLocallyCount++;
             }
             else
             {
@@ -295,7 +295,7 @@ public class InitScript : MonoBehaviour
                 if (www.error == null)
                 {
                     File.WriteAllBytes(Application.persistentDataPath + "/" + "A2FR_res" + i + ".unity3d", www.bytes);
-                    downloadedCount = checked(downloadedCount + 1);
+                    downloadedCount++;
                     assetBundle = www.assetBundle;
                 }
                 else
@@ -309,7 +309,7 @@ public class InitScript : MonoBehaviour
                     if (www.error == null)
                     {
                         File.WriteAllBytes(Application.persistentDataPath + "/" + "A2FR_res" + i + ".unity3d", www.bytes);
-                        downloadedCount = checked(downloadedCount + 1);
+                        downloadedCount++;
                         assetBundle = www.assetBundle;
                     }
                     else
@@ -323,19 +323,19 @@ public class InitScript : MonoBehaviour
                         if (www.error == null)
                         {
                             File.WriteAllBytes(Application.persistentDataPath + "/" + "A2FR_res" + i + ".unity3d", www.bytes);
-                            downloadedCount = checked(downloadedCount + 1);
+                            downloadedCount++;
                             assetBundle = www.assetBundle;
                         }
                         else
                         {
-                            notLoadedCount = checked(notLoadedCount + 1);
+                            notLoadedCount++;
                         }
                     }
                 }
             }
             
             www = null;
-            resourcesProcdCount += (float)(1);
+            resourcesProcdCount += 1;
             
             if (assetBundle != null)
             {
