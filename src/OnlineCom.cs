@@ -36,10 +36,10 @@ public class OnlineCom : UnityEngine.MonoBehaviour
   /// The second send comes one second after the first, so callers should not expect both right
   /// away.
   /// </summary>
-  public virtual System.Collections.IEnumerator TrackBasicEvent ( string text  )  {
-    gameObject.BroadcastMessage("FlurryAndroid_LogBasicEvent", text);
+  public virtual System.Collections.IEnumerator TrackBasicEvent ( string eventName  )  {
+    gameObject.BroadcastMessage("FlurryAndroid_LogBasicEvent", eventName);
     yield return new UnityEngine.WaitForSeconds(1);
-    gameObject.BroadcastMessage("Localytics_LogBasicEvent", text);
+    gameObject.BroadcastMessage("Localytics_LogBasicEvent", eventName);
     yield break;
   }
 
