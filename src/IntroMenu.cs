@@ -121,8 +121,8 @@ public class IntroMenu : MonoBehaviour
 		int restarts = PlayerPrefs.GetInt("GameForceRestarts", 0);
 		PlayerPrefs.SetInt("GameForceRestarts", 0);
 
-		ResourceManager resManScript = GetComponent(typeof(ResourceManager)) as ResourceManager;
-		while (!resManScript.startGame)
+		ResourceManager resourceManager = GetComponent(typeof(ResourceManager)) as ResourceManager;
+		while (!resourceManager.startGame)
 			yield return null;
 
 		print(" RETURN FROM " + PlayerPrefs.GetString("Prefs_ReturnFromFR", "false"));
