@@ -512,7 +512,7 @@ public class CareerScreen : MonoBehaviour
             gameLevelToLoad = (int) gameLevels.levelTajikistan;
             // statLvlLoaded is the stat slot read by GetMostRunLevel (0 Desert, 1 Plains, 2
             // Hangar, 3 Ruins). It is kept separate from the gameLevels value. Steps 0..2 load
-            // levelDesert but count toward slot 0.
+            // levelDesert and count toward slot 0.
             statLvlLoaded = 1;
             weapName = "G36K";
             if (!HasUsedWeapon(weapName)) return;

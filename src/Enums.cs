@@ -2,7 +2,7 @@
 
 public enum resourceState { RES_STATE_NOT_DEFINED = 0, RES_STATE_NOT_NEEDED = 1, RES_STATE_PRESENT_BOUGHT = 2, RES_STATE_MISSING_BOUGHT = 3, RES_STATE_MISSING_NOT_BOUGHT = 4, RES_STATE_PRESENT_NOT_BOUGHT = 5, RES_STATE_INTEGRAL = 6 }
 
-public enum gameLevels { levelDesert = 0, levelTajikistan = 1, levelHangar = 3, levelRuins = 4, Hangar = levelDesert, Desert = levelTajikistan, Plains = levelHangar, Ruins = levelRuins }
+public enum gameLevels { levelDesert = 0, levelTajikistan = 1, levelHangar = 3, levelRuins = 4 }
 
 public enum menuStates { GAME_INTRO, WEAPON_LIST, WEAPON_INFO, WEAPON_PREVIEW, SR_MAP }
 
