@@ -1,45 +1,284 @@
+using Boo.Lang;
+using Boo.Lang.Runtime;
 using System;
 using UnityEngine;
 
 /// <summary>
-/// The initialiser of the achievements: builds the eleven of them (state read back by the
-/// Achievement constructor), restores the per-range and per-weapon progress stored as digit
-/// strings, and retries the unlocks that could not be submitted.
+/// Tracks achievement progress, persists it in PlayerPrefs under keys built from the achievement
+/// id, and submits unlocks online.
 /// </summary>
-public partial class Achievements
+[Serializable]
+public partial class Achievements : MonoBehaviour
 {
-	public virtual void Awake()
-	{
-		// Ids are the order of the fields; -1 marks the two that RefreshAchievementSpec completes.
-		ACH_ACQUAINTED = new Achievement("Acquainted", 1, -1, false, 1001, "acquainted");
-		ACH_WEAPON_EXPERT = new Achievement("Weapon Expert", 2, 20, false, 1002, "weapon_expert");
-		ACH_BULLET_STORM = new Achievement("Bullet Storm", 3, 1000, true, 1003, "bullet_storm");
-		ACH_VETERAN = new Achievement("Veteran", 4, 100, true, 1004, "veteran");
-		ACH_BULLS_EYE = new Achievement("Bull's Eye", 5, 100, true, 1005, "bulls_eye");
-		ACH_BULLS_EYE_MASTERY = new Achievement("Bull's Eye Mastery", 6, 5, false, 1006, "bulls_eye_mastery");
-		ACH_FR_DESERT_MASTERY = new Achievement("Desert Mastery", 7, 10, true, 1007, "desert_mastery");
-		ACH_FR_PLAINS_MASTERY = new Achievement("Plains Mastery", 8, 10, true, 1008, "plains_mastery");
-		ACH_FR_HANGAR_MASTERY = new Achievement("Hangar Mastery", 9, 10, true, 1009, "hangar_mastery");
-		ACH_QUICK_REFLEXES = new Achievement("Quick Reflexes", 10, 10, false, 1010, "quick_reflexes");
-		ACH_ENEMY = new Achievement("Enemy", 11, -1, false, 1011, "enemy");
+	public int[] FRdone;
 
-		// StoreWeaponCheckedArr writes 66 digits, RefreshAchievementSpec writes "Achievement_part_FRdone" as 3.
-		WeaponsChecked = new int[66];
-		string frDone = PlayerPrefs.GetString("Achievement_part_FRdone", string.Empty);
-		for (int i = 0; i < frDone.Length && i < FRdone.Length; i++)
+	public int[] WeaponsChecked;
+
+	public Achievement ACH_ACQUAINTED;
+
+	public Achievement ACH_WEAPON_EXPERT;
+
+	public Achievement ACH_BULLET_STORM;
+
+	public Achievement ACH_VETERAN;
+
+	public Achievement ACH_BULLS_EYE;
+
+	public Achievement ACH_BULLS_EYE_MASTERY;
+
+	public Achievement ACH_FR_DESERT_MASTERY;
+
+	public Achievement ACH_FR_PLAINS_MASTERY;
+
+	public Achievement ACH_FR_HANGAR_MASTERY;
+
+	public Achievement ACH_QUICK_REFLEXES;
+
+	public Achievement ACH_ENEMY;
+
+	private Menu WeaponListScript;
+
+	public AudioClip sndFanfare;
+
+	[HideInInspector]
+	public PersDataHolder persDataHolderScript;
+
+	public Achievements()
+	{
+		// One slot per location for ACH_ACQUAINTED; RefreshAchievementSpec writes slot val-1, so
+		// val must be 1 to 3.
+		FRdone = new int[3];
+	}
+
+	/// <summary>
+	/// Retries submission of every achievement done but not yet submitted, e.g. those unlocked
+	/// while offline. ACH_ENEMY is included here.
+	/// </summary>
+	public virtual void CheckForUnSubmitted()
+	{
+		if (ACH_ACQUAINTED.isDone && !ACH_ACQUAINTED.submited)
 		{
-			FRdone[i] = frDone[i] == '1' ? 1 : 0;
+			SubmitAchUnlocked(ACH_ACQUAINTED);
 		}
-		string weapChecked = PlayerPrefs.GetString("Achievement_weapChecked", string.Empty);
-		for (int i = 0; i < weapChecked.Length && i < WeaponsChecked.Length; i++)
+		if (ACH_WEAPON_EXPERT.isDone && !ACH_WEAPON_EXPERT.submited)
 		{
-			WeaponsChecked[i] = weapChecked[i] == '1' ? 1 : 0;
+			SubmitAchUnlocked(ACH_WEAPON_EXPERT);
+		}
+		if (ACH_BULLET_STORM.isDone && !ACH_BULLET_STORM.submited)
+		{
+			SubmitAchUnlocked(ACH_BULLET_STORM);
+		}
+		if (ACH_VETERAN.isDone && !ACH_VETERAN.submited)
+		{
+			SubmitAchUnlocked(ACH_VETERAN);
+		}
+		if (ACH_BULLS_EYE.isDone && !ACH_BULLS_EYE.submited)
+		{
+			SubmitAchUnlocked(ACH_BULLS_EYE);
+		}
+		if (ACH_BULLS_EYE_MASTERY.isDone && !ACH_BULLS_EYE_MASTERY.submited)
+		{
+			SubmitAchUnlocked(ACH_BULLS_EYE_MASTERY);
+		}
+		if (ACH_FR_DESERT_MASTERY.isDone && !ACH_FR_DESERT_MASTERY.submited)
+		{
+			SubmitAchUnlocked(ACH_FR_DESERT_MASTERY);
+		}
+		if (ACH_FR_PLAINS_MASTERY.isDone && !ACH_FR_PLAINS_MASTERY.submited)
+		{
+			SubmitAchUnlocked(ACH_FR_PLAINS_MASTERY);
+		}
+		if (ACH_FR_HANGAR_MASTERY.isDone && !ACH_FR_HANGAR_MASTERY.submited)
+		{
+			SubmitAchUnlocked(ACH_FR_HANGAR_MASTERY);
+		}
+		if (ACH_QUICK_REFLEXES.isDone && !ACH_QUICK_REFLEXES.submited)
+		{
+			SubmitAchUnlocked(ACH_QUICK_REFLEXES);
+		}
+		if (ACH_ENEMY.isDone && !ACH_ENEMY.submited)
+		{
+			SubmitAchUnlocked(ACH_ENEMY);
 		}
 	}
 
-	public virtual void Start()
+	public virtual void StoreWeaponCheckedArr()
 	{
-		// In Start, so the plugin receivers added after this component get the broadcast.
-		CheckForUnSubmitted();
+		string checkedDigits = string.Empty;
+		// Writes exactly 66 digits, so WeaponsChecked must hold at least 66 entries or this
+		// throws.
+		for (int i = 0; i < 66; i++)
+		{
+			// Each entry becomes one character only while it stays 0 or 1; a value like 10 would
+			// add two characters and shift every later position.
+			checkedDigits = checkedDigits + WeaponsChecked[i].ToString();
+		}
+		PlayerPrefs.SetString("Achievement_weapChecked", checkedDigits);
+	}
+
+	public virtual void RefreshAchievementSpec(Achievement ac, int val)
+	{
+		int checkedCount = 0;
+		if (ac.isDone)
+		{
+			return;
+		}
+		// Achievements here are tracked by identity rather than by a running count, so each needs
+		// its own branch.
+		if (RuntimeServices.EqualityOperator(ac, ACH_ACQUAINTED))
+		{
+			// val is 1-based; val 0 or above 3 throws out of range.
+			FRdone[checked(val - 1)] = 1;
+			// Saved as three digits, e.g. "101" means the first and third are done.
+			PlayerPrefs.SetString("Achievement_part_FRdone", string.Empty + FRdone[0] + FRdone[1] + FRdone[2]);
+			if (FRdone[0] == 1 && FRdone[1] == 1 && FRdone[2] == 1)
+			{
+				AchievementDone(ac);
+			}
+		}
+		else if (RuntimeServices.EqualityOperator(ac, ACH_WEAPON_EXPERT))
+		{
+			// val is used as a 0-based index straight into WeaponsChecked, unlike the 1-based val
+			// above.
+			WeaponsChecked[val] = 1;
+			// Only the first totalToDone entries are counted, so a check past that index is stored
+			// but adds no progress.
+			for (int i = 0; i < ACH_WEAPON_EXPERT.totalToDone; i++)
+			{
+				if (WeaponsChecked[i] == 1)
+				{
+					checkedCount++;
+				}
+			}
+			ac.progress = checkedCount;
+			StoreWeaponCheckedArr();
+			if (ac.progress >= ac.totalToDone)
+			{
+				AchievementDone(ac);
+			}
+		}
+		else if (RuntimeServices.EqualityOperator(ac, ACH_ENEMY) && PlayerPrefs.GetInt("CareerFactoryUnlocked", 0) == 1)
+		{
+			// ACH_ENEMY ignores val and completes only once the factory career tier is unlocked.
+			AchievementDone(ac);
+		}
+	}
+
+	public virtual void RefreshAchievement(Achievement ac, int val)
+	{
+		RefreshAchievement(ac, val, false);
+	}
+
+	public virtual void RefreshAchievement(Achievement ac, int val, bool resetIfNotDone)
+	{
+		if (ac.isDone)
+		{
+			return;
+		}
+		// A totalToDone of -1 marks an achievement that is not count-based; it is left to
+		// RefreshAchievementSpec.
+		if (ac.totalToDone == -1)
+		{
+			return;
+		}
+		ac.progress = checked(ac.progress + val);
+		// Progress is saved before the done check, so a persisted count survives a restart even
+		// when no unlock follows.
+		if (ac.isPersistData)
+		{
+			PlayerPrefs.SetInt("Achievement_" + ac.id + "_pr", ac.progress);
+		}
+		if (ac.progress >= ac.totalToDone)
+		{
+			AchievementDone(ac);
+			SubmitAchUnlocked(ac);
+		}
+		else if (resetIfNotDone)
+		{
+			ac.progress = 0;
+		}
+	}
+
+	public virtual void SubmitAchUnlocked(Achievement ac)
+	{
+		// Offline, submited stays false so CheckForUnSubmitted can retry later.
+		if (Application.internetReachability != NetworkReachability.NotReachable)
+		{
+			// Any component under this object that handles OF_UnlockAchievement receives the
+			// online id.
+			gameObject.BroadcastMessage("OF_UnlockAchievement", ac.OFId);
+			ac.submited = true;
+			PlayerPrefs.SetInt("Achievement_" + ac.id + "_submited", 1);
+			if (PersDataHolder.FBenabled)
+			{
+				gameObject.BroadcastMessage("FBPostMessage", "I've just unlocked '" + ac.name + "' achievement at Arma 2: Firing Range");
+			}
+		}
+	}
+
+	public virtual void AchievementReset(Achievement ac)
+	{
+		// Done and persisted achievements keep their progress; only per-session counts are
+		// cleared.
+		if (!ac.isDone && !ac.isPersistData)
+		{
+			ac.progress = 0;
+		}
+	}
+
+	/// <summary>
+	/// ACH_ENEMY is not reset here.
+	/// </summary>
+	public virtual void AchievementResetAll()
+	{
+		AchievementReset(ACH_ACQUAINTED);
+		AchievementReset(ACH_WEAPON_EXPERT);
+		AchievementReset(ACH_BULLET_STORM);
+		AchievementReset(ACH_VETERAN);
+		AchievementReset(ACH_BULLS_EYE);
+		AchievementReset(ACH_BULLS_EYE_MASTERY);
+		AchievementReset(ACH_FR_DESERT_MASTERY);
+		AchievementReset(ACH_FR_PLAINS_MASTERY);
+		AchievementReset(ACH_FR_HANGAR_MASTERY);
+		AchievementReset(ACH_QUICK_REFLEXES);
+	}
+
+	public virtual void AchievementDone(Achievement ac)
+	{
+		// Guards against a second fanfare and message when several paths complete the same
+		// achievement.
+		if (ac.isDone)
+		{
+			return;
+		}
+		ac.isDone = true;
+		PlayerPrefs.SetInt("Achievement_" + ac.id + "_done", 1);
+		if (persDataHolderScript == null)
+		{
+			// Looked up lazily because the holder object may come from another scene.
+			GameObject persDataHolder = GameObject.Find("Pers Data Holder");
+			if (persDataHolder != null)
+			{
+				persDataHolderScript = (persDataHolder.GetComponent(typeof(PersDataHolder)) as PersDataHolder);
+			}
+		}
+		if (persDataHolderScript != null && sndFanfare != null && PersDataHolder.SFXEnabled)
+		{
+			audio.PlayOneShot(sndFanfare);
+		}
+		MessageSystem.ShowMessage("Achievement " + ac.name + " UNLOCKED!", 4f);
+	}
+
+	public virtual void ResetAchievement(Achievement ac)
+	{
+		ac.progress = 0;
+	}
+
+	public virtual void testX()
+	{
+	}
+
+	public virtual void Main()
+	{
 	}
 }
