@@ -405,12 +405,10 @@ public class WeaponDetail : MonoBehaviour
 
 	public virtual void  CheckForGestures()
 	{
-		float halfScreen = new float();
 		if((Application.platform != RuntimePlatform.Android) && (Application.platform != RuntimePlatform.IPhonePlayer))
 		{
 			return ;
 		}
-		halfScreen = (Screen.width / 2);
 		// A second touch slot holding zero means fewer than two fingers, so the pinch state is
 		// reset.
 		if(currTouchesArray[1] == Vector2.zero)
